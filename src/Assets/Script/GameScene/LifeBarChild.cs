@@ -1,0 +1,11 @@
+using UnityEngine;
+
+// Ý½°qIuWFNgO
+public class LifeBarChild : MonoBehaviour 
+{
+	// Ý½°jü
+	private void destroyLifeBar()
+	{
+ 		GameObject.Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class WaistSlider : MonoBehaviour {
+	const float SLIDER_MAX		= 0.15f;
+	const float SLIDER_MIN		= -0.15f;
+
+	[SerializeField]
+	Transform		m_Bone;
+	[SerializeField]
+	Transform		m_BoneChild;
+
+	/*モーション更新用生成キャラ用*/
+	[SerializeField]
+	Transform		m_CBone;
+	[SerializeField]
+	Transform		m_CBoneChild;
+
+	Vector3			m_default;
+	Vector3			m_cDefault;
+
+	float			m_param = 0.5f;
+
+	// Use this for initialization
+	void Start () {
+		m_default	= m_Bone.localScale;
+		m_cDefault	= m_BoneChild.lossyScale;
+
+		m_param = SaveData.loadBodySlider( (int)PARTS.WAIST );
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		float f1 = SLIDER_MIN + ( SLIDER_MAX - SLIDER_MIN ) * m_param;
+		m_Bone.localScale = m_default + new Vector3( f1, 0.0f, 0.0f );
+		/*モーション更新用生成キャラ用*/
+		m_CBone.localScale = m_default + new Vector3( f1, 0.0f, 0.0f );
+
+	}
+	void LateUpdate () {
+		Vector3 old = m_BoneChild.localScale;
+		Vector3 old2 = m_BoneChild.lossyScale;
+		m_BoneChild.localScale = new Vector3( old.x / old2.x * m_cDefault.x , old.y / old2.y * m_cDefault.y, old.z / old2.z * m_cDefault.z );
+		/*モーション更新用生成キャラ用*/
+		Vector3 oldC = m_CBoneChild.localScale;
+		Vector3 oldC2 = m_CBoneChild.lossyScale;
+		m_CBoneChild.localScale = new Vector3( oldC.x / oldC2.x * m_cDefault.x , oldC.y / oldC2.y * m_cDefault.y, oldC.z / oldC2.z * m_cDefault.z );
+	}
+
+	public void OnWaistSliderChange(float input) {
+		m_param = input;
+	}
+
+	public float SliderParam {
+		get {
+			return m_param;
+		}
+	}
+}

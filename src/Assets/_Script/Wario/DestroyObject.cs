@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyObject : MonoBehaviour
+{
+	private void destroySelf()
+	{
+		Destroy(this.gameObject);
+	}
+}
