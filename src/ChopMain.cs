@@ -288,11 +288,11 @@ public class ChopMain : GameMain {
 					appComboCount (new Vector3 (0.0f, 0.0f, 0.0f));
 							if (!m_finisherFlg) {
 									for (int i = 0; i < m_chopPower; i++) {
-											addTargetCount (new Vector3 (-60.0f + 48.0f * i, 0.0f, 0.0f), i * 0.1f);
+											addTargetCount (new Vector3 (-60.0f + 48.0f * i, 0.0f, 0.0f), i * 0.1f, 0);
 									}
 							} else {
 									for (int i = 0; i < m_chopPower * finishCount; i++) {
-											addTargetCount (new Vector3 (-60.0f + 24.0f * i, 0.0f, 0.0f), i * 0.05f);
+											addTargetCount (new Vector3 (-60.0f + 24.0f * i, 0.0f, 0.0f), i * 0.05f, 0);
 									}
 							}
 					m_chopMode = 7;

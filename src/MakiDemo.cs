@@ -327,10 +327,10 @@ public class MakiDemo : GameMain {
                     case 3:
                         if (m_truckFlg) {
                             //まきを斬きれたかどうか
-                            ParticleSystem ptcl = m_particleObject.GetComponent<ParticleSystem>();
+                            ParticleSystem ptcle = m_particleObject.GetComponent<ParticleSystem>();
                             m_particleObject.transform.localPosition = new Vector3(m_truckObject.TruckX * 0.025f - 12 + m_arrowCnt * 4, 10f, 5f);
-                            ptcl.Simulate(0.0f);
-                            ptcl.Play(true);
+                            ptcle.Simulate(0.0f);
+                            ptcle.Play(true);
 
                             SoundPlayer.instance.playSE("Ninja_Cut_02");
 

@@ -15,7 +15,7 @@ public class BuildObject : SpriteObject {
 
 	// 変数宣言 //
 
-	private List<GameObject> m_buildList;
+	protected List<GameObject> m_buildList;
 	
 	private GameObject m_buildParent;
 
@@ -49,7 +49,7 @@ public class BuildObject : SpriteObject {
 
 	}
 
-	private void appOneBuilding(int i, bool lastFlg) {
+	protected void appOneBuilding(int i, bool lastFlg) {
 
 		// １段目建物の表示座標設定
 		GameObject build	= new GameObject("Build_" + ("" + i).PadLeft(2,'0'));
@@ -193,7 +193,7 @@ public class BuildObject : SpriteObject {
 	/// <summary>
 	/// 最下段から破壊
 	/// </summary>
-	private void destroyBottom() {
+	protected void destroyBottom() {
 
 		// 最下段があれば破壊
 		if (m_buildList.Count > 0) {

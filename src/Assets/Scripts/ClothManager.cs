@@ -15,6 +15,11 @@ public class ClothManager : MonoBehaviour
 	private static readonly string[] FILE_NAME = { "dr_head_", "dr_face_", "dr_cloth_", "dr_glove_", "dr_sox_", "dr_shoes_" };
 	// 各部位のデフォルトの種類
 	private static readonly int[] DEFAULT_TYPE = { 0, 0, 0, 1, 1, 1 };
+	// 各部位の番号（TYPE_NAMEの順）
+	public enum ClothType { TYPE_HEAD, TYPE_FACE, TYPE_TOP, TYPE_ARM, TYPE_LEG, TYPE_SHOES }
+	// 箱の大きさを変える体装備の番号
+	public const int CLOTH_RIKO = 13;
+	public const int CLOTH_RIN = 22;
 	
 	// 価格読み込みフラグ
 	private static bool m_priceLoaded = false;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class SoundPlayer {
+public class SoundPlayer : Singleton<SoundPlayer> {
 	private GameObject soundPlayerObj;
 	private GameObject loopPlayerObj;
 	private GameObject voicePlayerObj;

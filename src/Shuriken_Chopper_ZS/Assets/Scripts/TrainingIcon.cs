@@ -115,12 +115,12 @@ public class TrainingIcon : SpriteObject {
 				UIButton button = objLockButton.AddComponent<UIButton>();
 
 				//ボタンメッセージ
-				UIButtonMessage buttonMessage = objLockButton.AddComponent<UIButtonMessage>();
+				buttonMessage = objLockButton.AddComponent<UIButtonMessage>();
 				buttonMessage.target = m_menuObject;
 				buttonMessage.functionName = "unlock" + strNo2 + "Scene";
 
 				//ボタンコライダー
-				BoxCollider buttonCollider = objLockButton.AddComponent<BoxCollider>();
+				buttonCollider = objLockButton.AddComponent<BoxCollider>();
 				buttonCollider.isTrigger = true;
 
 				//ロックアニメスプライト

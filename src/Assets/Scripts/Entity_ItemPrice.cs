@@ -1,0 +1,13 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Entity_ItemPrice : ScriptableObject
+{
+	public List<Param> param = new List<Param> ();
+
+	[System.SerializableAttribute]
+	public class Param
+	{
+		public int price;
+	}
+}

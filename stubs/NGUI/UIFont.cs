@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIFont (Tasharen NGUI 2.x API), written from the game's calls. Blank: nothing is drawn.
+using UnityEngine;
+
+public class UIFont : MonoBehaviour
+{
+}
