@@ -77,9 +77,9 @@ namespace Soomla.Store
 	{
 		static List<PurchasableVirtualItem> s_items = new List<PurchasableVirtualItem>();
 
-		internal static void SetStoreAssets(IStoreAssets assets)
+		internal static void SetItems(IEnumerable<PurchasableVirtualItem> items)
 		{
-			s_items = new List<PurchasableVirtualItem>(assets.GetCurrencyPacks());
+			s_items = new List<PurchasableVirtualItem>(items);
 		}
 
 		// the registered item with this item id; null when there is none
@@ -108,8 +108,9 @@ namespace Soomla.Store
 		// left empty is taken from the item (title from Name, description from Description, price in yen from Price).
 		public static void Initialize(IStoreAssets storeAssets)
 		{
-			StoreInfo.SetStoreAssets(storeAssets);
-			foreach (VirtualCurrencyPack pack in storeAssets.GetCurrencyPacks()) {
+			VirtualCurrencyPack[] packs = storeAssets.GetCurrencyPacks();
+			StoreInfo.SetItems(packs);
+			foreach (VirtualCurrencyPack pack in packs) {
 				PurchaseWithMarket pwm = pack.PurchaseType as PurchaseWithMarket;
 				if (pwm == null) continue;
 				MarketItem mi = pwm.MarketItem;

@@ -7,13 +7,16 @@ using UnityEngine;
 public static class TouchInput {
 	// 定数
 	private const float SWIPE_LENGTH = 50f;			// スワイプと判定する移動量（ピクセル）
-	private const float DOUBLE_TAP_TIME = 0.3f;		// ダブルタップと判定する間隔（秒）
-	private const float PINCH_RATE = 0.05f;			// ピンチの移動量（ピクセル）に掛ける率
+	private const float DOUBLE_TAP_TIME = 0.3f;		// ダブルタップと判定する間隔（離してから次に触るまでの秒）
+	private const float PINCH_RATE = 0.02f;			// ピンチの移動量（ピクセル）に掛ける率
 
 	// 変数
 	private static Vector2 m_swipeStart;			// スワイプ開始位置
 	private static Vector2 m_subSwipeStart;			// サブスワイプ開始位置（判定するたびに更新）
+	private static Vector2 m_tapStart;				// タップ開始位置
+	private static Vector2 m_lastTapPos;			// 前回タップした位置
 	private static float m_lastTapTime = -1f;		// 前回タップした時間
+	private static bool m_doubleTapFlg;				// ダブルタップの2回目を触っている
 
 	#region タッチ
 
@@ -105,18 +108,31 @@ public static class TouchInput {
 	}
 
 	/// <summary>
-	/// ダブルタップしたか
+	/// ダブルタップしたか（動かさずに離したタップのすぐ後に、同じ辺りをタッチした時）
 	/// </summary>
 	public static bool checkDoubleTap() {
+		Vector2 pos = checkTouchPosition();
+		if (checkTouchEnded()) {
+			// 動かさずに離したらタップとして覚えておく（ダブルタップの2回目は除く）
+			if (!m_doubleTapFlg && getDirection(pos - m_tapStart) == -1) {
+				m_lastTapTime = Time.time;
+				m_lastTapPos = pos;
+			} else {
+				m_lastTapTime = -1f;
+			}
+			m_doubleTapFlg = false;
+			return false;
+		}
 		if (!checkTouch()) {
 			return false;
 		}
+		m_tapStart = pos;
 		float interval = Time.time - m_lastTapTime;
-		if (m_lastTapTime >= 0f && interval > 0f && interval <= DOUBLE_TAP_TIME) {
+		if (m_lastTapTime >= 0f && interval > 0f && interval <= DOUBLE_TAP_TIME && getDirection(pos - m_lastTapPos) == -1) {
 			m_lastTapTime = -1f;
+			m_doubleTapFlg = true;
 			return true;
 		}
-		m_lastTapTime = Time.time;
 		return false;
 	}
 
@@ -173,7 +189,7 @@ public static class TouchInput {
 		return dir;
 	}
 
-	// 移動量から方向を求める（短ければ-1）
+	// 移動量から方向を求める（スワイプと言えるほど動いていなければ-1）
 	private static int getDirection(Vector2 move) {
 		if (move.x * move.x + move.y * move.y < SWIPE_LENGTH * SWIPE_LENGTH) {
 			return -1;
