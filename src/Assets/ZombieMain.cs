@@ -108,9 +108,9 @@ public class ZombieMain : GameMain {
         //独自処理
         if(!m_levelFlg){
             Entity_Difficulty diff = Resources.Load("Data/Difficulty") as Entity_Difficulty;
-            m_targetObject.TargetMax = diff.param[difficulty + stageNo * GameDifficulty.DifficultyMax].targetValue;
-            m_gaugeLv = diff.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param1;
-            m_scaleLv = diff.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param2;
+            m_targetObject.TargetMax = diff.param[difficulty].targetValue;
+            m_gaugeLv = diff.param[difficulty].param1;
+            m_scaleLv = diff.param[difficulty].param2;
         }else{  //レベル上げ中はターゲット消す
             Destroy(m_targetObject.gameObject);
             m_gaugeLv = 10;
