@@ -5,11 +5,10 @@ using Xunit;
 public class TitleTests
 {
 	[Fact]
-	public void TheLogoAnimatesThenATapAsksForTheMenuThroughTheFade()
+	public void TheLogoAnimatesThenATapLeadsToTheMenuThroughTheFade()
 	{
 		string output = PlayerRun.Play("wait 6\ntap 568 320\nwait 3\nquit\n", "TitleScene");
-		Assert.Contains("scene: TitleScene\nsound: se_quake\nsound: se_op01\nsound: se_op02\nsound: se_op03\nsound: se_warp\nsound: vc_title1\nsound: bgm_title\nsound: se_ok\n", output);
-		Assert.Contains("error: scene 'MenuScene' is not in the build", output);
+		Assert.Contains("scene: TitleScene\nsound: se_quake\nsound: se_op01\nsound: se_op02\nsound: se_op03\nsound: se_warp\nsound: vc_title1\nsound: bgm_title\nsound: se_ok\nscene: MenuScene\n", output);
 	}
 
 	[Fact]

@@ -59,7 +59,7 @@ public class FlashObject : SpriteObject
 	{
 		if( m_flashFlg ){
 			// 白から透明へ
-			m_whiteSprite.alpha -= Time.deltaTime / FLASH_SECOND;
+			m_whiteSprite.alpha -= Time.unscaledDeltaTime / FLASH_SECOND;
 			if( m_whiteSprite.alpha <= 0f ){
 				m_whiteSprite.alpha = 0f;
 				m_whiteObject.SetActive( false );
