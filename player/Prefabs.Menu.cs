@@ -1,5 +1,4 @@
 // The prefabs that the menu scene instantiates.
-using System;
 using UnityEngine;
 
 public static partial class Prefabs

@@ -1,7 +1,6 @@
 // The menu scene: MenuMain with its menu buttons, the training and difficulty scrolls, the
 // makimono, the demo button, the dress, body, room, pat and status parts, the menu camera, the
 // girl, and the common menu with its help, option, view, capture and select windows.
-using System;
 using UnityEngine;
 
 public static partial class Scenes

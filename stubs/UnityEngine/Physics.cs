@@ -264,8 +264,8 @@ namespace UnityEngine
 		public Vector3 angularVelocity = Vector3.zero;   // radians per second
 
 		bool m_sleeping = false;
-		Vector3 m_force = Vector3.zero;         // Force: divided by mass, times dt
-		Vector3 m_acceleration = Vector3.zero;  // Acceleration: times dt
+		Vector3 m_force = Vector3.zero;         // Force: divided by mass, times the physics step (Time.fixedDeltaTime)
+		Vector3 m_acceleration = Vector3.zero;  // Acceleration: times the physics step
 		Vector3 m_impulse = Vector3.zero;       // Impulse: divided by mass
 		Vector3 m_velocityChange = Vector3.zero;
 
@@ -317,7 +317,7 @@ namespace UnityEngine
 			}
 			Vector3 v = velocity;
 			if (useGravity) v += Physics.gravity * dt;
-			v += (m_force / mass + m_acceleration) * dt + m_impulse / mass + m_velocityChange;
+			v += (m_force / mass + m_acceleration) * Time.fixedDeltaTime + m_impulse / mass + m_velocityChange;
 			v *= Mathf.Clamp01(1f - drag * dt);
 			clearForces();
 			velocity = v;
