@@ -25,7 +25,7 @@ public static partial class Prefabs
 	{
 		EngineHost.Prefabs["LifeBar"] = LifeBar;
 		EngineHost.Prefabs["TimeSlider"] = TimeSlider;
-		EngineHost.Prefabs["LocalizeObject"] = () => Scenes.Obj("LocalizeObject", null, typeof(Localization));
+		EngineHost.Prefabs["LocalizeObject"] = LocalizeObject;
 		EngineHost.Prefabs["Effect/Eff_Heal_4"] = () => Scenes.Effect("Eff_Heal_4", null);
 		EngineHost.Prefabs["Effect/Eff_Star"] = () => Scenes.Effect("Eff_Star", null);
 		EngineHost.Prefabs["Effect/Eff_BonusStage"] = () => Scenes.Effect("Eff_BonusStage", null);
@@ -126,4 +126,12 @@ public static partial class Prefabs
 	}
 
 	#endregion
+
+	/// <summary>The localization object, tagged as ShopMain looks it up.</summary>
+	private static GameObject LocalizeObject()
+	{
+		GameObject obj = Scenes.Obj("LocalizeObject", null, typeof(Localization));
+		obj.tag = "Localize_Object";
+		return obj;
+	}
 }

@@ -25,6 +25,7 @@ public static class PlayerRun
 		var output = new StringWriter();
 		EngineHost.Output = output;
 		EngineHost.SavePath = save;
+		EngineHost.Offline = false;
 		Scenes.Register();
 		Prefabs.Register();
 		EngineHost.Reset(0);

@@ -17,6 +17,7 @@ public class NinjaPointManager : MonoBehaviour {
 	private bool m_isStarted = false;	// 購入処理を開始した
 	private bool m_isSuccess = false;	// 購入に成功した
 	private bool m_isEnded = false;		// 購入処理が終わった
+	private bool m_isFailed = false;	// 購入できなかった（キャンセル・エラー）
 
 	//--------------------------------
 	//インスタンス（無ければ作る）
@@ -114,8 +115,10 @@ public class NinjaPointManager : MonoBehaviour {
 		}
 
 		m_isStarted = true;
+		m_isFailed = false;
 		StoreInventory.BuyItem(itemId);
-		return true;
+		//ストアがその場で断った時は購入できなかった
+		return !m_isFailed;
 	}
 
 	//--------------------------------
@@ -132,6 +135,7 @@ public class NinjaPointManager : MonoBehaviour {
 	//購入キャンセル
 	private static void onMarketPurchaseCancelled(PurchasableVirtualItem pvi)
 	{
+		Instance.m_isFailed = true;
 		Instance.IsEnded = true;
 	}
 
@@ -139,6 +143,7 @@ public class NinjaPointManager : MonoBehaviour {
 	private static void onUnexpectedErrorInStore(string message)
 	{
 		Debug.Log("StoreError:" + message);
+		Instance.m_isFailed = true;
 		Instance.IsEnded = true;
 	}
 }
