@@ -30,8 +30,6 @@ public static partial class Scenes
 		GameObject girl = Girl(room);
 		GameObject mainCamera = Cam("MainCamera", room, false, true).gameObject;
 		mainCamera.transform.localPosition = new Vector3(0f, 10f, -15f);
-		GameObject headCollider = Obj("HeadCollider", room, typeof(BoxCollider));
-		GameObject bustCollider = Obj("BustCollider", room, typeof(BoxCollider));
 		GirlEmotion emotion = girl.GetComponentInChildren<GirlEmotion>();
 
 		RoomManager roomManager = Obj("RoomManager", room).AddComponent<RoomManager>();
@@ -50,6 +48,18 @@ public static partial class Scenes
 		// NGUI
 		GameObject ui = UIRoot("UI Root", Vector3.zero);
 		Camera nguiCamera = ui.GetComponent<Camera>();
+
+		// touch areas that the NGUI camera's rays find (in pixels): the girl's head and bust in pat mode, in front of the
+		// whole screen that drags the menu camera
+		GameObject headCollider = Obj("HeadCollider", ui, typeof(BoxCollider));
+		headCollider.transform.localPosition = new Vector3(0f, 150f, 0f);
+		headCollider.GetComponent<BoxCollider>().size = new Vector3(300f, 200f, 1f);
+		GameObject bustCollider = Obj("BustCollider", ui, typeof(BoxCollider));
+		bustCollider.transform.localPosition = new Vector3(0f, -100f, 0f);
+		bustCollider.GetComponent<BoxCollider>().size = new Vector3(300f, 200f, 1f);
+		GameObject cameraCollider = Obj("CameraCollider", ui, typeof(BoxCollider));
+		cameraCollider.transform.localPosition = new Vector3(0f, 0f, 100f);
+		cameraCollider.GetComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1f);
 		GameObject mainObject = Obj("MenuMain", ui);
 
 		// common menu (tag Common_Panel, looked up by ButtonEnable)
@@ -138,16 +148,19 @@ public static partial class Scenes
 			buttonUtility.m_buttons[i] = button.GetComponent<UIButton>();
 		}
 
-		// room buttons: the room parts to set
-		GameObject roomButtons = Obj("RoomButtons", menuPanel, typeof(RoomButton));
-		roomButtons.transform.localPosition = new Vector3(700f, 0f, 0f);
-		TweenPosition roomTween = roomButtons.AddComponent<TweenPosition>();
-		roomTween.from = roomButtons.transform.localPosition;
-		roomTween.to = new Vector3(440f, 0f, 0f);
-		roomTween.duration = 0.5f;
-		roomTween.enabled = false;
-		for (int i = 0; i < RoomManager.TypeMax; i++) {
-			Button("RoomItemButton_" + (i + 1).ToString("00"), roomButtons, roomManager.gameObject, null);
+		// room buttons: one a room part, shown when it is owned; a click puts the part in the room or takes it away
+		GameObject[] roomButtons = new GameObject[RoomManager.TypeMax];
+		for (int i = 0; i < roomButtons.Length; i++) {
+			GameObject button = Button("RoomItemButton_" + (i + 1).ToString("00"), menuPanel, null, "changeRoomItem");
+			button.transform.localPosition = new Vector3(700f, 240f - 60f * i, 0f);
+			button.GetComponent<UISprite>().spriteName = RoomManager.FileName + (i + 1).ToString("00");
+			ButtonEnable enable = button.AddComponent<ButtonEnable>();
+			enable.m_vecTo = new Vector3(440f, 240f - 60f * i, 0f);
+			RoomButton roomButton = button.AddComponent<RoomButton>();
+			roomButton.m_partsNo = i;
+			roomButton.m_roomManager = roomManager;
+			button.GetComponent<UIButton>().isEnabled = false;
+			roomButtons[i] = button;
 		}
 		GameObject roomWindow = Obj("RoomWindow", menuPanel, typeof(TweenPosition));
 		roomWindow.GetComponent<TweenPosition>().enabled = false;
@@ -208,8 +221,16 @@ public static partial class Scenes
 		sliderPanel.tag = "Custom_Slider_Panel";
 		GameObject sliderObject = Obj("SliderScroll", sliderPanel);
 		sliderObject.transform.localPosition = new Vector3(0f, -700f, 0f);
-		for (int i = 0; i < 7; i++) {
-			Obj("Slider0" + (i + 1), sliderObject, typeof(UISlider));
+		// a slider a part (height, head, eye, arm, bust, waist, leg), 400 pixels long; letting go saves its value
+		string[] sliderSaves = { "saveHeightSlider", "saveHeadSlider", "saveEyeSlider", "saveArmSlider", "saveBustSlider", "saveWaistSlider", "saveLegSlider" };
+		for (int i = 0; i < sliderSaves.Length; i++) {
+			GameObject slider = Obj("Slider0" + (i + 1), sliderObject, typeof(UISlider), typeof(BoxCollider), typeof(UIButtonMessage));
+			slider.transform.localPosition = new Vector3(-300f, 240f - 80f * i, 0f);
+			slider.GetComponent<BoxCollider>().size = new Vector3(400f, 40f, 1f);
+			UIButtonMessage message = slider.GetComponent<UIButtonMessage>();
+			message.trigger = UIButtonMessage.Trigger.OnRelease;
+			message.target = sliderObject;
+			message.functionName = sliderSaves[i];
 		}
 		sliderObject.AddComponent<SliderScroll>();
 		GameObject sliderCollider = Obj("CustomSliderCollider", ui, typeof(BoxCollider));
@@ -235,7 +256,7 @@ public static partial class Scenes
 		mainCamera.AddComponent<GyroRotate>();
 		MenuCamera menuCamera = mainCamera.AddComponent<MenuCamera>();
 		menuCamera.m_nguiCamera = nguiCamera;
-		menuCamera.m_cameraCollider = Obj("CameraCollider", room, typeof(BoxCollider)).GetComponent<BoxCollider>();
+		menuCamera.m_cameraCollider = cameraCollider.GetComponent<BoxCollider>();
 		GirlPat girlPat = mainCamera.AddComponent<GirlPat>();
 		Set(girlPat, "m_nguiCamera", nguiCamera);
 		Set(girlPat, "m_headCollider", headCollider.GetComponent<BoxCollider>());
@@ -254,7 +275,7 @@ public static partial class Scenes
 		// MenuMain last, so that the parts it hides and moves have started first
 		MenuMain menu = mainObject.AddComponent<MenuMain>();
 		menu.m_menuButton = menuButtons;
-		menu.m_roomButton = new[] { roomButtons };
+		menu.m_roomButton = roomButtons;
 		menu.m_customObject = customObject;
 		menu.m_sliderObject = sliderObject;
 		menu.m_sliderCollider = sliderCollider.GetComponent<BoxCollider>();

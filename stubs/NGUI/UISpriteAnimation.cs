@@ -13,8 +13,6 @@ public class UISpriteAnimation : MonoBehaviour
 	float mDelta = 0f;
 	bool mActive = true;
 
-	public bool isPlaying { get { return mActive; } }
-
 	void Update()
 	{
 		if (!mActive || framesPerSecond <= 0) return;

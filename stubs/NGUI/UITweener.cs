@@ -36,8 +36,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float factor { get { return mFactor; } }
-
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

@@ -7,8 +7,6 @@ public class DialogManager : MonoBehaviour
 {
 	static DialogManager s_instance;
 
-	string m_decide = "YES";
-	string m_cancel = "NO";
 	string m_close = "CLOSE";
 	Action<bool> m_callback;
 
@@ -28,8 +26,6 @@ public class DialogManager : MonoBehaviour
 	// labels of the buttons: decide and cancel of a select dialog, close of a submit dialog
 	public void SetLabel(string decide, string cancel, string close)
 	{
-		m_decide = decide;
-		m_cancel = cancel;
 		m_close = close;
 	}
 

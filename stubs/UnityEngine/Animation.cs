@@ -21,12 +21,6 @@ namespace UnityEngine
 		StopAll = 4,
 	}
 
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1,
-	}
-
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
@@ -40,10 +34,8 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public bool enabled;
-		public float weight;
 		public int layer;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
 
 		public float length { get { return clip != null ? clip.length : 1f; } }
 
@@ -82,26 +74,11 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationClip c = new AnimationClip { name = newName, length = clip.length, wrapMode = clip.wrapMode };
-			m_clips.RemoveAll(x => x.name == newName);
-			m_clips.Add(c);
-		}
-
-		public int GetClipCount() { return m_clips.Count; }
-
-		public bool isPlaying { get { return m_states.Exists(s => s.enabled); } }
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = m_states.Find(x => x.name == name);
 			return s != null && s.enabled;
 		}
-
-		public bool Play() { return clip != null && Play(clip.name); }
-
-		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
 
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
@@ -113,49 +90,17 @@ namespace UnityEngine
 				if (other != s && (mode == PlayMode.StopAll || other.layer == s.layer)) stop(other);
 			}
 			s.enabled = true;
-			s.weight = 1f;
 			return true;
 		}
 
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = state(animation);
-			s.enabled = true;
-			s.weight = targetWeight;
-		}
-
-		public void Stop()
-		{
-			foreach (AnimationState s in m_states) stop(s);
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = m_states.Find(x => x.name == name);
-			if (s != null) stop(s);
-		}
 
 		static void stop(AnimationState s)
 		{
 			s.enabled = false;
 			s.time = 0f;
 		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in m_states) s.time = 0f;
-		}
-
-		public void Rewind(string name) { state(name).time = 0f; }
-
-		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 

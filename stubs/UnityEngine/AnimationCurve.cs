@@ -10,8 +10,6 @@ namespace UnityEngine
 		public float inTangent { get; set; }
 		public float outTangent { get; set; }
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -36,20 +34,6 @@ namespace UnityEngine
 				m_keys = new List<Keyframe>(value);
 				m_keys.Sort((a, b) => a.time.CompareTo(b.time));
 			}
-		}
-
-		public int length { get { return m_keys.Count; } }
-
-		public Keyframe this[int index] { get { return m_keys[index]; } }
-
-		// returns the index of the added key, -1 when a key is already at that time
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_keys.Count; i++) if (m_keys[i].time == key.time) return -1;
-			int at = 0;
-			while (at < m_keys.Count && m_keys[at].time < key.time) at++;
-			m_keys.Insert(at, key);
-			return at;
 		}
 
 		// replaces the key at index; if another key already sits at key.time the old key's time is kept. Returns the key's new index.
@@ -88,17 +72,6 @@ namespace UnityEngine
 			float h01 = -2f * s3 + 3f * s2;
 			float h11 = s3 - s2;
 			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

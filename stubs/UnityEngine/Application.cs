@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
 
-		public static bool isEditor { get { return false; } }
-
 		public static NetworkReachability internetReachability
 		{
 			get { return EngineHost.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
@@ -79,13 +77,50 @@ namespace UnityEngine
 			}
 		}
 
-		// nothing is drawn, so the shot is a blank file
+		// nothing is drawn, so the shot is a blank (black) PNG of the screen's size
 		public static void CaptureScreenshot(string filename)
 		{
-			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), blankPng(Screen.width, Screen.height));
 		}
 
-		public static void OpenURL(string url) { EngineHost.Print("url: " + url); }
+		static byte[] blankPng(int width, int height)
+		{
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			var header = new MemoryStream();
+			header.Write(bigEndian(width), 0, 4);
+			header.Write(bigEndian(height), 0, 4);
+			header.Write(new byte[] { 8, 2, 0, 0, 0 }, 0, 5);   // 8-bit RGB
+			pngChunk(png, "IHDR", header.ToArray());
+			var pixels = new MemoryStream();
+			using (var zlib = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Optimal)) {
+				byte[] row = new byte[1 + width * 3];   // filter byte, then black pixels
+				for (int y = 0; y < height; y++) zlib.Write(row, 0, row.Length);
+			}
+			pngChunk(png, "IDAT", pixels.ToArray());
+			pngChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void pngChunk(Stream png, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length];
+			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+			Array.Copy(data, 0, body, 4, data.Length);
+			uint crc = 0xFFFFFFFFu;
+			foreach (byte b in body) {
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
+			}
+			png.Write(bigEndian(data.Length), 0, 4);
+			png.Write(body, 0, body.Length);
+			png.Write(bigEndian((int)~crc), 0, 4);
+		}
+
+		static byte[] bigEndian(int value)
+		{
+			return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+		}
 
 		public static void Quit() { EngineHost.Print("quit"); }
 

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine's AudioClip, AudioSource and AudioListener (Unity engine API): playing prints "sound: <clip name>".
+// Stand-in for UnityEngine's AudioClip and AudioSource (Unity engine API): playing prints "sound: <clip name>".
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get { return 1f; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -11,17 +10,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public bool mute;
 		public bool playOnAwake = true;
-		bool m_playing;
-
-		public bool isPlaying { get { return m_playing; } }
 
 		public void Play()
 		{
 			if (clip == null) return;
-			m_playing = true;
 			EngineHost.Print("sound: " + clip.name);
 		}
 
@@ -33,21 +26,13 @@ namespace UnityEngine
 			EngineHost.Print("sound: " + clip.name);
 		}
 
-		public void Stop() { m_playing = false; }
+		public void Stop() { }
 
-		public void Pause() { m_playing = false; }
+		public void Pause() { }
 
 		void OnEnable()
 		{
 			if (playOnAwake && clip != null) Play();
 		}
-
-		void OnDisable() { m_playing = false; }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

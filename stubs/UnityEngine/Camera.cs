@@ -1,17 +1,8 @@
 // Stand-in for UnityEngine's Camera (Unity engine API), written from the game's calls.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4,
-	}
-
 	// Looks along its transform's +z with +y up; scale of the transform does not count (as Unity's view matrix).
 	public class Camera : Behaviour
 	{
@@ -20,10 +11,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth = 0f;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
@@ -38,18 +25,6 @@ namespace UnityEngine
 					if (cam.enabled && cam.gameObject.activeInHierarchy && cam.gameObject.tag == "MainCamera") return cam;
 				}
 				return null;
-			}
-		}
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (Camera cam in Object.FindObjectsOfType<Camera>()) {
-					if (cam.enabled && cam.gameObject.activeInHierarchy) list.Add(cam);
-				}
-				return list.ToArray();
 			}
 		}
 

@@ -106,7 +106,6 @@ namespace UnityEngine
 			}
 			purge();
 			CurrentScene = name;
-			Time.levelLoaded();
 			Print("scene: " + name);
 			s_deferAwake++;
 			try {

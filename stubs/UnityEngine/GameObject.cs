@@ -43,8 +43,6 @@ namespace UnityEngine
 
 		public string tag { get { return m_tag; } set { m_tag = value; } }
 
-		public bool CompareTag(string tag) { return m_tag == tag; }
-
 		#region active
 
 		public bool activeSelf { get { return m_activeSelf; } }
@@ -98,22 +96,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (c.GetType().Name == type) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in m_components) if (c is T) list.Add((T)(object)c);
 			return list.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return m_components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
 		// depth first, self included, active objects only (Unity 4)
@@ -144,8 +131,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
@@ -160,59 +145,27 @@ namespace UnityEngine
 			foreach (Transform child in m_transform.m_children) child.gameObject.collect(type, includeInactive, list);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; (object)t != null; t = t.m_parent) {
-				if (!t.gameObject.activeInHierarchy) continue;
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		#endregion
 
 		#region shortcuts
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		#endregion
 
 		#region messages
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool found = EngineHost.sendMessage(this, methodName, value);
 			if (!found && options == SendMessageOptions.RequireReceiver) EngineHost.Print("error: SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool found = broadcast(methodName, parameter);
-			if (!found && options == SendMessageOptions.RequireReceiver) EngineHost.Print("error: BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool broadcast(string methodName, object parameter)
-		{
-			bool found = EngineHost.sendMessage(this, methodName, parameter);
-			foreach (Transform child in m_transform.m_children.ToArray()) found |= child.gameObject.broadcast(methodName, parameter);
-			return found;
 		}
 
 		#endregion
@@ -246,13 +199,6 @@ namespace UnityEngine
 				if (!go.m_destroyed && go.m_tag == tag && go.activeInHierarchy) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineHost.s_objects.FindAll(go => !go.m_destroyed && go.m_tag == tag && go.activeInHierarchy).ToArray();
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType type)

@@ -28,17 +28,12 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		internal int m_fingerId;
 		internal Vector2 m_position;
 		internal Vector2 m_deltaPosition;
-		internal float m_deltaTime;
 		internal TouchPhase m_phase;
 
-		public int fingerId { get { return m_fingerId; } }
 		public Vector2 position { get { return m_position; } }
 		public Vector2 deltaPosition { get { return m_deltaPosition; } }
-		public float deltaTime { get { return m_deltaTime; } }
-		public int tapCount { get { return 1; } }
 		public TouchPhase phase { get { return m_phase; } }
 	}
 
@@ -46,13 +41,6 @@ namespace UnityEngine
 	public class Gyroscope
 	{
 		public bool enabled;
-		public float updateInterval = 0.1f;
-
-		public Quaternion attitude { get { return Quaternion.identity; } }
-		public Vector3 rotationRate { get { return Vector3.zero; } }
-		public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
-		public Vector3 gravity { get { return Vector3.zero; } }
-		public Vector3 userAcceleration { get { return Vector3.zero; } }
 	}
 
 	public static class Input
@@ -69,11 +57,8 @@ namespace UnityEngine
 		static Vector3 s_mousePosition;
 		static Gyroscope s_gyro = new Gyroscope();
 
-		public static bool multiTouchEnabled = true;
-
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 
 		// the mouse mirrors the first finger
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
@@ -82,11 +67,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].m_phase == TouchPhase.Ended; }
 
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 
 		public static Gyroscope gyro { get { return s_gyro; } }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
 
 		#region host feed
 
@@ -132,7 +114,7 @@ namespace UnityEngine
 					phase = TouchPhase.Stationary;
 				}
 				f.lastPosition = f.position;
-				touches[i] = new Touch { m_fingerId = f.id, m_position = f.position, m_deltaPosition = delta, m_deltaTime = Time.unscaledDeltaTime, m_phase = phase };
+				touches[i] = new Touch { m_position = f.position, m_deltaPosition = delta, m_phase = phase };
 			}
 			s_touches = touches;
 			if (touches.Length > 0) s_mousePosition = new Vector3(touches[0].m_position.x, touches[0].m_position.y, 0f);
@@ -144,7 +126,6 @@ namespace UnityEngine
 			s_touches = new Touch[0];
 			s_mousePosition = Vector3.zero;
 			s_gyro = new Gyroscope();
-			multiTouchEnabled = true;
 		}
 
 		#endregion

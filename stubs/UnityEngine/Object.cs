@@ -9,22 +9,13 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_nextId;
-
 		internal string m_name = "";
 		internal bool m_destroyed;
-		int m_id;
 
 		public string name { get { return getName(); } set { setName(value); } }
 
 		internal virtual string getName() { return m_name; }
 		internal virtual void setName(string value) { m_name = value; }
-
-		public int GetInstanceID()
-		{
-			if (m_id == 0) m_id = --s_nextId;
-			return m_id;
-		}
 
 		#region null semantics
 
@@ -63,13 +54,6 @@ namespace UnityEngine
 			EngineHost.queueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if ((object)obj == null) return;
-			EngineHost.destroyNow(obj);
-			EngineHost.purge();
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -85,11 +69,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return instantiate(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return instantiate(original, true, position, rotation);
 		}
 
 		static Object instantiate(Object original, bool place, Vector3 position, Quaternion rotation)
@@ -136,17 +115,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (Object o in EngineHost.liveObjects(typeof(T))) return (T)o;
-			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineHost.liveObjects(type)).ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in EngineHost.liveObjects(type)) return o;
 			return null;
 		}
 

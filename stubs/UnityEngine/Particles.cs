@@ -5,16 +5,11 @@ namespace UnityEngine
 	{
 		public bool loop = true;
 		public bool playOnAwake = true;
-		public float startDelay;
 		public float startLifetime = 5f;
 		public float startSpeed = 5f;
-		public float startSize = 1f;
-		public float startRotation;
 		public Color startColor = Color.white;
 		public float gravityModifier;
 		public int maxParticles = 1000;
-		public float emissionRate = 10f;
-		public bool enableEmission = true;
 		public float playbackSpeed = 1f;
 		float m_duration = 1f;
 		float m_time;
@@ -24,9 +19,6 @@ namespace UnityEngine
 		public float duration { get { return m_duration; } }
 		public float time { get { return m_time; } set { m_time = value; } }
 		public bool isPlaying { get { return m_playing; } }
-		public bool isPaused { get { return m_paused; } }
-		public bool isStopped { get { return !m_playing && !m_paused; } }
-		public int particleCount { get { return 0; } }
 
 		public void Play() { Play(true); }
 
@@ -55,13 +47,6 @@ namespace UnityEngine
 			if (withChildren) foreach (ParticleSystem ps in children()) ps.Pause(false);
 		}
 
-		public void Clear() { Clear(true); }
-
-		public void Clear(bool withChildren)
-		{
-			if (withChildren) foreach (ParticleSystem ps in children()) ps.Clear(false);
-		}
-
 		// fast-forwards to t from the start and pauses there
 		public void Simulate(float t) { Simulate(t, true); }
 
@@ -73,10 +58,6 @@ namespace UnityEngine
 			advance(t);
 			if (withChildren) foreach (ParticleSystem ps in children()) ps.Simulate(t, false);
 		}
-
-		public bool IsAlive() { return m_playing || m_paused; }
-
-		public void Emit(int count) { }
 
 		ParticleSystem[] children()
 		{
@@ -113,12 +94,6 @@ namespace UnityEngine
 	// the legacy emitter: only its switches
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true;
 		public bool emit = true;
-		public float minSize = 0.1f;
-		public float maxSize = 0.1f;
-
-		public void Emit() { }
-		public void ClearParticles() { }
 	}
 }

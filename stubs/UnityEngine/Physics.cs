@@ -28,24 +28,16 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
 		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
-
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_origin, m_direction); }
 	}
 
 	public struct RaycastHit
 	{
 		internal Collider m_collider;
-		internal Vector3 m_point;
-		internal Vector3 m_normal;
 		internal float m_distance;
 
 		public Collider collider { get { return m_collider; } }
-		public Vector3 point { get { return m_point; } set { m_point = value; } }
-		public Vector3 normal { get { return m_normal; } set { m_normal = value; } }
 		public float distance { get { return m_distance; } set { m_distance = value; } }
-		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
 	}
 
 	public struct Bounds
@@ -59,40 +51,13 @@ namespace UnityEngine
 			m_extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
 		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 a = min, b = max;
-			return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-		}
 
 		public bool Intersects(Bounds bounds)
 		{
 			Vector3 a = min, b = max, c = bounds.min, d = bounds.max;
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		// distance is negative when the ray starts inside
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			float tFar;
-			int axis;
-			if (!Slab(ray.origin, ray.direction, min, max, out distance, out tFar, out axis) || tFar < 0f) {
-				distance = 0f;
-				return false;
-			}
-			return true;
 		}
 
 		internal void Encapsulate(Vector3 point)
@@ -179,12 +144,8 @@ namespace UnityEngine
 			int axis;
 			if (!Bounds.Slab(o, d, center - e, center + e, out tNear, out tFar, out axis)) return false;
 			if (axis < 0 || tNear < 0f || tNear > maxDistance) return false;   // a ray starting inside does not hit
-			Vector3 n = Vector3.zero;
-			n[axis] = d[axis] > 0f ? -1f : 1f;
 			hit.m_collider = this;
 			hit.m_distance = tNear;
-			hit.m_point = ray.GetPoint(tNear);
-			hit.m_normal = w2l.transpose.MultiplyVector(n).normalized;
 			return true;
 		}
 	}
@@ -235,8 +196,6 @@ namespace UnityEngine
 			if (t < 0f || t > maxDistance) return false;
 			hit.m_collider = this;
 			hit.m_distance = t;
-			hit.m_point = ray.GetPoint(t);
-			hit.m_normal = (hit.m_point - c).normalized;
 			return true;
 		}
 	}
@@ -269,14 +228,6 @@ namespace UnityEngine
 		Vector3 m_impulse = Vector3.zero;       // Impulse: divided by mass
 		Vector3 m_velocityChange = Vector3.zero;
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public void MovePosition(Vector3 position) { transform.position = position; }
-
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode) {
@@ -300,8 +251,6 @@ namespace UnityEngine
 		}
 
 		public void WakeUp() { m_sleeping = false; }
-
-		public bool IsSleeping() { return m_sleeping; }
 
 		void clearForces()
 		{
@@ -343,8 +292,6 @@ namespace UnityEngine
 		// about the other object
 		public Collider collider { get; private set; }
 		public Rigidbody rigidbody { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 		public Vector3 relativeVelocity { get; private set; }
 	}
 
@@ -352,7 +299,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		static Vector3 s_gravity = new Vector3(0f, -9.81f, 0f);
 		public static Vector3 gravity { get { return s_gravity; } set { s_gravity = value; } }
@@ -362,23 +308,6 @@ namespace UnityEngine
 			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
-		}
-
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hitInfo;
-			return Raycast(ray, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hitInfo;
-			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 		}
 
 		// every enabled collider on an active object that the ray enters within distance, nearest first
@@ -393,11 +322,6 @@ namespace UnityEngine
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(new Ray(origin, direction), distance, layerMask);
 		}
 
 		#region step

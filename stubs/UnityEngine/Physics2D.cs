@@ -15,9 +15,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger = false;
 
-		// is the world point inside the shape
-		public bool OverlapPoint(Vector2 point) { return contains(point); }
-
 		internal virtual bool contains(Vector2 point) { return false; }
 	}
 
@@ -25,8 +22,6 @@ namespace UnityEngine
 	{
 		public Vector2 center = Vector2.zero;
 		public Vector2 size = Vector2.one;
-
-		public Vector2 offset { get { return center; } set { center = value; } }
 
 		// tested in the collider's local space (position, rotation about z and scale count)
 		internal override bool contains(Vector2 point)

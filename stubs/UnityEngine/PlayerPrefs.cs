@@ -18,37 +18,14 @@ namespace UnityEngine
 			return s_values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;
 			return s_values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return s_values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
 		public static void SetInt(string key, int value) { set(key, value); }
 		public static void SetFloat(string key, float value) { set(key, value); }
-		public static void SetString(string key, string value) { set(key, value); }
-
-		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			s_values.Remove(key);
-			write();
-		}
-
-		public static void DeleteAll()
-		{
-			s_values.Clear();
-			write();
-		}
 
 		public static void Save() { write(); }
 

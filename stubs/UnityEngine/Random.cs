@@ -7,8 +7,6 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { s_random = new System.Random(seed); }
 
-		public static int seed { set { InitState(value); } }
-
 		// max exclusive
 		public static int Range(int min, int max)
 		{
@@ -21,7 +19,5 @@ namespace UnityEngine
 		{
 			return min + (float)(s_random.Next() / (double)(int.MaxValue - 1)) * (max - min);
 		}
-
-		public static float value { get { return (float)s_random.NextDouble(); } }
 	}
 }

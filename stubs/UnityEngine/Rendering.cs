@@ -50,8 +50,6 @@ namespace UnityEngine
 	// material: an instance of the shared one, made for this renderer on first use
 	public class Renderer : Component
 	{
-		public bool enabled = true;
-		public int sortingOrder;
 		Material[] m_sharedMaterials = new Material[0];
 		[NonSerialized] List<Material> m_owned = new List<Material>();
 

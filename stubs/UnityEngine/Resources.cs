@@ -9,9 +9,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 
 	public class TextAsset : Object
@@ -19,7 +16,6 @@ namespace UnityEngine
 		internal string m_text = "";
 
 		public string text { get { return m_text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text); } }
 	}
 
 	public static class Resources
@@ -35,14 +31,6 @@ namespace UnityEngine
 			if ((object)obj != null) s_cache[path] = obj;
 			return obj;
 		}
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object obj = Load(path);
-			return systemTypeInstance.IsInstanceOfType(obj) ? obj : null;
-		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		internal static void clearCache() { s_cache.Clear(); }
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		internal static double s_time;        // scaled
 		internal static double s_realtime;    // unscaled
-		internal static double s_levelLoadTime;
 		static int s_frameCount;
 		static float s_deltaTime;
 		static float s_unscaledDeltaTime;
@@ -14,11 +13,7 @@ namespace UnityEngine
 
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
-		public static float unscaledTime { get { return (float)s_realtime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float realtimeSinceStartup { get { return (float)s_realtime; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_time - s_levelLoadTime); } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
 		public static float fixedDeltaTime { get { return s_fixedDeltaTime; } set { s_fixedDeltaTime = value; } }
@@ -32,11 +27,9 @@ namespace UnityEngine
 			s_realtime += step;
 		}
 
-		internal static void levelLoaded() { s_levelLoadTime = s_time; }
-
 		internal static void reset()
 		{
-			s_time = s_realtime = s_levelLoadTime = 0;
+			s_time = s_realtime = 0;
 			s_frameCount = 0;
 			s_deltaTime = s_unscaledDeltaTime = 0f;
 			s_timeScale = 1f;

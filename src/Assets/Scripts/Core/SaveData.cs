@@ -122,6 +122,11 @@ public static class SaveData {
 		return PlayerPrefs.GetInt(KEY_ROOM_PARTS + part, 1);
 	}
 
+	public static void saveRoomParts(int part, int put) {
+		PlayerPrefs.SetInt(KEY_ROOM_PARTS + part, put);
+		PlayerPrefs.Save();
+	}
+
 	// 装備中の服（未設定は-1）
 	public static int loadClothParts(string partsName) {
 		return PlayerPrefs.GetInt(KEY_CLOTH_PARTS + partsName, -1);

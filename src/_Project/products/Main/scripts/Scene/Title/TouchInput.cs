@@ -56,20 +56,23 @@ public static class TouchInput {
 	}
 
 	/// <summary>
-	/// タッチ位置（スクリーン座標）
+	/// タッチし始めた位置（スクリーン座標、タッチし始めたフレーム以外は原点）
 	/// </summary>
 	public static Vector2 checkTouchPosition() {
-		if (Input.touchCount > 0) {
-			return Input.GetTouch(0).position;
+		if (!checkTouch()) {
+			return Vector2.zero;
 		}
-		return Input.mousePosition;
+		return checkTouchingPosition();
 	}
 
 	/// <summary>
 	/// タッチし続けている位置（スクリーン座標）
 	/// </summary>
 	public static Vector2 checkTouchingPosition() {
-		return checkTouchPosition();
+		if (Input.touchCount > 0) {
+			return Input.GetTouch(0).position;
+		}
+		return Input.mousePosition;
 	}
 
 	/// <summary>
@@ -111,7 +114,7 @@ public static class TouchInput {
 	/// ダブルタップしたか（動かさずに離したタップのすぐ後に、同じ辺りをタッチした時）
 	/// </summary>
 	public static bool checkDoubleTap() {
-		Vector2 pos = checkTouchPosition();
+		Vector2 pos = checkTouchingPosition();
 		if (checkTouchEnded()) {
 			// 動かさずに離したらタップとして覚えておく（ダブルタップの2回目は除く）
 			if (!m_doubleTapFlg && getDirection(pos - m_tapStart) == -1) {
@@ -167,7 +170,7 @@ public static class TouchInput {
 		if (!checkTouchEnded()) {
 			return -1;
 		}
-		return getDirection(checkTouchPosition() - m_swipeStart);
+		return getDirection(checkTouchingPosition() - m_swipeStart);
 	}
 
 	/// <summary>
@@ -181,7 +184,7 @@ public static class TouchInput {
 		if (!checkTouchContinue() && !checkTouchEnded()) {
 			return -1;
 		}
-		Vector2 nowPos = checkTouchPosition();
+		Vector2 nowPos = checkTouchingPosition();
 		int dir = getDirection(nowPos - m_subSwipeStart);
 		if (dir != -1) {
 			m_subSwipeStart = nowPos;
