@@ -2,23 +2,20 @@
 // instantiates is built here from only the objects, child names and components that the code
 // looks up; an effect is a blank object carrying a ParticleSystem.
 using System;
-using System.Reflection;
 using UnityEngine;
 
-public static partial class Prefabs
+public static class Prefabs
 {
-	/// <summary>Runs every Register... method of the class: one a group of scenes.</summary>
+	/// <summary>Registers every group of prefabs with the engine host.</summary>
 	public static void Register()
 	{
-		foreach (MethodInfo method in typeof(Prefabs).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)) {
-			if (method.Name.StartsWith("Register")) {
-				method.Invoke(null, null);
-			}
-		}
-	}
-
-	private static void RegisterTitle()
-	{
+		RegisterGame();
+		RegisterChop();
+		RegisterBuild();
+		RegisterMenu();
+		RegisterNinjutsu();
+		RegisterRun();
+		RegisterSports();
 	}
 
 	private static void RegisterGame()
@@ -133,5 +130,141 @@ public static partial class Prefabs
 		GameObject obj = Scenes.Obj("LocalizeObject", null, typeof(Localization));
 		obj.tag = "Localize_Object";
 		return obj;
+	}
+
+	// The prefabs of the Build and Zombie trainings and the Taki demo: the build time slider and the
+	// hit, water and impact effects.
+	private static void RegisterBuild()
+	{
+		// BuildMain, BuildDemo: the time left to strike, and the hit where a plate breaks
+		EngineHost.Prefabs["BuildTimeSlider"] = BuildTimeSlider;
+		EngineHost.Prefabs["Effect/Eff_Hit_5"] = () => Scenes.Effect("Eff_Hit_5", null);
+		// TakiDemo: the splash of a caught drop, and the finisher's impact
+		EngineHost.Prefabs["Effect/Eff_Water_2"] = () => Scenes.Effect("Eff_Water_2", null);
+		EngineHost.Prefabs["Effect/Eff_Impact_01"] = () => Scenes.Effect("Eff_Impact_01", null);
+	}
+
+	/// <summary>The build time slider: a UISlider with BuildTimeSlider, and its Background and Foreground sprites.</summary>
+	private static GameObject BuildTimeSlider()
+	{
+		GameObject root = Scenes.Obj("BuildTimeSlider", null, typeof(UISlider), typeof(BuildTimeSlider));
+		Scenes.Sprite("Background", root);
+		Scenes.Sprite("Foreground", root);
+		return root;
+	}
+
+	// The prefabs that the menu scene instantiates.
+	private static void RegisterMenu()
+	{
+		EngineHost.Prefabs["Effect/Eff_Unlock"] = EffUnlock;
+		// GirlMotion's actions: the smoke of a warp or a sleep, the tornado of the secret art
+		EngineHost.Prefabs["Effect/Eff_Smoke01"] = () => Scenes.Effect("Eff_Smoke01", null);
+		EngineHost.Prefabs["Effect/Eff_Smoke02"] = () => Scenes.Effect("Eff_Smoke02", null);
+		EngineHost.Prefabs["Effect/Eff_Tornado1b"] = () => Scenes.Effect("Eff_Tornado1b", null);
+	}
+
+	/// <summary>The particles of a training's unlock, with the renderer whose material TrainingIcon puts in front.</summary>
+	private static GameObject EffUnlock()
+	{
+		GameObject effect = Scenes.Effect("Eff_Unlock", null);
+		effect.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive")) { name = "Eff_Unlock" };
+		return effect;
+	}
+
+	// The prefabs of the Egg, Maki and Ninja trainings and their demos: the slash and hit effects
+	// they instantiate, and the shadow ninja quads and shuriken of the girl's ninja motion.
+	private static void RegisterNinjutsu()
+	{
+		// EggMain, MakiMain, MakiDemo, NinjaMain, NinjaDemo: the slash wave toward the target
+		EngineHost.Prefabs["Effect/SlashParticle"] = () => Scenes.Effect("SlashParticle", null);
+		// EggMain: the hit where an egg breaks
+		EngineHost.Prefabs["Effect/Eff_Hit_1bd"] = () => Scenes.Effect("Eff_Hit_1bd", null);
+		// GirlMotion: a shadow ninja, "Quad/NinjaQuad0" + Random.Range(1, 6), and the shuriken thrown at it
+		for (int n = 1; n <= 5; n++) {
+			string name = "NinjaQuad0" + n;
+			EngineHost.Prefabs["Quad/" + name] = () => Scenes.Obj(name, null, typeof(MeshRenderer));
+		}
+		EngineHost.Prefabs["Quad/Shuriken"] = () => Scenes.Obj("Shuriken", null, typeof(MeshRenderer));
+	}
+
+	// The prefabs of the Run training and its demo (RunMain, RunDemo): the speed gauge and the
+	// smoke of a taken mark.
+	private static void RegisterRun()
+	{
+		EngineHost.Prefabs["DashSlider"] = DashSlider;
+		EngineHost.Prefabs["Effect/Eff_Smoke03"] = () => Scenes.Effect("Eff_Smoke03", null);
+	}
+
+	/// <summary>The speed gauge: DashSlider finds its children "Gauge" (fillAmount) and "Dash".</summary>
+	private static GameObject DashSlider()
+	{
+		GameObject root = Scenes.Obj("DashSlider", null, typeof(DashSlider));
+		Scenes.Sprite("Gauge", root);
+		Scenes.Sprite("Dash", root);
+		return root;
+	}
+
+	// The prefabs of the Batting, Beer and Balloon trainings and their demos: the batting stage with
+	// its two boards, the batting ball, and the hit, laser and beer effects.
+	#region batting stage and ball (world units; the batter stands near z = -2.5, the pitcher at +z)
+
+	// A pitch is one force on a 1 kg ball for one physics step (0.02 s): 40 units/s toward -z in BattingMain,
+	// 60 in BattingDemo, whose finger taps 0.7 s after the ball leaves; so the ball starts 42 units out to be
+	// at the batter by then, and high enough to drop (the downward force and gravity) to her chest.
+	/// <summary>Where a pitched ball starts (BattingMain judges its localPosition.z against -0.4 .. -4.6).</summary>
+	private static readonly Vector3 BALL_START = new Vector3(0f, 16f, 39.5f);
+	/// <summary>The home-run board far out over the pitcher (WallCollider "HB_Board"): a hit to its sides is no home run.</summary>
+	private static readonly Vector3 HB_BOARD_POS = new Vector3(0f, 40f, 70f);
+	private static readonly Vector3 HB_BOARD_SIZE = new Vector3(50f, 80f, 12f);
+	/// <summary>The board behind the batter and the camera, that a ball let pass hits (WallCollider "BWall_Board").</summary>
+	private static readonly Vector3 BWALL_BOARD_POS = new Vector3(0f, 4f, -16f);
+	private static readonly Vector3 BWALL_BOARD_SIZE = new Vector3(40f, 30f, 4f);
+
+	#endregion
+
+	private static void RegisterSports()
+	{
+		// BattingMain, BattingDemo
+		EngineHost.Prefabs["Batting/Stage"] = BattingStage;
+		EngineHost.Prefabs["Batting/Ball_02"] = BattingBall;
+		EngineHost.Prefabs["Effect/Eff_Hit_1s"] = () => Scenes.Effect("Eff_Hit_1s", null);
+		EngineHost.Prefabs["Effect/Eff_Hit_1"] = () => Scenes.Effect("Eff_Hit_1", null);
+		EngineHost.Prefabs["Effect/Eff_Hit_2"] = () => Scenes.Effect("Eff_Hit_2", null);
+		EngineHost.Prefabs["Effect/Eff_Laser_2"] = () => Scenes.Effect("Eff_Laser_2", null);
+		// BeerBottleObject: the beer out of a broken bottle (it sets its renderer's render queue)
+		EngineHost.Prefabs["Effect/Eff_Beer_03"] = BeerEffect;
+	}
+
+	/// <summary>The batting stage: the home-run board and the back board, each a box with a WallCollider.</summary>
+	private static GameObject BattingStage()
+	{
+		GameObject stage = Scenes.Obj("Stage", null);
+		Board("HB_Board", stage, HB_BOARD_POS, HB_BOARD_SIZE);
+		Board("BWall_Board", stage, BWALL_BOARD_POS, BWALL_BOARD_SIZE);
+		return stage;
+	}
+
+	private static void Board(string name, GameObject stage, Vector3 position, Vector3 size)
+	{
+		GameObject board = Scenes.Obj(name, stage, typeof(BoxCollider), typeof(WallCollider));
+		board.transform.localPosition = position;
+		board.GetComponent<BoxCollider>().size = size;
+	}
+
+	/// <summary>The ball: a 1 kg rigid body without gravity until pitched, a sphere collider, and its aura (child 0, hidden).</summary>
+	private static GameObject BattingBall()
+	{
+		GameObject ball = Scenes.Obj("Ball_02", null, typeof(Rigidbody), typeof(SphereCollider));
+		ball.transform.localPosition = BALL_START;
+		ball.GetComponent<Rigidbody>().useGravity = false;
+		Scenes.Effect("Eff_Aura_mini", ball).SetActive(false);
+		return ball;
+	}
+
+	private static GameObject BeerEffect()
+	{
+		GameObject effect = Scenes.Obj("Eff_Beer_03", null, typeof(ParticleSystem), typeof(Renderer));
+		effect.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Particles/Alpha Blended"));
+		return effect;
 	}
 }
