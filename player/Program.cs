@@ -130,7 +130,7 @@ public static class Program
 		EngineHost.Frame();
 	}
 
-	/// <summary>What NGUI does when the button is tapped: OnClick to it, if a tap could reach it.</summary>
+	/// <summary>What NGUI does when the button is tapped: OnClick to it, if a tap could reach it (NGUI finds it by its collider).</summary>
 	private static void Click(string name)
 	{
 		GameObject button = Find(name);
@@ -140,7 +140,7 @@ public static class Program
 		}
 		Collider collider = button.GetComponent<Collider>();
 		UIButton uiButton = button.GetComponent<UIButton>();
-		if ((collider != null && !collider.enabled) || (uiButton != null && !uiButton.isEnabled)) {
+		if (collider == null || !collider.enabled || (uiButton != null && !uiButton.isEnabled)) {
 			EngineHost.Print("error: '" + name + "' is disabled");
 			return;
 		}

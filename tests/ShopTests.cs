@@ -70,8 +70,10 @@ public class ShopTests
 		Assert.Contains("NinjaPoint = 4000", output);
 		Assert.Contains("PartsFlg_0_1 = 1", output);
 
-		output = PlayerRun.Play("wait 1\nclick Button01\nwait 0.5\nshow UI Root/ScrollPanel/Parts01/head_icon/icon_01/soldout\nquit\n", "--save", save, "ShopScene");
+		output = PlayerRun.Play("wait 1\nclick Button01\nwait 0.5\nshow UI Root/ScrollPanel/Parts01/head_icon/icon_01/soldout\nclick icon_01\nsave\nquit\n", "--save", save, "ShopScene");
 		Assert.Contains("soldout active", output);
+		Assert.Contains("error: 'icon_01' is disabled", output);
+		Assert.Contains("NinjaPoint = 4000", output);
 		File.Delete(save);
 	}
 

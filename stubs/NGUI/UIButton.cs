@@ -3,19 +3,16 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	[SerializeField] bool mEnabled = true;
-
-	// A button is enabled when its collider is (a tap cannot reach it otherwise); with no collider the value is held here.
+	// A button is enabled when it has a collider and the collider is enabled (a tap cannot reach it otherwise).
 	public bool isEnabled
 	{
 		get
 		{
 			Collider col = GetComponent<Collider>();
-			return col != null ? col.enabled : mEnabled;
+			return col != null && col.enabled;
 		}
 		set
 		{
-			mEnabled = value;
 			Collider col = GetComponent<Collider>();
 			if (col != null) col.enabled = value;
 		}
