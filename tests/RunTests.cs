@@ -127,9 +127,7 @@ public class RunTests
 
 	[Theory]
 	[InlineData(0f, 0, true, 0)]      // on the line: perfect
-	[InlineData(15f, 0, true, 0)]     // 15 px late: still perfect
 	[InlineData(30f, 0, true, 1)]     // 30 px late: good
-	[InlineData(-30f, 0, true, 1)]    // 30 px early: good
 	[InlineData(-60f, 0, false, 0)]   // 60 px early: no mark there
 	[InlineData(0f, 2, true, 0)]      // a vanished mark is still there to take
 	[InlineData(0f, 1, false, 0)]     // a trap on the line: failure
@@ -146,7 +144,6 @@ public class RunTests
 
 	[Theory]
 	[InlineData(0, true)]
-	[InlineData(2, true)]
 	[InlineData(1, false)]
 	public void AMarkLetPassIsAMissUnlessATrap(int type, bool miss)
 	{

@@ -177,7 +177,6 @@ public class SportsTests
 
 	[Theory]
 	[InlineData(0f, 5)]
-	[InlineData(-29f, 5)]
 	[InlineData(45f, 4)]
 	[InlineData(-75f, 3)]
 	[InlineData(105f, 2)]

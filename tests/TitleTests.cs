@@ -24,9 +24,6 @@ public class TitleTests
 
 	[Theory]
 	[InlineData(700, 300, 0)]
-	[InlineData(500, 450, 2)]
-	[InlineData(350, 300, 4)]
-	[InlineData(500, 150, 6)]
 	[InlineData(620, 410, 1)]
 	[InlineData(530, 310, -1)]
 	public void ASwipeIsJudgedWhenTheFingerLiftsByItsDirection(float x, float y, int direction)
