@@ -71,6 +71,5 @@ public class BoardObject : SpriteObject {
 
 	public float CornerX {
 		set { m_cornerX = value; }
-		get { return m_cornerX; }
 	}
 }

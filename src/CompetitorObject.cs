@@ -5,7 +5,7 @@ using UnityEngine;
 public class CompetitorObject : SpriteObject {
 
 	#region 定数
-	protected const float MOVE_SCALE = 1000.0f;		// 画面上の移動量の倍率（コースのスクロールと同じ）
+	private const float MOVE_SCALE = 1000.0f;		// 画面上の移動量の倍率（コースのスクロールと同じ）
 	private Vector3 COMPETITOR_POS = new Vector3(0.0f, 60.0f, 0.0f);
 	#endregion
 

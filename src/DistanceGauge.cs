@@ -61,13 +61,8 @@ public class DistanceGauge : SpriteObject {
 		m_rivalIcon.transform.localPosition = new Vector3(gaugeX(rivalDistance), RIVAL_Y, 0.0f);
 	}
 
+	//	ゴールを過ぎたらゴールで止める
 	private float gaugeX(float rate) {
-		if (rate < 0.0f) {
-			rate = 0.0f;
-		}
-		if (rate > 1.0f) {
-			rate = 1.0f;
-		}
-		return -GAUGE_WIDTH / 2.0f + rate * GAUGE_WIDTH;
+		return -GAUGE_WIDTH / 2.0f + Mathf.Clamp01(rate) * GAUGE_WIDTH;
 	}
 }

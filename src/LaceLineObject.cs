@@ -44,6 +44,5 @@ public class LaceLineObject : SpriteObject {
 
 	public float CornerX {
 		set { m_cornerX = value; }
-		get { return m_cornerX; }
 	}
 }

@@ -54,6 +54,5 @@ public class PironObject : SpriteObject {
 
 	public float CornerX {
 		set { m_cornerX = value; }
-		get { return m_cornerX; }
 	}
 }

@@ -15,8 +15,7 @@ public class RhythmManager : SpriteObject {
 	private const float FADE_TIME = 0.2f;
 	private const float BANISH_TIME = 0.3f;
 
-	//	リズムの種類
-	private const int TYPE_NORMAL = 0;				// 通常：タッチする
+	//	リズムの種類（0:通常 タッチする）
 	private const int TYPE_MISS = 1;				// ミス：タッチすると失敗、見送れば何もない
 	private const int TYPE_BANISH = 2;				// 消える：途中で見えなくなる、タッチする
 
@@ -25,8 +24,8 @@ public class RhythmManager : SpriteObject {
 
 	private class RhythmData
 	{
-		public GameObject rhythmObject = null;	//!<リズムのオブジェクト
-		public int rhythmType = 0;				//!<リズムの種類
+		public GameObject rhythmObject;		//!<リズムのオブジェクト
+		public int rhythmType;				//!<リズムの種類
 
 		public RhythmData(GameObject rhythmObj, int type){
 			rhythmObject = rhythmObj;

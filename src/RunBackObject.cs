@@ -56,6 +56,5 @@ public class RunBackObject : SpriteObject {
 
 	public float CornerX {
 		set { m_cornerX = value; }
-		get { return m_cornerX; }
 	}
 }

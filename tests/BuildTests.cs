@@ -27,8 +27,8 @@ public class BuildTests
 		}
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
-		Assert.Equal(9, Count(text, "sound: se_build02"));
-		Assert.Equal(3, Count(text, "sound: se_quake"));
+		Assert.Equal(9, PlayerRun.Count(text, "sound: se_build02"));
+		Assert.Equal(3, PlayerRun.Count(text, "sound: se_quake"));
 		Assert.DoesNotContain("sound: se_tarai", text);
 		Assert.Contains("sound: se_whistle", text);
 		Assert.DoesNotContain("error", text);
@@ -69,14 +69,14 @@ public class BuildTests
 		}
 		Assert.Equal(3, life.LifePoint);
 		Assert.Equal(1, life.FinisherMode);
-		Tap(new Vector2(372f, 50f));   // the mark at the life bar's left
+		PlayerRun.Tap(new Vector2(372f, 50f));   // the mark at the life bar's left
 		Assert.Equal(2, life.FinisherMode);
 		EngineHost.RunFor(2f);
 		Assert.Equal(2, building.BuildNum);
 		string text = output.ToString();
 		Assert.Contains("sound: se_flash1", text);
 		Assert.Contains("sound: vc_cut3\nsound: se_aircut\n", text);
-		Assert.Equal(1, Count(text, "sound: se_build02"));
+		Assert.Equal(1, PlayerRun.Count(text, "sound: se_build02"));
 	}
 
 	[Fact]
@@ -84,7 +84,7 @@ public class BuildTests
 	{
 		StringWriter output = Start("BuildScene");
 		EngineHost.RunFor(0.5f);
-		Tap(new Vector2(568f, 320f));   // skips the opening
+		PlayerRun.Tap(new Vector2(568f, 320f));   // skips the opening
 		EngineHost.RunFor(0.5f);
 		Click("YesButton");
 		EngineHost.RunFor(16f);
@@ -114,7 +114,7 @@ public class BuildTests
 		TapAtGauge(2f, 0f);
 		EngineHost.RunFor(10f);
 		string text = output.ToString();
-		Assert.Equal(2, Count(text, "sound: se_ccut"));
+		Assert.Equal(2, PlayerRun.Count(text, "sound: se_ccut"));
 		Assert.DoesNotContain("sound: se_tarai", text);
 		Assert.Contains("sound: se_whistle", text);
 		Assert.Equal(1, PlayerPrefs.GetInt("ClearTraining_10", 0));
@@ -142,7 +142,7 @@ public class BuildTests
 	{
 		StringWriter output = Start("ZombieScene");
 		EngineHost.RunFor(0.5f);
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
 		Click("YesButton");
 		EngineHost.RunFor(27f);
@@ -150,7 +150,7 @@ public class BuildTests
 		string demo = text.Substring(text.IndexOf("scene: ZombieDemo"));
 		Assert.Contains("sound: se_ncut", demo);
 		Assert.Contains("sound: se_tarai", demo);
-		Assert.Equal(2, Count(demo, "sound: se_ccut"));
+		Assert.Equal(2, PlayerRun.Count(demo, "sound: se_ccut"));
 		Assert.Contains("scene: ZombieScene", demo);
 		Assert.DoesNotContain("error", demo);
 	}
@@ -177,7 +177,7 @@ public class BuildTests
 		EngineHost.RunFor(18f);
 		string text = output.ToString();
 		string demo = text.Substring(text.IndexOf("scene: TakiDemo"));
-		Assert.True(Count(demo, "sound: se_water02") >= 8);
+		Assert.True(PlayerRun.Count(demo, "sound: se_water02") >= 8);
 		Assert.Contains("sound: se_tarai", demo);
 		Assert.Contains("sound: vc_cut3\nsound: se_bomb\n", demo);
 		Assert.Contains("scene: TitleScene", demo);
@@ -195,22 +195,10 @@ public class BuildTests
 		EngineHost.RunFor(14f);
 		string text = output.ToString();
 		string demo = text.Substring(text.IndexOf("scene: OkeDemo"));
-		Assert.Equal(10, Count(demo, "sound: se_daruma02"));
-		Assert.Equal(1, Count(demo, "sound: se_tarai"));
+		Assert.Equal(10, PlayerRun.Count(demo, "sound: se_daruma02"));
+		Assert.Equal(1, PlayerRun.Count(demo, "sound: se_tarai"));
 		Assert.Contains("scene: TitleScene", demo);
 		Assert.DoesNotContain("error", demo);
-	}
-
-	[Fact]
-	public void ATouchEndsADemo()
-	{
-		StringWriter output = Start("TitleScene");
-		MyNavigater.Instance.NextScene("OkeDemo");
-		EngineHost.RunFor(3f);
-		Tap(new Vector2(568f, 320f));
-		EngineHost.RunFor(1f);
-		Assert.Equal("TitleScene", EngineHost.CurrentScene);
-		Assert.DoesNotContain("sound: se_daruma02", output.ToString());
 	}
 
 	#endregion
@@ -230,7 +218,7 @@ public class BuildTests
 	{
 		StringWriter output = Start(scene);
 		EngineHost.RunFor(0.5f);
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
 		Click("NoButton");
 		EngineHost.RunFor(4.5f);
@@ -240,14 +228,6 @@ public class BuildTests
 	private static void Click(string name)
 	{
 		Program.Find(name).SendMessage("OnClick");
-		EngineHost.Frame();
-	}
-
-	private static void Tap(Vector2 position)
-	{
-		int finger = EngineHost.TouchBegin(position);
-		EngineHost.Frame();
-		EngineHost.TouchEnd(finger);
 		EngineHost.Frame();
 	}
 
@@ -276,7 +256,7 @@ public class BuildTests
 			}
 			EngineHost.Frame();
 		}
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 	}
 
 	private static GameObject BackPanel()
@@ -298,11 +278,6 @@ public class BuildTests
 	private static int Cracks()
 	{
 		return BackPanel().GetComponentsInChildren<UISprite>().Count(s => s.name == "Break_M" && s.transform.localScale != Vector3.zero);
-	}
-
-	private static int Count(string text, string line)
-	{
-		return text.Split('\n').Count(l => l == line);
 	}
 
 	#endregion

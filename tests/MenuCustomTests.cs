@@ -48,34 +48,24 @@ public class MenuCustomTests : IDisposable
 	private static string NextPart() { return Drag(800f, 320f, -136f, 0f); }
 
 	[Fact]
-	public void AnOwnedClothPutOnInTheDressScrollIsWornAndSaved()
+	public void AnOwnedClothPutOnInTheDressScrollIsWornAndSavedAndOneNotOwnedIsNotInTheScroll()
 	{
-		// body cloth 3 bought: the body category holds the worn 0 and 3
-		string output = Play(SEEN + "PartsFlg_2_3\tint\t1\n", START + "click DressButton\nwait 1\n" + Category(2) + NextPart()
-			+ "show " + DRESS + "body_Icon/icon_02\nshow dr_cloth_03\nshow dr_cloth_00\nsave\n");
+		// body cloth 3 bought: the body category holds the worn 0 and 3; past 3 the scroll stops, cloth 4 and 5 never come on
+		string output = Play(SEEN + "PartsFlg_2_3\tint\t1\n", START + "click DressButton\nwait 1\n" + Category(2) + NextPart() + NextPart() + NextPart()
+			+ "show " + DRESS + "body_Icon/icon_02\nshow " + DRESS + "body_Icon/icon_03\nshow dr_cloth_03\nshow dr_cloth_00\nshow dr_cloth_04\nshow dr_cloth_05\nsave\n");
 		Assert.Contains("icon_02 active at (0.0, 0.0, 0.0) [Transform, UISprite] sprite 'dr_cloth_04'", output);   // the icons count from 1
+		Assert.Contains("error: no object '" + DRESS + "body_Icon/icon_03'", output);
 		Assert.Contains("sound: se_cloth", output);
 		Assert.Contains("dr_cloth_03 active", output);
 		Assert.Contains("dr_cloth_00 inactive", output);
+		Assert.Contains("dr_cloth_04 inactive", output);
+		Assert.Contains("dr_cloth_05 inactive", output);
 		Assert.Contains("ClothParts_cloth_body = 3", output);
 
 		PlayerRun.Load("MenuScene", m_save);
 		EngineHost.Frame();
 		Assert.True(Find("dr_cloth_03").activeSelf);
 		Assert.Equal(3, GameObject.FindGameObjectWithTag("Girl_M").GetComponent<ClothManager>().ClothNumber[2]);
-	}
-
-	[Fact]
-	public void APartNotOwnedIsNotInTheScrollAndCannotBePutOn()
-	{
-		// only cloth 3 of the body is owned: past it the scroll stops, cloth 4 and 5 never come on
-		string output = Play(SEEN + "PartsFlg_2_3\tint\t1\n", START + "click DressButton\nwait 1\n" + Category(2) + NextPart() + NextPart() + NextPart()
-			+ "show " + DRESS + "body_Icon/icon_03\nshow dr_cloth_04\nshow dr_cloth_05\nshow dr_cloth_03\nsave\n");
-		Assert.Contains("error: no object '" + DRESS + "body_Icon/icon_03'", output);
-		Assert.Contains("dr_cloth_04 inactive", output);
-		Assert.Contains("dr_cloth_05 inactive", output);
-		Assert.Contains("dr_cloth_03 active", output);
-		Assert.Contains("ClothParts_cloth_body = 3", output);
 	}
 
 	[Fact]
@@ -239,7 +229,7 @@ public class MenuCustomTests : IDisposable
 	[Fact]
 	public void AnActionEndsInWaitingAndTheButtonsComeBack()
 	{
-		string output = Play(SEEN, START + "click StatusButton\nwait 1.5\nclick ActionButton_01\nwait 25\nclick ActionButton_01\nwait 0.2\nclick BackButton\nwait 1\nshow StatusWindow\n");
+		string output = Play(SEEN, START + "click StatusButton\nwait 1.5\nclick ActionButton_01\nwait 5\nclick ActionButton_01\nwait 0.2\nclick BackButton\nwait 1\nshow StatusWindow\n");
 		Assert.Equal(3, output.Split("sound: se_ok").Length - 1);   // the status button and two actions
 		Assert.DoesNotContain("error", output);
 		Assert.Contains("StatusWindow active at (-900.0, 0.0, 0.0)", output);

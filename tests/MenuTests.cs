@@ -25,9 +25,7 @@ public class MenuTests : IDisposable
 	/// <summary>Plays the commands in order; a line "@points N" gives N points to the player there.</summary>
 	private string Play(string commands, params string[] args)
 	{
-		var output = new StringWriter();
-		Program.Run(args, new HookReader(commands), output);
-		return output.ToString();
+		return PlayerRun.Play(new HookReader(commands), args);
 	}
 
 	private sealed class HookReader : TextReader
@@ -67,22 +65,11 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void AClickOnAnOpenDifficultySetsItAndLoadsTheTraining()
-	{
-		GameDifficulty.NowDifficulty = 5;
-		string output = Play(CLOSE_HELP + OPEN_CHOP + "show Makimono\nclick icon_02\nwait 1\nquit\n", "MenuScene");
-		Assert.Contains("Makimono active", output);
-		Assert.Contains("sprite 'br_training_01'", output);
-		Assert.Contains("scene: ChopScene", output);
-		Assert.Equal(0, GameDifficulty.NowDifficulty);
-	}
-
-	[Fact]
 	public void ATrainingClearedFromTheMenuReturnsToItWithTheClearTheStarsAndTheDemo()
 	{
 		// Chop level 1 cleared with two full cuts (taps timed to its gauge, as in ChopTests), then the result goes back
 		string output = Play(CLOSE_HELP + OPEN_CHOP + "click icon_02\nwait 3\ntap 568 320\nwait 1\nclick NoButton\nwait 5\n"
-			+ "wait 0.666\ntap 568 320\nwait 2.5308\ntap 568 320\nwait 30\n" + OPEN_CHOP
+			+ "wait 0.666\ntap 568 320\nwait 2.5308\ntap 568 320\nwait 26\n" + OPEN_CHOP
 			+ "show " + DIFFICULTY + "icon_02/Clear\nshow " + DIFFICULTY + "icon_02/StartParent/Star03\nshow " + DIFFICULTY + "icon_03/Black\n"
 			+ "show DemoButton\nsave\nquit\n", "--save", m_save, "MenuScene");
 		Assert.Contains("ClearTraining_0 = 1", output);
@@ -96,20 +83,15 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void TheFirstIconIsTheLevelMode()
+	public void AnUnplayedTrainingsMakimonoHasNoDemoButtonAndItsFirstIconIsTheLevelMode()
 	{
-		string output = Play(CLOSE_HELP + OPEN_CHOP + "click icon_01\nwait 1\nquit\n", "MenuScene");
+		GameDifficulty.NowDifficulty = 5;
+		string output = Play(CLOSE_HELP + OPEN_CHOP + "show Makimono\nshow DemoButton\nclick icon_01\nwait 1\nquit\n", "MenuScene");
+		Assert.Contains("Makimono active", output);
+		Assert.Contains("sprite 'br_training_01'", output);
+		Assert.Contains("DemoButton inactive", output);
 		Assert.Contains("scene: ChopScene", output);
 		Assert.Equal(-1, GameDifficulty.NowDifficulty);
-	}
-
-	[Fact]
-	public void ADifficultyAboveTheClearedOnesIsLocked()
-	{
-		string output = Play(CLOSE_HELP + OPEN_CHOP + "show " + DIFFICULTY + "icon_03/Black\nclick icon_03\nwait 1\nquit\n", "MenuScene");
-		Assert.Contains("Black active", output);
-		Assert.Contains("error: 'icon_03' is disabled", output);
-		Assert.DoesNotContain("scene: ChopScene", output);
 	}
 
 	[Fact]
@@ -169,7 +151,7 @@ public class MenuTests : IDisposable
 		File.WriteAllText(m_save, "FirstBoot\tint\t1\nRankUpLevel\tint\t0\nClearTraining_0\tint\t2\nReviewTraining_0_0\tint\t3\nReviewTraining_0_1\tint\t2\n");
 		string output = Play("wait 0.5\nshow RankUp\nclick TrainingButton\nwait 2.5\n" + OPEN_CHOP
 			+ "show " + DIFFICULTY + "icon_03/Clear\nshow " + DIFFICULTY + "icon_03/StartParent/Star02\nshow " + DIFFICULTY + "icon_03/StartParent/Star03\n"
-			+ "show " + DIFFICULTY + "icon_04/Clear\nclick icon_05\nclick icon_04\nwait 1\nquit\n", "--save", m_save, "MenuScene");
+			+ "show " + DIFFICULTY + "icon_04/Clear\nshow " + DIFFICULTY + "icon_05/Black\nclick icon_05\nclick icon_04\nwait 1\nquit\n", "--save", m_save, "MenuScene");
 		Assert.Contains("sound: se_levelup", output);
 		Assert.Contains("RankUp active", output);
 		// the rank-up holds the menu buttons back until it ends
@@ -178,24 +160,17 @@ public class MenuTests : IDisposable
 		Assert.Contains("Star02 active at (0.0, -90.0, 0.0) [Transform, UISprite] sprite 'br_star02_s'", output);
 		Assert.Contains("Star03 active at (30.0, -90.0, 0.0) [Transform, UISprite] sprite 'br_star01_s'", output);
 		Assert.Contains("Clear inactive", output);
+		Assert.Contains("Black active", output);              // past the next difficulty: locked
 		Assert.Contains("error: 'icon_05' is disabled", output);
 		Assert.Contains("scene: ChopScene", output);
 		Assert.Equal(2, GameDifficulty.NowDifficulty);
 	}
 
 	[Fact]
-	public void TheDemoButtonStaysAwayUntilTheTrainingHasBeenPlayed()
-	{
-		string output = Play(CLOSE_HELP + OPEN_CHOP + "show DemoButton\nclick DemoTrainingButton\nquit\n", "MenuScene");
-		Assert.Contains("DemoButton inactive", output);
-		Assert.Contains("error: no active object 'DemoTrainingButton' to click", output);
-	}
-
-	[Fact]
 	public void APlayedTrainingsDemoButtonOpensItsDemoWhichReturnsToTheMenu()
 	{
 		File.WriteAllText(m_save, "FirstBoot\tint\t1\nTrainingFirst_0\tint\t1\n");
-		string output = Play("wait 2\n" + OPEN_CHOP + "show DemoButton\nclick DemoTrainingButton\nwait 30\nquit\n", "--save", m_save, "MenuScene");
+		string output = Play("wait 2\n" + OPEN_CHOP + "show DemoButton\nclick DemoTrainingButton\nwait 28\nquit\n", "--save", m_save, "MenuScene");
 		Assert.Contains("DemoButton active at (-494.0, -80.0, 0.0)", output);
 		Assert.Contains("scene: ChopDemo", output);
 		Assert.Equal(2, output.Split("scene: MenuScene").Length - 1);

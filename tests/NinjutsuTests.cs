@@ -9,33 +9,11 @@ public class NinjutsuTests
 {
 	#region how a training is reached and started
 
-	/// <summary>
-	/// Plays scene as the menu starts it: the menu sets the difficulty (-1: level mode) and goes there with
-	/// MyNavigater, so the training's back returns to the menu (here "NinjutsuMenu", which goes on only once).
-	/// </summary>
-	private static string Play(int difficulty, string scene, string commands)
-	{
-		bool sent = false;
-		EngineHost.Scenes["NinjutsuMenu"] = () => {
-			if (!sent) {
-				sent = true;
-				GameDifficulty.NowDifficulty = difficulty;
-				MyNavigater.Instance.NextScene(scene);
-			}
-		};
-		return PlayerRun.Play("wait 1\n" + commands + "save\nquit\n", "NinjutsuMenu");
-	}
-
 	/// <summary>A tap skips the opening direction; the first play asks about the demo: no; then Ready, Go.</summary>
 	private const string START = "wait 3\ntap 568 320\nwait 1\nclick NoButton\nwait 4.5\n";
 
 	/// <summary>The finisher mark of the life bar (LifeBar prefab's light under the common panel), on screen.</summary>
 	private const string FINISHER_TAP = "tap 372 50\n";
-
-	private static int Count(string output, string line)
-	{
-		return output.Split('\n').Count(l => l.TrimEnd('\r') == line);
-	}
 
 	private static int LifePoint()
 	{
@@ -52,9 +30,10 @@ public class NinjutsuTests
 		{ 468, 164 }, { 618, 164 }, { 768, 164 }, { 923, 164 }, { 1088, 164 },
 	};
 
-	/// <summary>Taps every egg place in turn, rounds times; with a held finger, each tap is a second finger.</summary>
-	private static string EggTaps(int rounds, string heldFinger = "")
+	/// <summary>Taps every egg place in turn, rounds times, each tap a second finger while a first is held on nothing.</summary>
+	private static string EggTaps(int rounds)
 	{
+		const string heldFinger = "touch 40 320\n";
 		var s = new StringBuilder();
 		for (int r = 0; r < rounds; r++) {
 			for (int i = 0; i < EGG_PLACES.GetLength(0); i++) {
@@ -65,42 +44,35 @@ public class NinjutsuTests
 	}
 
 	[Fact]
-	public void EggTapsBreakEggsUntilTheTrainingIsClearedAndSaved()
+	public void EggTapsAsSecondFingersBreakEggsUntilTheTrainingIsClearedAndSaved()
 	{
-		string output = Play(0, "EggScene", START + EggTaps(12) + "wait 25\n");
-		Assert.True(Count(output, "sound: se_egg_02") >= 10);
-		Assert.Equal(0, Count(output, "sound: se_tarai"));
+		string output = PlayerRun.FromMenu(0, "EggScene", "wait 1\n" + START + EggTaps(12) + "wait 20\nsave\n");
+		Assert.True(PlayerRun.Count(output, "sound: se_egg_02") >= 10);
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_tarai"));
 		Assert.Contains("sound: se_whistle", output);
 		// 10 eggs at combo 1..10: 20 points, and 600 for a clear of difficulty 1 with 3 stars
 		Assert.Contains("NinjaPoint = 620", output);
 		Assert.Contains("ClearTraining_8 = 1", output);
 		Assert.Contains("ReviewTraining_8_0 = 3", output);
 		Assert.Contains("TrainingCount = 1", output);
-		Assert.Equal(2, Count(output, "scene: NinjutsuMenu"));
-	}
-
-	[Fact]
-	public void EggASecondFingerBreaksEggsWhileTheFirstIsHeldOnNothing()
-	{
-		string output = Play(0, "EggScene", START + EggTaps(3, "touch 40 320\n"));
-		Assert.True(Count(output, "sound: se_egg_02") >= 3);
+		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
 	}
 
 	[Fact]
 	public void EggFiveMissedEggsDropATubAndCostALife()
 	{
-		string output = Play(0, "EggScene", START + "wait 9\n");
-		Assert.Equal(1, Count(output, "sound: se_tarai"));
+		string output = PlayerRun.FromMenu(0, "EggScene", "wait 1\n" + START + "wait 9\nsave\n");
+		Assert.Equal(1, PlayerRun.Count(output, "sound: se_tarai"));
 		Assert.Equal(9, LifePoint());
 	}
 
 	[Fact]
 	public void EggInLevelModeOneLostLifeEndsTheTrainingWithARetry()
 	{
-		string output = Play(-1, "EggScene", START + "wait 16\nshow YesButton\nclick YesButton\nwait 1\n");
+		string output = PlayerRun.FromMenu(-1, "EggScene", "wait 1\n" + START + "wait 16\nshow YesButton\nclick YesButton\nwait 1\nsave\n");
 		Assert.Contains("sound: se_whistle", output);
 		Assert.Contains("sprite 'br_retry'", output);
-		Assert.Equal(2, Count(output, "scene: EggScene"));
+		Assert.Equal(2, PlayerRun.Count(output, "scene: EggScene"));
 	}
 
 	#endregion
@@ -129,24 +101,24 @@ public class NinjutsuTests
 	[Fact]
 	public void MakiSwipesAlongTheArrowsCutTheStrawsUntilTheTrainingIsClearedAndSaved()
 	{
-		string output = Play(0, "MakiScene", START + Swipes(TRUCKS[0]) + NEXT_TRUCK + Swipes(5, 0) + "wait 25\n");
-		Assert.Equal(5, Count(output, "sound: se_ncut_02"));
-		Assert.Equal(0, Count(output, "sound: se_tarai"));
+		string output = PlayerRun.FromMenu(0, "MakiScene", "wait 1\n" + START + Swipes(TRUCKS[0]) + NEXT_TRUCK + Swipes(5, 0) + "wait 25\nsave\n");
+		Assert.Equal(5, PlayerRun.Count(output, "sound: se_ncut_02"));
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_tarai"));
 		// 5 straws at combo 1..5: 7 points, and 600 for a clear of difficulty 1 with 3 stars
 		Assert.Contains("NinjaPoint = 607", output);
 		Assert.Contains("ClearTraining_2 = 1", output);
 		Assert.Contains("ReviewTraining_2_0 = 3", output);
-		Assert.Equal(2, Count(output, "scene: NinjutsuMenu"));
+		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
 	}
 
 	[Fact]
 	public void MakiAWrongSwipeCostsALifeAndAnUpOrDownSwipeIsNoCut()
 	{
 		// arrows 7, 0: a right swipe first is wrong; then 7 cuts, a down swipe does nothing, 0 cuts
-		string output = Play(0, "MakiScene", START + Swipe(0) + "wait 1.2\n" + Swipe(7) + Swipe(6) + "wait 0.5\n" + Swipe(0));
-		Assert.Equal(1, Count(output, "sound: se_tarai"));
-		Assert.Equal(2, Count(output, "sound: se_ncut_02"));
-		Assert.Equal(3, Count(output, "sound: se_shot"));
+		string output = PlayerRun.FromMenu(0, "MakiScene", "wait 1\n" + START + Swipe(0) + "wait 1.2\n" + Swipe(7) + Swipe(6) + "wait 0.5\n" + Swipe(0) + "save\n");
+		Assert.Equal(1, PlayerRun.Count(output, "sound: se_tarai"));
+		Assert.Equal(2, PlayerRun.Count(output, "sound: se_ncut_02"));
+		Assert.Equal(3, PlayerRun.Count(output, "sound: se_shot"));
 		Assert.Equal(9, LifePoint());
 	}
 
@@ -154,12 +126,12 @@ public class NinjutsuTests
 	public void MakiNineCutsInARowReadyTheFinisherWhoseTapCutsAWholeTruck()
 	{
 		string commands = START + Swipes(TRUCKS[0]) + NEXT_TRUCK + Swipes(TRUCKS[1]) + NEXT_TRUCK + Swipes(TRUCKS[2]) + NEXT_TRUCK;
-		string output = Play(-1, "MakiScene", commands + FINISHER_TAP + "wait 1.5\nshow Straw_B_3\n");
+		string output = PlayerRun.FromMenu(-1, "MakiScene", "wait 1\n" + commands + FINISHER_TAP + "wait 1.5\nshow Straw_B_3\nsave\n");
 		// the finisher mark lights (se_cut) and goes when tapped (se_cut)
-		Assert.Equal(2, Count(output, "sound: se_cut"));
-		Assert.Equal(9, Count(output, "sound: se_ncut_02"));
-		Assert.Equal(0, Count(output, "sound: se_tarai"));
-		Assert.Equal(1, Count(output, "sound: se_ccut"));
+		Assert.Equal(2, PlayerRun.Count(output, "sound: se_cut"));
+		Assert.Equal(9, PlayerRun.Count(output, "sound: se_ncut_02"));
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_tarai"));
+		Assert.Equal(1, PlayerRun.Count(output, "sound: se_ccut"));
 		// the finisher's cut shows every straw of the fourth truck broken straight
 		Assert.Matches("Straw_B_3 active .* sprite 'st03_straw_b00'", output);
 	}
@@ -171,12 +143,12 @@ public class NinjutsuTests
 	/// <summary>Where the five ninjas stand on screen, as the second camera (Scenes.NINJA_CAMERA_POS) sees them.</summary>
 	private static readonly int[,] NINJA_PLACES = { { 734, 202 }, { 447, 202 }, { 890, 459 }, { 779, 445 }, { 488, 410 } };
 
-	private static string NinjaTaps(int rounds, string heldFinger = "")
+	private static string NinjaTaps(int rounds)
 	{
 		var s = new StringBuilder();
 		for (int r = 0; r < rounds; r++) {
 			for (int i = 0; i < NINJA_PLACES.GetLength(0); i++) {
-				s.Append(heldFinger).Append("tap ").Append(NINJA_PLACES[i, 0]).Append(' ').Append(NINJA_PLACES[i, 1]).Append('\n');
+				s.Append("tap ").Append(NINJA_PLACES[i, 0]).Append(' ').Append(NINJA_PLACES[i, 1]).Append('\n');
 			}
 		}
 		return s.ToString();
@@ -185,9 +157,9 @@ public class NinjutsuTests
 	[Fact]
 	public void NinjaTapsCutTheNinjasUntilTheTrainingIsClearedAndSaved()
 	{
-		string output = Play(0, "NinjaScene", START + NinjaTaps(30) + "wait 20\n");
-		Assert.True(Count(output, "sound: se_ncut_03") >= 10);
-		Assert.Equal(0, Count(output, "sound: se_tarai"));
+		string output = PlayerRun.FromMenu(0, "NinjaScene", "wait 1\n" + START + NinjaTaps(30) + "wait 20\nsave\n");
+		Assert.True(PlayerRun.Count(output, "sound: se_ncut_03") >= 10);
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_tarai"));
 		Assert.Contains("NinjaPoint = 620", output);
 		Assert.Contains("ClearTraining_3 = 1", output);
 		Assert.Contains("ReviewTraining_3_0 = 3", output);
@@ -195,18 +167,11 @@ public class NinjutsuTests
 	}
 
 	[Fact]
-	public void NinjaASecondFingerCutsNinjasWhileTheFirstIsHeldOnNothing()
-	{
-		string output = Play(0, "NinjaScene", START + "wait 1\n" + NinjaTaps(3, "touch 40 320\n"));
-		Assert.True(Count(output, "sound: se_ncut_03") >= 2);
-	}
-
-	[Fact]
 	public void NinjaFiveNinjasLeftGoDropATubAndCostALife()
 	{
-		string output = Play(0, "NinjaScene", START + "wait 9\n");
-		Assert.Equal(0, Count(output, "sound: se_ncut_03"));
-		Assert.Equal(1, Count(output, "sound: se_tarai"));
+		string output = PlayerRun.FromMenu(0, "NinjaScene", "wait 1\n" + START + "wait 9\nsave\n");
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_ncut_03"));
+		Assert.Equal(1, PlayerRun.Count(output, "sound: se_tarai"));
 		Assert.Equal(9, LifePoint());
 	}
 
@@ -239,8 +204,8 @@ public class NinjutsuTests
 	[Fact]
 	public void ATouchEndsADemo()
 	{
-		string output = Play(-1, "NinjaDemo", "wait 2\ntap 568 320\nwait 1\n");
-		Assert.Equal(2, Count(output, "scene: NinjutsuMenu"));
+		string output = PlayerRun.FromMenu(-1, "NinjaDemo", "wait 1\nwait 2\ntap 568 320\nwait 1\nsave\n");
+		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
 		Assert.DoesNotContain("sound: se_ncut_03", output);
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -12,10 +13,48 @@ public static class PlayerRun
 	/// <summary>Runs the player as a fresh start of the game would.</summary>
 	public static string Play(string commands, params string[] args)
 	{
+		return Play(new StringReader(commands), args);
+	}
+
+	/// <summary>The same, with the commands read from input as the player reads them.</summary>
+	public static string Play(TextReader input, params string[] args)
+	{
 		FreshStatics();
 		var output = new StringWriter();
-		Program.Run(args, new StringReader(commands), output);
+		Program.Run(args, input, output);
 		return output.ToString();
+	}
+
+	/// <summary>
+	/// Plays scene as the menu starts it: the menu sets the difficulty (-1: level mode) and goes there with
+	/// MyNavigater, so the training's back returns to it (here "TestMenu", which goes on only once).
+	/// </summary>
+	public static string FromMenu(int difficulty, string scene, string commands)
+	{
+		bool sent = false;
+		EngineHost.Scenes["TestMenu"] = () => {
+			if (!sent) {
+				sent = true;
+				GameDifficulty.NowDifficulty = difficulty;
+				MyNavigater.Instance.NextScene(scene);
+			}
+		};
+		return Play(commands + "quit\n", "TestMenu");
+	}
+
+	/// <summary>A touch at this screen point: down one frame, up the next.</summary>
+	public static void Tap(Vector2 position)
+	{
+		int finger = EngineHost.TouchBegin(position);
+		EngineHost.Frame();
+		EngineHost.TouchEnd(finger);
+		EngineHost.Frame();
+	}
+
+	/// <summary>How many printed lines are this line.</summary>
+	public static int Count(string output, string line)
+	{
+		return output.Split('\n').Count(l => l.Trim() == line);
 	}
 
 	/// <summary>The engine without the command loop: a scene loaded, output collected.</summary>

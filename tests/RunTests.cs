@@ -34,16 +34,6 @@ public class RunTests
 	}
 
 	[Fact]
-	public void MarksLetPassCostLifeAndSlowTheGirl()
-	{
-		string output = Play(0, "RunScene", START + "wait 6\n");
-		Assert.True(output.Split("sound: se_tarai").Length - 1 >= 3);
-		Assert.Contains("sound: se_run_down", output);
-		Assert.DoesNotContain("sound: se_run_up", output);
-		Assert.DoesNotContain("error", output);
-	}
-
-	[Fact]
 	public void ATouchWithNoMarkOnTheLineCostsLife()
 	{
 		StartRun(0);
@@ -51,13 +41,13 @@ public class RunTests
 		Assert.True(Field<bool>(RunOf<RunMain>(), "m_startFlg"));
 		LifeBar life = Object.FindObjectOfType<LifeBar>();
 		Assert.Equal(life.LifeMax, life.LifePoint);
-		Tap(OnScreen(Obj("JudgeLine")));
+		PlayerRun.Tap(OnScreen(Obj("JudgeLine")));
 		Assert.Equal(life.LifeMax - 1, life.LifePoint);
 		Assert.Contains("st01_value03", SpriteNames("Value"));
 	}
 
 	[Fact]
-	public void WithThreeLivesLeftTheFinisherMarkTakesEveryMarkOnTheBar()
+	public void MarksLetPassCostLifeAndSlowTheGirlAndWithThreeLivesLeftTheFinisherMarkTakesEveryMarkOnTheBar()
 	{
 		StringWriter output = StartRun(0);
 		LifeBar life = Object.FindObjectOfType<LifeBar>();
@@ -66,7 +56,10 @@ public class RunTests
 		}
 		Assert.Equal(1, life.FinisherMode);
 		Assert.Equal(0, Field<int>(RunOf<RunMain>(), "m_scorePoint"));
-		Tap(OnScreen(Obj("LifeFont/light")));
+		Assert.True(output.ToString().Split("sound: se_tarai").Length - 1 >= life.LifeMax - 3);
+		Assert.Contains("sound: se_run_down", output.ToString());
+		Assert.DoesNotContain("sound: se_run_up", output.ToString());
+		PlayerRun.Tap(OnScreen(Obj("LifeFont/light")));
 		PlayFor(3f, false);
 		Assert.Equal(2, life.FinisherMode);
 		Assert.Contains("sound: vc_cut3", output.ToString());
@@ -100,20 +93,20 @@ public class RunTests
 	[Fact]
 	public void TheDemoPlaysByItselfAndGoesBack()
 	{
-		string output = Play(0, "RunDemo", "wait 12\nshow Finger\nwait 12\n");
+		string output = PlayerRun.FromMenu(0, "RunDemo", "wait 1\nwait 12\nshow Finger\nwait 12\nsave\n");
 		int demo = output.IndexOf("scene: RunDemo");
 		Assert.True(demo > 0);
 		Assert.Contains("Finger active", output);
 		Assert.Contains("sound: se_run_up", output);
 		Assert.Contains("sound: vc_cut3", output);
-		Assert.Contains("scene: RunMenu", output.Substring(demo));
+		Assert.Contains("scene: TestMenu", output.Substring(demo));
 		Assert.DoesNotContain("error", output);
 	}
 
 	[Fact]
 	public void InTheLevelModeOneMissEndsTheRun()
 	{
-		string output = Play(-1, "RunScene", START + "wait 15\nshow YesButton\n");
+		string output = PlayerRun.FromMenu(-1, "RunScene", "wait 1\n" + START + "wait 15\nshow YesButton\nsave\n");
 		Assert.Contains("sound: se_tarai", output);
 		Assert.Contains("sound: se_whistle", output);
 		Assert.Contains("YesButton active", output);
@@ -126,10 +119,9 @@ public class RunTests
 	#region the timing window (RhythmManager)
 
 	[Theory]
-	[InlineData(0f, 0, true, 0)]      // on the line: perfect
 	[InlineData(30f, 0, true, 1)]     // 30 px late: good
 	[InlineData(-60f, 0, false, 0)]   // 60 px early: no mark there
-	[InlineData(0f, 2, true, 0)]      // a vanished mark is still there to take
+	[InlineData(0f, 2, true, 0)]      // a vanished mark on the line: still there to take, perfect
 	[InlineData(0f, 1, false, 0)]     // a trap on the line: failure
 	public void ATouchTakesTheMarkOnlyNearTheLine(float fromLine, int type, bool taken, int successType)
 	{
@@ -181,23 +173,6 @@ public class RunTests
 	private const string START = "wait 2\ntap 568 320\nwait 0.5\nclick NoButton\nwait 4\n";
 
 	/// <summary>
-	/// Plays scene through the player as the menu starts it: the menu sets the difficulty (-1: level mode)
-	/// and goes there with MyNavigater (here "RunMenu", which goes on only once, so a back returns to it).
-	/// </summary>
-	private static string Play(int difficulty, string scene, string commands)
-	{
-		bool sent = false;
-		EngineHost.Scenes["RunMenu"] = () => {
-			if (!sent) {
-				sent = true;
-				GameDifficulty.NowDifficulty = difficulty;
-				MyNavigater.Instance.NextScene(scene);
-			}
-		};
-		return PlayerRun.Play("wait 1\n" + commands + "save\nquit\n", "RunMenu");
-	}
-
-	/// <summary>
 	/// RunScene at this difficulty (-1: level mode), reached as from the menu (through MyNavigater's fade) and
 	/// started as a new user does: a tap ends the title, No declines the demo.
 	/// </summary>
@@ -207,7 +182,7 @@ public class RunTests
 		GameDifficulty.NowDifficulty = difficulty;
 		MyNavigater.Instance.NextScene("RunScene");
 		EngineHost.RunFor(2f);
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 		Obj("NoButton").SendMessage("OnClick");
 		EngineHost.RunFor(4f);
 		return output;
@@ -219,7 +194,7 @@ public class RunTests
 		int frames = Mathf.RoundToInt(seconds / EngineHost.FrameStep);
 		for (int i = 0; i < frames; ++i) {
 			if (tapping && MarkArrives()) {
-				Tap(OnScreen(Obj("JudgeLine")));
+				PlayerRun.Tap(OnScreen(Obj("JudgeLine")));
 				++i;
 			} else {
 				EngineHost.Frame();
@@ -250,14 +225,6 @@ public class RunTests
 	{
 		Camera camera = Obj("CommonPanel").transform.parent.GetComponent<Camera>();
 		return camera.WorldToScreenPoint(obj.transform.position);
-	}
-
-	private static void Tap(Vector2 position)
-	{
-		int finger = EngineHost.TouchBegin(position);
-		EngineHost.Frame();
-		EngineHost.TouchEnd(finger);
-		EngineHost.Frame();
 	}
 
 	private static GameObject Obj(string path)

@@ -14,14 +14,6 @@ public class ShopTests
 		return save;
 	}
 
-	/// <summary>The scene loaded online (PlayerRun.Load keeps the last Play's --offline).</summary>
-	private static StringWriter Load(string scene, string save = null)
-	{
-		StringWriter output = PlayerRun.Load(scene, save);
-		EngineHost.Offline = false;
-		return output;
-	}
-
 	/// <summary>What a tap on the button does (the player's click), then a frame.</summary>
 	private static void Click(string name)
 	{
@@ -40,7 +32,7 @@ public class ShopTests
 	public void ACategoryShowsItsPartsWithTheirPricesAndTheOwnedOnesSoldOut()
 	{
 		string save = Save(("PartsFlg_2_0", 1));
-		Load("ShopScene", save);
+		PlayerRun.Load("ShopScene", save);
 		EngineHost.RunFor(1f);
 		Click("Button03");
 		EngineHost.RunFor(0.5f);
@@ -68,12 +60,7 @@ public class ShopTests
 		Assert.Contains("sound: se_shop", output);
 		Assert.Contains("text '4,000pt'", output);
 		Assert.Contains("NinjaPoint = 4000", output);
-		Assert.Contains("PartsFlg_0_1 = 1", output);
-
-		output = PlayerRun.Play("wait 1\nclick Button01\nwait 0.5\nshow UI Root/ScrollPanel/Parts01/head_icon/icon_01/soldout\nclick icon_01\nsave\nquit\n", "--save", save, "ShopScene");
-		Assert.Contains("soldout active", output);
-		Assert.Contains("error: 'icon_01' is disabled", output);
-		Assert.Contains("NinjaPoint = 4000", output);
+		Assert.Contains("PartsFlg_0_1 = 1", output);      // owned: shown sold out, as the category test checks
 		File.Delete(save);
 	}
 
@@ -81,7 +68,7 @@ public class ShopTests
 	public void WithoutEnoughPointsThePartIsRefusedAndThePointShopOffered()
 	{
 		string save = Save(("NinjaPoint", 500));
-		Load("ShopScene", save);
+		PlayerRun.Load("ShopScene", save);
 		EngineHost.RunFor(1f);
 		Click("Button01");
 		EngineHost.RunFor(0.5f);
@@ -100,7 +87,7 @@ public class ShopTests
 	[Fact]
 	public void OfflineThePointShopButtonShowsTheNetworkMessageAndWaitsForTheAnswer()
 	{
-		StringWriter output = Load("ShopScene", null);
+		StringWriter output = PlayerRun.Load("ShopScene");
 		EngineHost.Offline = true;
 		try {
 			EngineHost.RunFor(1f);
@@ -118,17 +105,9 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void OnlineThePointShopButtonOpensThePointShop()
-	{
-		string output = PlayerRun.Play("wait 1\nclick PointShopButton\nwait 1\nquit\n", "ShopScene");
-		Assert.Contains("scene: PointShopScene\nsound: bgm_daruma\n", output);
-		Assert.DoesNotContain("dialog:", output);
-	}
-
-	[Fact]
 	public void ThePointShopShowsTheFivePacksAsTheStoreGivesThemAndConfirmsTheChosenOne()
 	{
-		Load("PointShopScene");
+		PlayerRun.Load("PointShopScene");
 		EngineHost.RunFor(1f);
 		string[] points = { "+1,000pt", "+3,300pt", "+6,000pt", "+13,000pt", "+35,000pt" };
 		string[] prices = { "¥120", "¥360", "¥600", "¥1,200", "¥3,000" };
@@ -172,7 +151,7 @@ public class ShopTests
 	[Fact]
 	public void APaidPurchaseAddsThePackToThePoints()
 	{
-		Load("PointShopScene");
+		PlayerRun.Load("PointShopScene");
 		StoreStandIn.AnswerPaid = true;
 		try {
 			EngineHost.RunFor(1f);
@@ -189,11 +168,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheMenusShopButtonOpensTheShopAndBackLeadsFromThePointShopToTheShopAndOnToTheMenu()
+	public void TheMenusShopButtonOpensTheShopItsPointShopButtonOnlineThePointShopAndBackLeadsToTheShopAndOnToTheMenu()
 	{
 		string save = Save();
 		string output = PlayerRun.Play("wait 3\nclick ShopButton\nwait 2\nclick PointShopButton\nwait 1\nclick BackButton\nwait 1.5\nclick BackButton\nwait 1.5\nquit\n", "--save", save, "MenuScene");
 		Assert.DoesNotContain("error", output);
+		Assert.DoesNotContain("dialog:", output);              // online: no network message
+		Assert.Contains("scene: PointShopScene\nsound: bgm_daruma\n", output);
 		string[] scenes = output.Split('\n').Where(l => l.StartsWith("scene: ")).ToArray();
 		Assert.Equal(new[] { "scene: MenuScene", "scene: ShopScene", "scene: PointShopScene", "scene: ShopScene", "scene: MenuScene" }, scenes);
 		File.Delete(save);

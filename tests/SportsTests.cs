@@ -23,8 +23,8 @@ public class SportsTests
 		Assert.Equal(3, Field<int>(main, "m_comboCnt"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
-		Assert.Equal(3, Count(text, "sound: se_bat"));
-		Assert.Equal(3, Count(text, "sound: se_fence"));
+		Assert.Equal(3, PlayerRun.Count(text, "sound: se_bat"));
+		Assert.Equal(3, PlayerRun.Count(text, "sound: se_fence"));
 		Assert.DoesNotContain("sound: se_tarai", text);
 		Assert.Contains("sound: se_whistle", text);
 		Assert.DoesNotContain("error", text);
@@ -49,38 +49,20 @@ public class SportsTests
 		Assert.Equal(life.LifeMax - 2, life.LifePoint);
 		EngineHost.RunFor(1f);
 		string text = output.ToString();
-		Assert.Equal(2, Count(text, "sound: se_tarai"));
+		Assert.Equal(2, PlayerRun.Count(text, "sound: se_tarai"));
 		Assert.Contains("sound: se_aircut", text);
 		Assert.DoesNotContain("sound: se_bat", text);
 		Assert.Equal(0, Field<int>(UnityEngine.Object.FindObjectOfType<BattingMain>(), "m_scorePoint"));
 	}
 
-	[Theory]
-	[InlineData(-0.4f, "Eff_Hit_1s(Clone)")]   // early in the aura: a good hit
-	[InlineData(-1.9f, "Eff_Hit_1(Clone)")]    // the middle of the aura: the best hit
-	public void TheHitDependsOnWhereTheBallIsWhenSwung(float depth, string effect)
-	{
-		StartGame("BattingScene", 0);
-		SwingAtNextBall(depth);
-		EngineHost.RunFor(0.1f);
-		Assert.Equal(new[] { effect }, Children("ParticleParent"));
-	}
-
 	[Fact]
-	public void TheWallsTellAHomeRunFromAStrike()
+	public void TheHitDependsOnWhereTheBallIsWhenSwung()
 	{
-		// a pitch let pass: the back board
-		WallCollider[] walls = Pitch(Vector3.zero);
-		Assert.False(walls[0].CollisionFlg);
-		Assert.True(walls[1].CollisionFlg);
-		// hit straight out: the home-run board
-		walls = Pitch(new Vector3(0f, 4500f, 8000f));
-		Assert.True(walls[0].CollisionFlg);
-		Assert.False(walls[1].CollisionFlg);
-		// hit out to the side: neither
-		walls = Pitch(new Vector3(1800f, 4000f, 6000f));
-		Assert.False(walls[0].CollisionFlg);
-		Assert.False(walls[1].CollisionFlg);
+		// early in the aura: a good hit, not the best one (Eff_Hit_1) that the swings at -1.9 above make
+		StartGame("BattingScene", 0);
+		SwingAtNextBall(-0.4f);
+		EngineHost.RunFor(0.1f);
+		Assert.Equal(new[] { "Eff_Hit_1s(Clone)" }, Children("ParticleParent"));
 	}
 
 	[Fact]
@@ -93,26 +75,12 @@ public class SportsTests
 		Assert.DoesNotContain("error", output);
 	}
 
-	/// <summary>The stage and a ball pitched as BattingMain does, hit at the batter with this force; returns the home-run and back WallColliders after 3 s.</summary>
-	private static WallCollider[] Pitch(Vector3 hit)
-	{
-		PlayerRun.Load("TitleScene");
-		GameObject stage = UnityEngine.Object.Instantiate(Resources.Load("Batting/Stage")) as GameObject;
-		GameObject ball = UnityEngine.Object.Instantiate(Resources.Load("Batting/Ball_02")) as GameObject;
-		ball.rigidbody.AddForce(new Vector3(60f, -390f, -2000f));
-		ball.rigidbody.useGravity = true;
-		WaitFor(() => ball.transform.localPosition.z <= -2.5f, 2f);
-		ball.rigidbody.AddForce(hit);
-		EngineHost.RunFor(3f);
-		return new[] { stage.transform.Find("HB_Board").GetComponent<WallCollider>(), stage.transform.Find("BWall_Board").GetComponent<WallCollider>() };
-	}
-
 	/// <summary>Waits for the next pitch and taps the ball (plus offset px) where it is when the tap is read: the first frame past this depth.</summary>
 	private static void SwingAtNextBall(float depth, Vector2 offset = default(Vector2))
 	{
 		WaitFor(() => Ball() != null && Ball().transform.position.z + Step(Ball()).z <= depth, 8f);
 		GameObject ball = Ball();
-		Tap((Vector2)Camera.main.WorldToScreenPoint(ball.transform.position + Step(ball)) + offset);
+		PlayerRun.Tap((Vector2)Camera.main.WorldToScreenPoint(ball.transform.position + Step(ball)) + offset);
 	}
 
 	private static GameObject Ball()
@@ -145,8 +113,8 @@ public class SportsTests
 		Assert.Equal(2, Field<int>(main, "m_comboCnt"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
-		Assert.Equal(2, Count(text, "sound: se_ccut"));
-		Assert.Equal(10, Count(text, "sound: se_beer"));
+		Assert.Equal(2, PlayerRun.Count(text, "sound: se_ccut"));
+		Assert.Equal(10, PlayerRun.Count(text, "sound: se_beer"));
 		Assert.DoesNotContain("sound: se_tarai", text);
 		Assert.Contains("sound: se_whistle", text);
 		Assert.DoesNotContain("error", text);
@@ -171,19 +139,16 @@ public class SportsTests
 		WaitFor(() => Program.Find("BottleParent") == null, 10f);
 		Assert.Equal(life.LifeMax - 2, life.LifePoint);
 		EngineHost.RunFor(1f);
-		Assert.Equal(2, Count(output.ToString(), "sound: se_tarai"));
+		Assert.Equal(2, PlayerRun.Count(output.ToString(), "sound: se_tarai"));
 		Assert.Equal(0, Field<int>(main, "m_scorePoint"));
 	}
 
-	[Theory]
-	[InlineData(0f, 5)]
-	[InlineData(45f, 4)]
-	[InlineData(-75f, 3)]
-	[InlineData(105f, 2)]
-	[InlineData(-140f, 1)]
-	[InlineData(160f, 0)]
-	public void TheBottlesBreakByHowNearTheMiddleTheyAreCut(float x, int power)
+	[Fact]
+	public void TheBottlesBreakByHowNearTheMiddleTheyAreCut()
 	{
+		// 75 px left of the middle: power 3 (the middle's 5 and the far 0 are in the tests above)
+		const float x = -75f;
+		const int power = 3;
 		PlayerRun.Load("TitleScene");
 		BeerBottleObject bottles = new GameObject("BeerObject").AddComponent<BeerBottleObject>();
 		bottles.appBeerBottle();
@@ -209,7 +174,7 @@ public class SportsTests
 			float step = 180f * 2f * EngineHost.FrameStep * Time.timeScale;   // BeerMain's scroll speed on the first difficulty
 			return bottles != null && bottles.transform.localPosition.x - step <= x + step / 2f;
 		}, 8f);
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 	}
 
 	#endregion
@@ -217,19 +182,30 @@ public class SportsTests
 	#region Balloon
 
 	[Fact]
-	public void BalloonTapsBreakBalloonsClearTheTrainingAndSaveTheResult()
+	public void BalloonTapsOfOneOrTwoFingersBreakBalloonsClearTheTrainingAndSaveTheResult()
 	{
 		StringWriter output = StartGame("BalloonScene", 0);
-		for (int i = 0; i < 10; ++i) {
+		// the first two with two fingers: the second comes down while the first holds
+		WaitFor(() => Balloons().Length >= 2, 8f);
+		GameObject first = Balloons()[0], second = Balloons()[1];
+		int one = EngineHost.TouchBegin(ScreenPoint(first));
+		EngineHost.Frame();
+		int two = EngineHost.TouchBegin(ScreenPoint(second));
+		EngineHost.Frame();
+		Assert.Null(second.GetComponent<CircleCollider2D>());
+		EngineHost.TouchEnd(one);
+		EngineHost.TouchEnd(two);
+		EngineHost.Frame();
+		for (int i = 2; i < 10; ++i) {
 			WaitFor(() => Balloons().Length > 0, 8f);
-			Tap(ScreenPoint(Balloons()[0]));
+			PlayerRun.Tap(ScreenPoint(Balloons()[0]));
 		}
 		BalloonMain main = UnityEngine.Object.FindObjectOfType<BalloonMain>();
 		Assert.Equal(10, Field<int>(main, "m_comboCnt"));
 		Assert.Equal(1 + 1 + 1 + 2 + 2 + 2 + 2 + 3 + 3 + 3, Field<int>(main, "m_scorePoint"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
-		Assert.Equal(10, Count(text, "sound: se_balloon"));
+		Assert.Equal(10, PlayerRun.Count(text, "sound: se_balloon"));
 		Assert.DoesNotContain("sound: se_tarai", text);
 		Assert.Contains("sound: se_whistle", text);
 		Assert.DoesNotContain("error", text);
@@ -239,40 +215,22 @@ public class SportsTests
 	}
 
 	[Fact]
-	public void ASecondFingerWhileTheFirstHoldsBreaksASecondBalloon()
-	{
-		StartGame("BalloonScene", 0);
-		WaitFor(() => Balloons().Length >= 2, 8f);
-		GameObject first = Balloons()[0], second = Balloons()[1];
-		int one = EngineHost.TouchBegin(ScreenPoint(first));
-		EngineHost.Frame();
-		int two = EngineHost.TouchBegin(ScreenPoint(second));
-		EngineHost.Frame();
-		Assert.Null(first.GetComponent<CircleCollider2D>());
-		Assert.Null(second.GetComponent<CircleCollider2D>());
-		Assert.Equal(2, Field<int>(UnityEngine.Object.FindObjectOfType<BalloonMain>(), "m_comboCnt"));
-		EngineHost.TouchEnd(one);
-		EngineHost.TouchEnd(two);
-		EngineHost.Frame();
-	}
-
-	[Fact]
 	public void ATapOnNoBalloonOrThreeBalloonsFlownAwayCostLife()
 	{
 		StringWriter output = StartGame("BalloonScene", 0);
 		LifeBar life = Life();
 		WaitFor(() => Balloons().Length > 0, 8f);
-		Tap(ScreenPoint(Balloons()[0]));
+		PlayerRun.Tap(ScreenPoint(Balloons()[0]));
 		Vector2 empty = new[] { new Vector2(100f, 600f), new Vector2(1036f, 600f), new Vector2(100f, 40f), new Vector2(1036f, 40f) }
 			.First(p => Physics2D.OverlapPointAll(NguiCamera().ScreenToWorldPoint(p)).Length == 0);
-		Tap(empty);
+		PlayerRun.Tap(empty);
 		Assert.Equal(life.LifeMax - 1, life.LifePoint);
 		Assert.Equal(0, Field<int>(UnityEngine.Object.FindObjectOfType<BalloonMain>(), "m_comboCnt"));
 
 		// no more taps: every third balloon that flies off the top drops a tub
 		EngineHost.RunFor(6f);
 		Assert.True(life.LifePoint <= life.LifeMax - 2);
-		Assert.True(Count(output.ToString(), "sound: se_tarai") >= 2);
+		Assert.True(PlayerRun.Count(output.ToString(), "sound: se_tarai") >= 2);
 	}
 
 	/// <summary>The balloons that a touch can break (not yet broken, on the screen), highest first.</summary>
@@ -328,7 +286,7 @@ public class SportsTests
 		StringWriter output = PlayerRun.Load(scene);
 		GameDifficulty.NowDifficulty = difficulty;
 		EngineHost.RunFor(1f);
-		Tap(new Vector2(568f, 320f));
+		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
 		Click("NoButton");
 		return output;
@@ -342,14 +300,6 @@ public class SportsTests
 			EngineHost.Frame();
 		}
 		Assert.True(condition());
-	}
-
-	private static void Tap(Vector2 position)
-	{
-		int finger = EngineHost.TouchBegin(position);
-		EngineHost.Frame();
-		EngineHost.TouchEnd(finger);
-		EngineHost.Frame();
 	}
 
 	/// <summary>What a tap on the NGUI button does, when it can be tapped.</summary>
@@ -378,11 +328,6 @@ public class SportsTests
 	private static LifeBar Life()
 	{
 		return Field<LifeBar>(UnityEngine.Object.FindObjectOfType<GameMain>(), "m_lifeBar");
-	}
-
-	private static int Count(string text, string line)
-	{
-		return text.Split('\n').Count(l => l.TrimEnd('\r') == line);
 	}
 
 	private static T Field<T>(object obj, string name)

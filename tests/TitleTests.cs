@@ -24,8 +24,8 @@ public class TitleTests
 
 	[Theory]
 	[InlineData(700, 300, 0)]
-	[InlineData(620, 410, 1)]
-	[InlineData(530, 310, -1)]
+	[InlineData(620, 190, 7)]     // below the start: a negative angle, turned round
+	[InlineData(530, 310, -1)]    // too short for a swipe
 	public void ASwipeIsJudgedWhenTheFingerLiftsByItsDirection(float x, float y, int direction)
 	{
 		PlayerRun.Load("TitleScene");

@@ -32,7 +32,7 @@ public class BloodObject : SpriteObject {
 		float posX = BLOOD_X;
 		for(int i=0 ; i<power ; i++){
 			GameObject blood = new GameObject();
-			UISprite bSprite = createObjectSprite(blood,"Blood"+(i+1),"st06_blood",7);
+			createObjectSprite(blood,"Blood"+(i+1),"st06_blood",7);
 			blood.transform.parent = m_bloodParent.transform;
 			blood.transform.localPosition = new Vector3(posX,BLOOD_Y,0.0f);
 			blood.transform.localScale = Vector3.zero;

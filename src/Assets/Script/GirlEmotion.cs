@@ -13,7 +13,7 @@ public class GirlEmotion : MonoBehaviour {
 
 	private GameObject[] m_emotionObject;
 	private IEnumerator m_emotionWork;
-	private int m_emotionNo = -1;
+	private int m_emotionNo;
 
 	private void Awake() {
 		m_emotionObject = new GameObject[EMOTION_MAX];
@@ -65,6 +65,5 @@ public class GirlEmotion : MonoBehaviour {
 		obj.particleSystem.Stop();
 		obj.SetActive(false);
 		m_emotionWork = null;
-		m_emotionNo = -1;
 	}
 }

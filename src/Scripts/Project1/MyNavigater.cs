@@ -20,7 +20,6 @@ public class MyNavigater : MonoBehaviour
 	private List<string> m_sceneHistory = new List<string>();		// 戻る先のシーン名（古い順）
 	private string m_nextScene;										// 読み込むシーン名
 	private int m_fadeMode = FADE_NONE;								// フェードの状態
-	private bool m_fadeFlg;											// フェード中フラグ
 	private FadeObject m_fadeObject;								// フェード
 	private GameObject m_loadView;									// 読み込み中表示
 	private GameObject m_loadCover;									// 読み込み中の暗幕
@@ -58,7 +57,6 @@ public class MyNavigater : MonoBehaviour
 					Destroy(m_fadeObject.gameObject);
 					m_fadeObject = null;
 					m_fadeMode = FADE_NONE;
-					m_fadeFlg = false;
 				}
 				break;
 			default:
@@ -73,7 +71,7 @@ public class MyNavigater : MonoBehaviour
 	//================================================
 	public void NextScene(string sceneName)
 	{
-		if (m_fadeFlg) return;
+		if (FadeFlg) return;
 		m_sceneHistory.Add(Application.loadedLevelName);
 		startFade(sceneName);
 	}
@@ -83,12 +81,8 @@ public class MyNavigater : MonoBehaviour
 	//================================================
 	public void BackScene(int backNum)
 	{
-		if (m_fadeFlg) return;
+		if (FadeFlg) return;
 		int index = m_sceneHistory.Count - 1 - backNum;
-		if (index < 0) {
-			Debug.LogWarning("MyNavigater: no scene to go back to");
-			return;
-		}
 		string sceneName = m_sceneHistory[index];
 		m_sceneHistory.RemoveRange(index, m_sceneHistory.Count - index);
 		startFade(sceneName);
@@ -99,7 +93,7 @@ public class MyNavigater : MonoBehaviour
 	//================================================
 	public void ReloadScene()
 	{
-		if (m_fadeFlg) return;
+		if (FadeFlg) return;
 		startFade(Application.loadedLevelName);
 	}
 
@@ -142,9 +136,7 @@ public class MyNavigater : MonoBehaviour
 	//================================================
 	public void banishLoadView()
 	{
-		if (m_loadView != null) {
-			m_loadView.SetActive(false);
-		}
+		m_loadView.SetActive(false);
 	}
 
 	//================================================
@@ -165,7 +157,6 @@ public class MyNavigater : MonoBehaviour
 		m_fadeObject.startFade(FADE_TIME, FADE_WAIT);
 
 		m_fadeMode = FADE_OUT;
-		m_fadeFlg = true;
 	}
 
 	#endregion
@@ -174,7 +165,7 @@ public class MyNavigater : MonoBehaviour
 
 	// フェード中フラグ
 	public bool FadeFlg {
-		get { return m_fadeFlg; }
+		get { return m_fadeMode != FADE_NONE; }
 	}
 
 	// 戻れるシーンの数（タイトル0、メニュー1、ショップ2…）

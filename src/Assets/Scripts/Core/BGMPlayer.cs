@@ -54,7 +54,7 @@ public class BGMPlayer {
 	/// 一時停止から再開
 	/// </summary>
 	public void playBGM() {
-		if (m_source == null || m_state != STATE_PAUSE) {
+		if (m_state != STATE_PAUSE) {
 			return;
 		}
 		m_source.Play();
@@ -65,9 +65,6 @@ public class BGMPlayer {
 	/// 頭から再生（fadeTime秒でフェードイン）
 	/// </summary>
 	public void playBGM(float fadeTime) {
-		if (m_source == null) {
-			return;
-		}
 		m_fadeOutFlg = false;
 		m_fadeTime = fadeTime;
 		if (fadeTime > 0f) {
@@ -85,7 +82,7 @@ public class BGMPlayer {
 	/// 一時停止
 	/// </summary>
 	public void pauseBGM() {
-		if (m_source == null || m_state == STATE_NONE || m_state == STATE_PAUSE) {
+		if (m_state == STATE_NONE || m_state == STATE_PAUSE) {
 			return;
 		}
 		m_source.Pause();
@@ -97,13 +94,10 @@ public class BGMPlayer {
 	/// </summary>
 	public void stopBGM(float fadeTime) {
 		m_fadeOutFlg = true;
-		if (m_source == null) {
-			return;
-		}
 		if (fadeTime > 0f && (m_state == STATE_FADE_IN || m_state == STATE_PLAY)) {
 			m_fadeTime = fadeTime;
 			m_state = STATE_FADE_OUT;
-		} else {
+		} else if (m_state != STATE_NONE) {
 			m_source.Stop();
 			m_state = STATE_NONE;
 		}
@@ -150,9 +144,6 @@ public class BGMPlayer {
 		if (m_bgmPlayerObj != null) {
 			GameObject.Destroy(m_bgmPlayerObj);
 		}
-		m_bgmPlayerObj = null;
-		m_source = null;
-		m_state = STATE_NONE;
 	}
 
 	// 音量の反映

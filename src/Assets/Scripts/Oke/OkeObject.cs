@@ -77,12 +77,10 @@ public class OkeObject : SpriteObject
 	/// </summary>
 	public void appOke( int okeNum )
 	{
-		if( m_okeParent == null ){
-			m_okeParent = new GameObject( "Okes" );
-			m_okeParent.transform.parent = gameObject.transform;
-			m_okeParent.transform.localPosition = Vector3.zero;
-			m_okeParent.transform.localScale = Vector3.one;
-		}
+		m_okeParent = new GameObject( "Okes" );
+		m_okeParent.transform.parent = gameObject.transform;
+		m_okeParent.transform.localPosition = Vector3.zero;
+		m_okeParent.transform.localScale = Vector3.one;
 
 		m_okeNum = okeNum;
 		while( m_okeList.Count < VIEW_NUM && m_okeList.Count < m_okeNum ){

@@ -88,10 +88,6 @@ public class NinjaPointManager : MonoBehaviour {
 	public void addPoint(int point, bool purchase)
 	{
 		m_nowPoint += point;
-		if (m_nowPoint < 0)
-		{
-			m_nowPoint = 0;
-		}
 		PlayerPrefs.SetInt(KEY_NINJA_POINT, m_nowPoint);
 		PlayerPrefs.Save();
 

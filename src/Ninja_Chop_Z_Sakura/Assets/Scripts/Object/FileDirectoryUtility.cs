@@ -10,9 +10,7 @@ public class FileDirectoryUtility {
 	/// フォルダが無ければ作る
 	/// </summary>
 	public void SafeCreateDirectory(string path) {
-		if (!Directory.Exists(path)) {
-			Directory.CreateDirectory(path);
-		}
+		Directory.CreateDirectory(path);
 	}
 
 	/// <summary>

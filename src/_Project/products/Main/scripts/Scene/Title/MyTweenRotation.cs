@@ -17,7 +17,6 @@ public class MyTweenRotation : MonoBehaviour {
 	/// </summary>
 	void Start() {
 		m_from = transform.localRotation.eulerAngles;
-		m_time = 0f;
 	}
 
 	/// <summary>
@@ -26,7 +25,7 @@ public class MyTweenRotation : MonoBehaviour {
 	void Update() {
 		m_time += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 
-		float rate = (duration > 0f) ? m_time / duration : 1f;
+		float rate = m_time / duration;
 		if (rate >= 1f) {
 			// 終了
 			transform.localRotation = Quaternion.Euler(to);

@@ -131,7 +131,7 @@ public static class TouchInput {
 		}
 		m_tapStart = pos;
 		float interval = Time.time - m_lastTapTime;
-		if (m_lastTapTime >= 0f && interval > 0f && interval <= DOUBLE_TAP_TIME && getDirection(pos - m_lastTapPos) == -1) {
+		if (interval > 0f && interval <= DOUBLE_TAP_TIME && getDirection(pos - m_lastTapPos) == -1) {
 			m_lastTapTime = -1f;
 			m_doubleTapFlg = true;
 			return true;
