@@ -86,7 +86,7 @@ public class BuildTests
 		EngineHost.RunFor(0.5f);
 		PlayerRun.Tap(new Vector2(568f, 320f));   // skips the opening
 		EngineHost.RunFor(0.5f);
-		Click("YesButton");
+		PlayerRun.Click("YesButton");
 		EngineHost.RunFor(16f);
 		string text = output.ToString();
 		string demo = text.Substring(text.IndexOf("scene: BuildDemo"));
@@ -144,7 +144,7 @@ public class BuildTests
 		EngineHost.RunFor(0.5f);
 		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
-		Click("YesButton");
+		PlayerRun.Click("YesButton");
 		EngineHost.RunFor(27f);
 		string text = output.ToString();
 		string demo = text.Substring(text.IndexOf("scene: ZombieDemo"));
@@ -220,15 +220,9 @@ public class BuildTests
 		EngineHost.RunFor(0.5f);
 		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
-		Click("NoButton");
+		PlayerRun.Click("NoButton");
 		EngineHost.RunFor(4.5f);
 		return output;
-	}
-
-	private static void Click(string name)
-	{
-		Program.Find(name).SendMessage("OnClick");
-		EngineHost.Frame();
 	}
 
 	/// <summary>A swipe of 150 pixels in a direction (0 right, counter-clockwise by 45 degrees), then a few frames.</summary>

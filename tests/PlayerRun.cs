@@ -51,6 +51,30 @@ public static class PlayerRun
 		EngineHost.Frame();
 	}
 
+	/// <summary>A click on the button as the player's `click` gives it: only when a tap could reach it.</summary>
+	public static void Click(string name)
+	{
+		GameObject button = Program.Find(name);
+		Assert.True(button != null && button.activeInHierarchy, name + " is not there to click");
+		Collider collider = button.GetComponent<Collider>();
+		UIButton uiButton = button.GetComponent<UIButton>();
+		Assert.True(collider != null && collider.enabled && (uiButton == null || uiButton.isEnabled), name + " is disabled");
+		button.SendMessage("OnClick");
+		EngineHost.Frame();
+	}
+
+	/// <summary>A field of obj by name, public or private, declared on its class or a base class.</summary>
+	public static T Field<T>(object obj, string name)
+	{
+		for (Type type = obj.GetType(); type != null; type = type.BaseType) {
+			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (field != null) {
+				return (T)field.GetValue(obj);
+			}
+		}
+		throw new MissingFieldException(obj.GetType().Name, name);
+	}
+
 	/// <summary>How many printed lines are this line.</summary>
 	public static int Count(string output, string line)
 	{

@@ -21,7 +21,7 @@ public class RunTests
 		Assert.True(Obj("Competitor").transform.localPosition.x < -100f);
 		Assert.True(Obj("DistanceGauge/Girl").transform.localPosition.x > Obj("DistanceGauge/Rival").transform.localPosition.x);
 		Assert.True(Obj("DashSlider(Clone)/Gauge").GetComponent<UISprite>().fillAmount > 0.8f);
-		Assert.True(Field<int>(RunOf<RunMain>(), "m_scorePoint") > 5);
+		Assert.True(PlayerRun.Field<int>(RunOf<RunMain>(), "m_scorePoint") > 5);
 
 		PlayFor(15f, true);
 		string text = output.ToString();
@@ -38,7 +38,7 @@ public class RunTests
 	{
 		StartRun(0);
 		PlayFor(0.5f, false);
-		Assert.True(Field<bool>(RunOf<RunMain>(), "m_startFlg"));
+		Assert.True(PlayerRun.Field<bool>(RunOf<RunMain>(), "m_startFlg"));
 		LifeBar life = Object.FindObjectOfType<LifeBar>();
 		Assert.Equal(life.LifeMax, life.LifePoint);
 		PlayerRun.Tap(OnScreen(Obj("JudgeLine")));
@@ -55,7 +55,7 @@ public class RunTests
 			PlayFor(0.5f, false);
 		}
 		Assert.Equal(1, life.FinisherMode);
-		Assert.Equal(0, Field<int>(RunOf<RunMain>(), "m_scorePoint"));
+		Assert.Equal(0, PlayerRun.Field<int>(RunOf<RunMain>(), "m_scorePoint"));
 		Assert.True(output.ToString().Split("sound: se_tarai").Length - 1 >= life.LifeMax - 3);
 		Assert.Contains("sound: se_run_down", output.ToString());
 		Assert.DoesNotContain("sound: se_run_up", output.ToString());
@@ -63,7 +63,7 @@ public class RunTests
 		PlayFor(3f, false);
 		Assert.Equal(2, life.FinisherMode);
 		Assert.Contains("sound: vc_cut3", output.ToString());
-		Assert.True(Field<int>(RunOf<RunMain>(), "m_scorePoint") > 0);
+		Assert.True(PlayerRun.Field<int>(RunOf<RunMain>(), "m_scorePoint") > 0);
 	}
 
 	[Fact]
@@ -82,9 +82,9 @@ public class RunTests
 		PlayFor(4f, false);
 		Assert.Equal(2, output.ToString().Split("scene: RunScene").Length - 1);
 		RunMain main = RunOf<RunMain>();
-		Assert.Equal(1, Field<int>(main, "m_level"));
-		Assert.Equal(score, Field<int>(main, "m_scorePoint"));
-		Assert.Equal(combo, Field<int>(main, "m_comboCnt"));
+		Assert.Equal(1, PlayerRun.Field<int>(main, "m_level"));
+		Assert.Equal(score, PlayerRun.Field<int>(main, "m_scorePoint"));
+		Assert.Equal(combo, PlayerRun.Field<int>(main, "m_comboCnt"));
 		Assert.Equal(life, Object.FindObjectOfType<LifeBar>().LifePoint);
 		Assert.Equal(205f, Object.FindObjectOfType<RhythmManager>().SpeedLevel);
 		Assert.False(RunTraining.RunLevelFlg);
@@ -246,17 +246,6 @@ public class RunTests
 	private static T RunOf<T>() where T : GameMain
 	{
 		return Object.FindObjectOfType<T>();
-	}
-
-	private static T Field<T>(object obj, string name)
-	{
-		for (System.Type type = obj.GetType(); type != null; type = type.BaseType) {
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			if (field != null) {
-				return (T)field.GetValue(obj);
-			}
-		}
-		throw new System.MissingFieldException(obj.GetType().Name, name);
 	}
 
 	#endregion

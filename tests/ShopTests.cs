@@ -14,15 +14,6 @@ public class ShopTests
 		return save;
 	}
 
-	/// <summary>What a tap on the button does (the player's click), then a frame.</summary>
-	private static void Click(string name)
-	{
-		GameObject button = Program.Find(name);
-		Assert.True(button != null && button.activeInHierarchy, name + " is not there to click");
-		button.SendMessage("OnClick");
-		EngineHost.Frame();
-	}
-
 	private static string Label(string name)
 	{
 		return Program.Find(name).GetComponent<UILabel>().text;
@@ -34,7 +25,7 @@ public class ShopTests
 		string save = Save(("PartsFlg_2_0", 1));
 		PlayerRun.Load("ShopScene", save);
 		EngineHost.RunFor(1f);
-		Click("Button03");
+		PlayerRun.Click("Button03");
 		EngineHost.RunFor(0.5f);
 
 		Transform icons = Program.Find("body_icon").transform;
@@ -70,13 +61,13 @@ public class ShopTests
 		string save = Save(("NinjaPoint", 500));
 		PlayerRun.Load("ShopScene", save);
 		EngineHost.RunFor(1f);
-		Click("Button01");
+		PlayerRun.Click("Button01");
 		EngineHost.RunFor(0.5f);
-		Click("icon_01");
+		PlayerRun.Click("icon_01");
 		EngineHost.RunFor(0.5f);
 		Assert.True(Program.Find("PointNotice").activeInHierarchy);
 		Assert.Equal("br_go", Program.Find("YesButton").GetComponent<UISprite>().spriteName);
-		Click("NoButton");
+		PlayerRun.Click("NoButton");
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(500, NinjaPointManager.Instance.NowPoint);
 		Assert.Equal(0, SaveData.loadPartsFlg(0, 1));
@@ -91,7 +82,7 @@ public class ShopTests
 		EngineHost.Offline = true;
 		try {
 			EngineHost.RunFor(1f);
-			Click("PointShopButton");
+			PlayerRun.Click("PointShopButton");
 			EngineHost.RunFor(1f);
 			// the message of the system language (Japanese unless PLAYER_LANGUAGE=English) and the button of a submit dialog
 			Assert.Contains("dialog: ネットワークに接続できません。\n接続を確かめてから、もう一度お試しください。 [OK]\n", output.ToString());
@@ -116,7 +107,7 @@ public class ShopTests
 			Assert.Equal(points[i], Label(pack + "/point_label"));
 			Assert.Equal(prices[i], Label(pack + "/price_label"));
 		}
-		Click("PackButton03");
+		PlayerRun.Click("PackButton03");
 		EngineHost.RunFor(0.5f);
 		Assert.True(Program.Find("SelectObject").activeSelf);
 		Assert.Equal("忍ポイント6,000pt", Label("DescLabel"));
@@ -155,9 +146,9 @@ public class ShopTests
 		StoreStandIn.AnswerPaid = true;
 		try {
 			EngineHost.RunFor(1f);
-			Click("PackButton02");
+			PlayerRun.Click("PackButton02");
 			EngineHost.RunFor(0.5f);
-			Click("YesButton");
+			PlayerRun.Click("YesButton");
 			EngineHost.RunFor(0.5f);
 		} finally {
 			StoreStandIn.AnswerPaid = false;

@@ -19,8 +19,8 @@ public class SportsTests
 			WaitFor(() => Ball() == null, 3f);
 		}
 		BattingMain main = UnityEngine.Object.FindObjectOfType<BattingMain>();
-		Assert.Equal(12 + 14 + 16, Field<int>(main, "m_scorePoint"));
-		Assert.Equal(3, Field<int>(main, "m_comboCnt"));
+		Assert.Equal(12 + 14 + 16, PlayerRun.Field<int>(main, "m_scorePoint"));
+		Assert.Equal(3, PlayerRun.Field<int>(main, "m_comboCnt"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
 		Assert.Equal(3, PlayerRun.Count(text, "sound: se_bat"));
@@ -52,7 +52,7 @@ public class SportsTests
 		Assert.Equal(2, PlayerRun.Count(text, "sound: se_tarai"));
 		Assert.Contains("sound: se_aircut", text);
 		Assert.DoesNotContain("sound: se_bat", text);
-		Assert.Equal(0, Field<int>(UnityEngine.Object.FindObjectOfType<BattingMain>(), "m_scorePoint"));
+		Assert.Equal(0, PlayerRun.Field<int>(UnityEngine.Object.FindObjectOfType<BattingMain>(), "m_scorePoint"));
 	}
 
 	[Fact]
@@ -107,10 +107,10 @@ public class SportsTests
 		WaitFor(() => Program.Find("BottleParent") == null, 6f);
 		CutWhenBottlesAt(0f);
 		BeerMain main = UnityEngine.Object.FindObjectOfType<BeerMain>();
-		Assert.Equal(5, Field<int>(main, "m_power"));
+		Assert.Equal(5, PlayerRun.Field<int>(main, "m_power"));
 		EngineHost.RunFor(1.5f);   // the finisher camera's two shots stop the game for a second
-		Assert.Equal(25 + 28, Field<int>(main, "m_scorePoint"));
-		Assert.Equal(2, Field<int>(main, "m_comboCnt"));
+		Assert.Equal(25 + 28, PlayerRun.Field<int>(main, "m_scorePoint"));
+		Assert.Equal(2, PlayerRun.Field<int>(main, "m_comboCnt"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
 		Assert.Equal(2, PlayerRun.Count(text, "sound: se_ccut"));
@@ -130,7 +130,7 @@ public class SportsTests
 		LifeBar life = Life();
 		CutWhenBottlesAt(300f);
 		BeerMain main = UnityEngine.Object.FindObjectOfType<BeerMain>();
-		Assert.Equal(0, Field<int>(main, "m_power"));
+		Assert.Equal(0, PlayerRun.Field<int>(main, "m_power"));
 		EngineHost.RunFor(1.2f);
 		Assert.Equal(life.LifeMax - 1, life.LifePoint);
 		WaitFor(() => Program.Find("BottleParent") == null, 6f);
@@ -140,7 +140,7 @@ public class SportsTests
 		Assert.Equal(life.LifeMax - 2, life.LifePoint);
 		EngineHost.RunFor(1f);
 		Assert.Equal(2, PlayerRun.Count(output.ToString(), "sound: se_tarai"));
-		Assert.Equal(0, Field<int>(main, "m_scorePoint"));
+		Assert.Equal(0, PlayerRun.Field<int>(main, "m_scorePoint"));
 	}
 
 	[Fact]
@@ -201,8 +201,8 @@ public class SportsTests
 			PlayerRun.Tap(ScreenPoint(Balloons()[0]));
 		}
 		BalloonMain main = UnityEngine.Object.FindObjectOfType<BalloonMain>();
-		Assert.Equal(10, Field<int>(main, "m_comboCnt"));
-		Assert.Equal(1 + 1 + 1 + 2 + 2 + 2 + 2 + 3 + 3 + 3, Field<int>(main, "m_scorePoint"));
+		Assert.Equal(10, PlayerRun.Field<int>(main, "m_comboCnt"));
+		Assert.Equal(1 + 1 + 1 + 2 + 2 + 2 + 2 + 3 + 3 + 3, PlayerRun.Field<int>(main, "m_scorePoint"));
 		EngineHost.RunFor(8f);
 		string text = output.ToString();
 		Assert.Equal(10, PlayerRun.Count(text, "sound: se_balloon"));
@@ -225,7 +225,7 @@ public class SportsTests
 			.First(p => Physics2D.OverlapPointAll(NguiCamera().ScreenToWorldPoint(p)).Length == 0);
 		PlayerRun.Tap(empty);
 		Assert.Equal(life.LifeMax - 1, life.LifePoint);
-		Assert.Equal(0, Field<int>(UnityEngine.Object.FindObjectOfType<BalloonMain>(), "m_comboCnt"));
+		Assert.Equal(0, PlayerRun.Field<int>(UnityEngine.Object.FindObjectOfType<BalloonMain>(), "m_comboCnt"));
 
 		// no more taps: every third balloon that flies off the top drops a tub
 		EngineHost.RunFor(6f);
@@ -288,7 +288,7 @@ public class SportsTests
 		EngineHost.RunFor(1f);
 		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);
-		Click("NoButton");
+		PlayerRun.Click("NoButton");
 		return output;
 	}
 
@@ -300,15 +300,6 @@ public class SportsTests
 			EngineHost.Frame();
 		}
 		Assert.True(condition());
-	}
-
-	/// <summary>What a tap on the NGUI button does, when it can be tapped.</summary>
-	private static void Click(string name)
-	{
-		GameObject button = Obj(name);
-		Assert.True(button.activeInHierarchy && button.GetComponent<UIButton>().isEnabled);
-		button.SendMessage("OnClick");
-		EngineHost.Frame();
 	}
 
 	private static GameObject Obj(string name)
@@ -327,18 +318,7 @@ public class SportsTests
 	/// <summary>The game's life bar (inactive until the game starts).</summary>
 	private static LifeBar Life()
 	{
-		return Field<LifeBar>(UnityEngine.Object.FindObjectOfType<GameMain>(), "m_lifeBar");
-	}
-
-	private static T Field<T>(object obj, string name)
-	{
-		for (Type type = obj.GetType(); type != null; type = type.BaseType) {
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			if (field != null) {
-				return (T)field.GetValue(obj);
-			}
-		}
-		throw new MissingFieldException(obj.GetType().Name, name);
+		return PlayerRun.Field<LifeBar>(UnityEngine.Object.FindObjectOfType<GameMain>(), "m_lifeBar");
 	}
 
 	#endregion
