@@ -40,8 +40,13 @@ public static class Program
 		Scenes.Register();
 		Prefabs.Register();
 		EngineHost.Reset(seed);
-		if (!EngineHost.LoadScene(scene)) {
-			return 1;
+		if (scene == "TitleScene" || !EngineHost.Scenes.ContainsKey(scene)) {
+			if (!EngineHost.LoadScene(scene)) {
+				return 1;
+			}
+		} else {
+			// Any other scene is entered as the game enters one: through MyNavigater's fade, in the first frames.
+			MyNavigater.Instance.NextScene(scene);
 		}
 
 		var fingers = new List<int>();

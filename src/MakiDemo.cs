@@ -31,6 +31,7 @@ public class MakiDemo : GameMain {
     private bool[] m_demoSwitch;
 
     public override void Start() {
+        m_demoFlg = true;
         base.Start();
 
 
@@ -81,7 +82,6 @@ public class MakiDemo : GameMain {
         m_bgmName = "Balloon_BGM";
 
         // デモフラグ
-        m_demoFlg = true;
         m_demoSwitch = new bool[DEMO_NUM];
         for (int i = 0; i < 20; i++) {
             m_demoSwitch[i] = false;

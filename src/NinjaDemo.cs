@@ -57,6 +57,7 @@ public class NinjaDemo : GameMain {
     private bool[] m_demoSwitch;
 
     public override void Start() {
+        m_demoFlg = true;
         base.Start();
 
         // 最大カウント設定
@@ -115,7 +116,6 @@ public class NinjaDemo : GameMain {
         m_bgmName = "Title_BGM";
 
         // デモフラグ
-        m_demoFlg = true;
 		m_demoSwitch = new bool[DEMO_NUM];
 		for(int i = 0; i < DEMO_NUM; i++) {
 			m_demoSwitch[i] = false;

@@ -24,7 +24,7 @@ public class ChopTests
 		Assert.Contains("ReviewTraining_0_0 = 3", output);
 		Assert.Contains("TrainingCount = 1", output);
 		Assert.Contains("NinjaPoint = 703", output);         // score 50 + 53, clear 1 x 200 x 3 stars
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));     // the end goes back
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));     // the end goes back
 	}
 
 	[Fact]
@@ -44,7 +44,7 @@ public class ChopTests
 		Assert.DoesNotContain("ClearTraining_0", output);
 		Assert.DoesNotContain("TrainingCount", output);
 		Assert.Equal(2, PlayerRun.Count(output, "scene: ChopScene"));     // retry reloads the training
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));      // then its back button, yes: back
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));      // then its back button, yes: back
 	}
 
 	[Fact]
@@ -58,7 +58,7 @@ public class ChopTests
 		Assert.Contains("sound: se_op01", output);              // a new record
 		Assert.Contains("TrainingRecord_0 = 1", output);
 		Assert.DoesNotContain("ClearTraining_0", output);
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));      // no retry: back to the scene before
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));      // no retry: back to the scene before
 	}
 
 	[Fact]

@@ -55,7 +55,7 @@ public class NinjutsuTests
 		Assert.Contains("ClearTraining_8 = 1", output);
 		Assert.Contains("ReviewTraining_8_0 = 3", output);
 		Assert.Contains("TrainingCount = 1", output);
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));
 	}
 
 	[Fact]
@@ -108,7 +108,7 @@ public class NinjutsuTests
 		Assert.Contains("NinjaPoint = 607", output);
 		Assert.Contains("ClearTraining_2 = 1", output);
 		Assert.Contains("ReviewTraining_2_0 = 3", output);
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));
 	}
 
 	[Fact]
@@ -205,7 +205,7 @@ public class NinjutsuTests
 	public void ATouchEndsADemo()
 	{
 		string output = PlayerRun.FromMenu(-1, "NinjaDemo", "wait 1\nwait 2\ntap 568 320\nwait 1\nsave\n");
-		Assert.Equal(2, PlayerRun.Count(output, "scene: TestMenu"));
+		Assert.Equal(1, PlayerRun.Count(output, "scene: TitleScene"));
 		Assert.DoesNotContain("sound: se_ncut_03", output);
 	}
 

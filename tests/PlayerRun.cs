@@ -19,27 +19,25 @@ public static class PlayerRun
 	/// <summary>The same, with the commands read from input as the player reads them.</summary>
 	public static string Play(TextReader input, params string[] args)
 	{
-		FreshStatics();
-		var output = new StringWriter();
-		Program.Run(args, input, output);
-		return output.ToString();
+		return Run(-1, input, args);
 	}
 
 	/// <summary>
-	/// Plays scene as the menu starts it: the menu sets the difficulty (-1: level mode) and goes there with
-	/// MyNavigater, so the training's back returns to it (here "TestMenu", which goes on only once).
+	/// Plays scene as the menu starts it: the menu sets the difficulty (-1: level mode), then the player enters
+	/// the scene through MyNavigater as the menu does (back leads to the title).
 	/// </summary>
 	public static string FromMenu(int difficulty, string scene, string commands)
 	{
-		bool sent = false;
-		EngineHost.Scenes["TestMenu"] = () => {
-			if (!sent) {
-				sent = true;
-				GameDifficulty.NowDifficulty = difficulty;
-				MyNavigater.Instance.NextScene(scene);
-			}
-		};
-		return Play(commands + "quit\n", "TestMenu");
+		return Run(difficulty, new StringReader(commands + "quit\n"), scene);
+	}
+
+	private static string Run(int difficulty, TextReader input, params string[] args)
+	{
+		FreshStatics();
+		GameDifficulty.NowDifficulty = difficulty;
+		var output = new StringWriter();
+		Program.Run(args, input, output);
+		return output.ToString();
 	}
 
 	/// <summary>A touch at this screen point: down one frame, up the next.</summary>

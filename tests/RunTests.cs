@@ -95,11 +95,11 @@ public class RunTests
 	{
 		string output = PlayerRun.FromMenu(0, "RunDemo", "wait 1\nwait 12\nshow Finger\nwait 12\nsave\n");
 		int demo = output.IndexOf("scene: RunDemo");
-		Assert.True(demo > 0);
+		Assert.True(demo >= 0);
 		Assert.Contains("Finger active", output);
 		Assert.Contains("sound: se_run_up", output);
 		Assert.Contains("sound: vc_cut3", output);
-		Assert.Contains("scene: TestMenu", output.Substring(demo));
+		Assert.Contains("scene: TitleScene", output.Substring(demo));
 		Assert.DoesNotContain("error", output);
 	}
 

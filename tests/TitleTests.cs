@@ -59,6 +59,24 @@ public class TitleTests
 		Assert.Equal(3, output.ToString().Split("scene: TitleScene").Length - 1);
 	}
 
+	[Theory]
+	[InlineData("MakiDemo")]
+	[InlineData("NinjaDemo")]
+	[InlineData("BalloonDemo")]
+	[InlineData("BeerDemo")]
+	[InlineData("RunDemo")]
+	[InlineData("BattingDemo")]
+	[InlineData("BuildDemo")]
+	[InlineData("OkeDemo")]
+	public void ADemoStartedDirectlyPlaysItsScriptedMissWithoutTheLevelModeThenGoesBackToTheTitle(string demo)
+	{
+		string output = PlayerRun.Play("wait 45\nquit\n", demo);
+		Assert.Contains("sound: se_tarai", output);
+		Assert.DoesNotContain("sound: se_whistle", output);   // no level mode end
+		Assert.Contains("scene: TitleScene", output);
+		Assert.DoesNotContain("error", output);
+	}
+
 	[Fact]
 	public void SaveDataKeepsWhatWasSavedAcrossStarts()
 	{

@@ -72,7 +72,7 @@ public class MyNavigater : MonoBehaviour
 	public void NextScene(string sceneName)
 	{
 		if (FadeFlg) return;
-		m_sceneHistory.Add(Application.loadedLevelName);
+		m_sceneHistory.Add(Application.loadedLevelName ?? "TitleScene");	// 直接始めたシーン（前のシーンが無い）からはタイトルへ戻る
 		startFade(sceneName);
 	}
 

@@ -146,6 +146,7 @@ public class BattingDemo : GameMain
 	/// </summary>
 	public override void Start ()
 	{
+		m_demoFlg = true;
 		base.Start ();
 		
 		// ゲームの長さ
@@ -224,7 +225,6 @@ public class BattingDemo : GameMain
 		m_spdLv = 0;
 
 		// デモフラグ
-		m_demoFlg = true;
 		
 		// デモ用スイッチ初期化
 		m_demoSwitch = new bool[DEMO_NUM];

@@ -109,6 +109,7 @@ public class BeerDemo : GameMain
 	/// </summary>
 	void Start ()
 	{
+		m_demoFlg = true;
 		base.Start ();
 
 		// ゲームの長さ
@@ -174,7 +175,6 @@ public class BeerDemo : GameMain
 		m_cameraCnt = 1;
 
 		// デモフラグ
-		m_demoFlg = true;
 		
 		// デモ用スイッチ初期化
 		m_demoSwitch = new bool[DEMO_NUM];

@@ -191,6 +191,7 @@ public class RunDemo : GameMain
     /// </summary>
     private void Start()
     {
+        m_demoFlg = true;
         base.Start();
 
         // アニメーションの設定
@@ -337,7 +338,6 @@ public class RunDemo : GameMain
 
 
         // デモのテスト
-        m_demoFlg = true;
         m_demoSwitch = new bool[DEMO_NUM];
         for (int i = 0; i < DEMO_NUM; i++)
         {

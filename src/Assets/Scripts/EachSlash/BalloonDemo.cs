@@ -45,6 +45,7 @@ public class BalloonDemo : GameMain {
 	float m_taraiX	= (1136.0f / 2.0f ) / 1136f;
 
 	public override void Start () {
+		m_demoFlg = true;
 		base.Start ();
 
 		m_gameCountMax = DEMO_NUM;
@@ -90,7 +91,6 @@ public class BalloonDemo : GameMain {
 
 		m_bgmName = "Balloon_BGM";
 
-		m_demoFlg = true;
 		m_demoSwitch = new bool[DEMO_NUM];
 		for( int ii = 0 ; ii < DEMO_NUM ; ii++ ){
 			m_demoSwitch[ii] = false;

@@ -36,6 +36,7 @@ public class OkeDemo : GameMain
 	// Use this for initialization
 	public override void Start()
 	{
+		m_demoFlg = true;
 		base.Start();
 		
 		m_gameCountMax = 45;
@@ -98,7 +99,6 @@ public class OkeDemo : GameMain
 		
 		m_bgmName = "Daruma_BGM";
 		
-		m_demoFlg = true;
 		
 		m_demoSwitch = new bool[35];
 		

@@ -68,6 +68,7 @@ public class BuildDemo : GameMain
 
 	public override void Start()
 	{
+		m_demoFlg = true;
 		base.Start();		//ベース親用静的初期化
 
 		m_girlAnimator.playBodyAnimation( "Attack_Idle" );
@@ -149,7 +150,6 @@ public class BuildDemo : GameMain
 		m_bgmName = "Build_BGM";
 
 		m_cameraCnt = 1f;
-		m_demoFlg = true;
 
 		m_demoSwitch = new bool[DEMO_NUM];
 		for ( int i = 0 ; i < DEMO_NUM ; i++ )
