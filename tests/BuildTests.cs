@@ -59,6 +59,27 @@ public class BuildTests
 	}
 
 	[Fact]
+	public void AMissAtDifficultyTwoDanglesTheBuildingAndEveryFloorCanStillBeBrokenToTheClear()
+	{
+		StringWriter output = StartTraining("BuildScene", 1);
+		LoopBuildObject building = BackPanel().GetComponent<LoopBuildObject>();
+		int floors = building.BuildNum;
+		Swipe((Plates().NextAngle + 4) % 8);
+		Assert.Equal(Life().LifeMax - 1, Life().LifePoint);
+		Assert.Equal(floors, building.BuildNum);
+		Assert.True(Program.Find("BuildParent").GetComponent<TweenPosition>().enabled);   // it dangles
+		for (int floor = 0; floor < floors; ++floor) {
+			for (int plate = 0; plate < 3; ++plate) {
+				Swipe(Plates().NextAngle);
+			}
+			EngineHost.RunFor(0.7f);
+		}
+		EngineHost.RunFor(8f);
+		Assert.Equal(1, PlayerRun.Count(output.ToString(), "sound: se_tarai"));
+		Assert.Equal(2, PlayerPrefs.GetInt("ReviewTraining_9_1", 0));    // cleared, a star short for the miss
+	}
+
+	[Fact]
 	public void AtThreeLivesATapOnTheFinisherMarkBringsDownAFloor()
 	{
 		StringWriter output = StartTraining("BuildScene");
@@ -205,18 +226,18 @@ public class BuildTests
 
 	#region helpers
 
-	/// <summary>The scene loaded at difficulty 1 (as the menu's first icon sets it).</summary>
-	private static StringWriter Start(string scene)
+	/// <summary>The scene loaded at difficulty 1 (as the menu's first icon sets it), or another.</summary>
+	private static StringWriter Start(string scene, int difficulty = 0)
 	{
 		StringWriter output = PlayerRun.Load(scene);
-		GameDifficulty.NowDifficulty = 0;
+		GameDifficulty.NowDifficulty = difficulty;
 		return output;
 	}
 
 	/// <summary>The training started: its opening skipped by a tap, the first play's demo prompt declined, Ready - Go over.</summary>
-	private static StringWriter StartTraining(string scene)
+	private static StringWriter StartTraining(string scene, int difficulty = 0)
 	{
-		StringWriter output = Start(scene);
+		StringWriter output = Start(scene, difficulty);
 		EngineHost.RunFor(0.5f);
 		PlayerRun.Tap(new Vector2(568f, 320f));
 		EngineHost.RunFor(0.5f);

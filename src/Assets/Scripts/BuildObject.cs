@@ -101,7 +101,7 @@ public class BuildObject : SpriteObject {
 	/// <summary>
 	/// 建物の画面揺れ処理
 	/// </summary>
-	private void quakeBuilding() {
+	protected void quakeBuilding() {
 		
 		this.m_buildParent.transform.localPosition = new Vector3(-8f, 0f, 0f);
 		TweenPosition tp	= TweenPosition.Begin(this.m_buildParent, 0.01f, new Vector3(8f, 0f, 0f));

@@ -53,16 +53,16 @@ public class LoopBuildObject : BuildObject {
 	/// <summary>
 	/// 建物が下がる処理
 	/// </summary>
-	/// <param name="quickFlg">移動を待たずに最下段を即消滅</param>
+	/// <param name="quickFlg">ミスの時：床は減らさず、ヒビを戻して建物をぶらつかせる（次に床を壊すまで）</param>
 	public bool goDownBuilding(bool quickFlg) {
 
-		bool lastFlg = this.goDownBuilding();
-
 		if (quickFlg) {
-			this.destroyBottom();
+			this.backCrack();
+			this.quakeBuilding();
+			return false;
 		}
 
-		return lastFlg;
+		return this.goDownBuilding();
 	}
 
 	/// <summary>
