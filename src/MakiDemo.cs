@@ -276,8 +276,8 @@ public class MakiDemo : GameMain {
                                 m_makiMode = 2;
 
                                 // バッファー処理
-                                m_swipeHistory[1] = m_swipeHistory[2];
                                 m_swipeHistory[0] = m_swipeHistory[1];
+                                m_swipeHistory[1] = m_swipeHistory[2];
                                 m_swipeHistory[2] = -1;
 
                                 // パーティクル生成

@@ -123,6 +123,15 @@ public class NinjutsuTests
 	}
 
 	[Fact]
+	public void MakiSwipesQueuedWhileACutIsMadeAreEachCutInTurn()
+	{
+		// arrows 7, 0, 5: one drag turns 7 (cut at once), then 5 and 0 while the cut is made; the newest is taken first
+		string output = PlayerRun.FromMenu(0, "MakiScene", "wait 1\n" + START + "touch 568 320\nmove 668 220\nmove 568 120\nmove 668 120\nrelease\nwait 1\n");
+		Assert.Equal(3, PlayerRun.Count(output, "sound: se_ncut_02"));
+		Assert.Equal(0, PlayerRun.Count(output, "sound: se_tarai"));
+	}
+
+	[Fact]
 	public void MakiNineCutsInARowReadyTheFinisherWhoseTapCutsAWholeTruck()
 	{
 		string commands = START + Swipes(TRUCKS[0]) + NEXT_TRUCK + Swipes(TRUCKS[1]) + NEXT_TRUCK + Swipes(TRUCKS[2]) + NEXT_TRUCK;

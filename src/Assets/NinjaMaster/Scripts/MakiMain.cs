@@ -172,8 +172,8 @@ public class MakiMain : GameMain {
 						if(m_swipeDir != -1 && m_swipeDir != 2 && m_swipeDir != 6) {
 							attackAnimation(true);
 							m_makiMode = 2;
-							m_swipeHistory[1] = m_swipeHistory[2];
 							m_swipeHistory[0] = m_swipeHistory[1];
+							m_swipeHistory[1] = m_swipeHistory[2];
 							m_swipeHistory[2] = -1;
 							appParticle();
 							Singleton<SoundPlayer>.instance.playSE("Shot");
