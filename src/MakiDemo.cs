@@ -447,7 +447,7 @@ public class MakiDemo : GameMain {
                             // まきを切る
                             m_truckObject.cuttingStraw(dir, true);
 
-                            Vector3 pos = new Vector3(m_truckObject.TruckX - 190 + i * 160, 24, 0);
+                            Vector3 pos = new Vector3(m_truckObject.TruckX - 190 + (m_arrowCnt + i) * 160, 24, 0);
 
                             //コンボカウント生成
                             appComboCount(pos);

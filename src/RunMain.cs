@@ -846,7 +846,7 @@ public class RunMain : GameMain {
 		fallTarai(new Vector3(-160.0f, 0.0f, 0.0f), new Vector3(0.75f, 0.75f, 0.75f));
 		
 		//	speedScale減少
-		m_speedScale = FINISHER_WAIT;
+		m_speedScale = Mathf.Min(m_speedScale, FINISHER_WAIT);
 		Singleton<SoundPlayer>.instance.playSE("RunDown");
 	}
 	

@@ -62,6 +62,7 @@ public static class RunTraining {
 		m_score = 0;
 		m_combo = 0;
 		m_lifeGain = 0;
+		m_finisherLevel = 0;
 		
 		m_initFlg = false;
 	}	

@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static int Abs(int value) { return Math.Abs(value); }
 
 		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Max(params float[] values)
 		{

@@ -160,7 +160,7 @@ public class EggMain : GameMain {
 								GameObject target = gotColls[0].gameObject;
 								if(gotColls.Length > 1){
 									for(int i = 0; i < gotColls.Length; i++){
-										distance[i] = Vector2.Distance(checkPoint, (Vector2)gotColls[i].gameObject.transform.localPosition);
+										distance[i] = Vector2.Distance(checkPoint, (Vector2)gotColls[i].gameObject.transform.position);
 										if(distance[i] < min){
 											min = distance[i];
 											target = gotColls[i].gameObject;	

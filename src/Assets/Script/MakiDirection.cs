@@ -87,7 +87,7 @@ public class MakiDirection : GameDirection {
 	}
 	
 	void scaleParent(float scale){
-		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 1.0f);
+		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 0.0f);
 	}
 	
 	public override void endFunction(){

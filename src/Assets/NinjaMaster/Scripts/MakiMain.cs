@@ -363,7 +363,7 @@ public class MakiMain : GameMain {
 						// 折れた藁の数と同じだけ折れ処理を呼ぶ必要がある
 						int orderFlg = m_truckObject.checkCuttingAngle();
 						m_truckObject.cuttingStraw(orderFlg, true);
-						Vector3 slashPos = new Vector3(m_truckObject.TruckX - 190f + (i * 160), 24f, 0f);
+						Vector3 slashPos = new Vector3(m_truckObject.TruckX - 190f + ((m_arrowCnt + i) * 160), 24f, 0f);
 						appComboCount(slashPos);
 						int finisherLevel = m_lifeBar.FinisherLevel;
 						int addPoint = (1 + (int)(m_comboCnt * 0.25f)) * finisherLevel;
@@ -809,6 +809,7 @@ public class TruckObject : SpriteObject {
 	private void destroyTruck() {
 		m_wheelList.Clear();
 		Destroy(m_truckParent);
+		Destroy(m_strawObject);
 		// トラックが動く音
 		Singleton<SoundPlayer>.instance.loopStop();
 

@@ -390,6 +390,7 @@ public class BeerDemo : GameMain
 					if (m_beerCnt >= FINISHER02_WAIT) {
 						m_girlAnimator.stopAnimation ();
 						m_blackObject.setActive (true);
+						m_beerCnt = 0;
 						
 						// モードチェンジ
 						m_beerMode ++;

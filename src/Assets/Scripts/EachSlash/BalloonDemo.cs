@@ -314,8 +314,8 @@ public class BalloonDemo : GameMain {
 						foreach(BalloonObject obj in m_balloonParent.GetComponentsInChildren<BalloonObject>()){
 							if( obj.DeadFlg == false ){
 								destroyBalloon( obj.transform.FindChild( "Balloon" ).gameObject, true, seFlg );
+								seFlg = false;
 							}
-							seFlg = false;
 						}
 						m_fMode = 0;
 						m_finisherFlg	= false;

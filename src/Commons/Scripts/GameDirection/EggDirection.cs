@@ -120,7 +120,7 @@ public class EggDirection : GameDirection
 	/// </summary>
 	private void scaleParent( float scale )
 	{
-		m_allParent.transform.localScale += new Vector3( Time.deltaTime * scale, Time.deltaTime * scale, 1f );
+		m_allParent.transform.localScale += new Vector3( Time.deltaTime * scale, Time.deltaTime * scale, 0f );
 	}	
 	
 	/// <summary>

@@ -399,8 +399,8 @@ public class BalloonMain : GameMain
 							if(! bObj.DeadFlg)
 							{
 								destroyBalloon(bObj.transform.FindChild("Balloon").gameObject, true, _setFlg);
+								_setFlg = false;
 							}
-							_setFlg = false;
 						}
 
 						m_fMode = 0;

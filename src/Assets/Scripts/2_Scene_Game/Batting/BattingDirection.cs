@@ -144,7 +144,7 @@ public class BattingDirection : GameDirection
 	/// <param name="scale">拡縮値</param>
 	private void scaleParent( float scale )
 	{
-		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 1.0f);
+		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 0.0f);
 	}
 	
 	

@@ -44,7 +44,7 @@ public class BeerChopGauge : SpriteObject
 			sprite.alpha = 0.5f;
 			sprite.type = UISprite.Type.Sliced;
 			m_back.transform.parent = m_gaugeParent.transform;
-			m_back.transform.localPosition = Vector3.one;
+			m_back.transform.localPosition = Vector3.zero;
 			m_back.transform.localScale = GAUGE_SIZE;
 			
 			//コンテンツ

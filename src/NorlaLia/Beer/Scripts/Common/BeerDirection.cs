@@ -129,10 +129,10 @@ public class BeerDirection : GameDirection
 	
 	private void scaleParent(float scale)
 	{
-		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 1.0f);
+		m_allParent.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 0.0f);
 		foreach (GameObject bamboo in m_bambooObjects)
 		{
-			bamboo.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 1.0f);
+			bamboo.transform.localScale += new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 0.0f);
 		}
 	}
 	

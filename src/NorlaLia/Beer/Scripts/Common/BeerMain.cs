@@ -168,6 +168,7 @@ public class BeerMain : GameMain
 					if(m_beerBottleObject.updateBeerBottle(m_scrollSpeed))
 					{
 						m_beerCnt = 1.0f;
+						m_power = 0;
 						m_beerMode = 8;
 					}
 					else
@@ -240,6 +241,7 @@ public class BeerMain : GameMain
 					{
 						m_girlAnimator.stopAnimation();
 						m_blackObject.setActive(true);
+						m_beerCnt = 0.0f;
 						m_beerMode++;
 					}
 					break;
