@@ -106,6 +106,16 @@ public class MenuCustomTests : IDisposable
 		Assert.Equal(0.375f, girl.transform.localPosition.y, 3);
 	}
 
+	[Fact]
+	public void TheEyeSliderBelowItsMiddleSetsTheEyelidsOnceAndTheyStay()
+	{
+		// the eye slider saved at its left end: the eyelids take their whole closing offset (the right one's as given, the left mirrored)
+		Play(SEEN + "BodySlider_2\tfloat\t0\n", START + "wait 1\n");
+		Assert.Equal(-0.0873f, Find("Eyeline_UR1").transform.localPosition.x, 4);
+		Assert.Equal(0.0873f, Find("Eyeline_UL1").transform.localPosition.x, 4);
+		Assert.Equal(0.1213f, Find("Eyeline_UL1").transform.localPosition.y, 4);
+	}
+
 	#endregion
 
 	#region room
@@ -284,6 +294,8 @@ public class MenuCustomTests : IDisposable
 		Assert.True(gaze.GazeFlg);
 		// the camera is above her: her eyes go up to it
 		Assert.True(Find("Eye_L").transform.localPosition.y > 0.001f);
+		// the highlights go up with the eyes, 40 to their 50, frame after frame
+		Assert.Equal(Find("Eye_L").transform.localPosition.y * 0.8f, Find("Eye_Highlight_L1").transform.localPosition.y, 5);
 		Assert.Equal(0.5f, Find("GazeCover").GetComponent<UISprite>().alpha);
 
 		string back = PlayerRun.Play(START + "click ViewButton\nwait 0.2\nclick GazeButton\nwait 0.2\nclick BackButton\nwait 0.2\nshow MenuPanel\nshow GazeButton\nshow CaptureButton\nclick TrainingButton\n",

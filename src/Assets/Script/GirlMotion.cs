@@ -188,10 +188,10 @@ public class GirlMotion : MonoBehaviour {
 			break;
 
 		case GirlState.Move_Weapon01:
-			startMotionCoroutine( girlMove( GIRL_PRAY_POSITION, GIRL_PRAY_ROTATION, GirlState.Weapon_Search01 ) );
+			startMotionCoroutine( girlMove( GIRL_SEACH_POSITION, GIRL_SEACH_ROTATION, GirlState.Weapon_Search01 ) );
 			break;
 		case GirlState.Move_Weapon02:
-			startMotionCoroutine( girlMove( GIRL_PRAY_POSITION, GIRL_PRAY_ROTATION, GirlState.Weapon_Search02 ) );
+			startMotionCoroutine( girlMove( GIRL_SEACH_POSITION, GIRL_SEACH_ROTATION, GirlState.Weapon_Search02 ) );
 			break;
 
 		case GirlState.Weapon_Search01:
@@ -453,6 +453,7 @@ public class GirlMotion : MonoBehaviour {
 		GameObject smokeObj = Instantiate( Resources.Load( "Effect/Eff_Smoke02" ) ) as GameObject;
 		ParticleSystem pSys = smokeObj.particleSystem;
 		pSys.Play();
+		Destroy( smokeObj, pSys.duration );
 		Singleton<SoundPlayer>.instance.playSE( "Smoke" );
 
 		yield return new WaitForSeconds( 1f );

@@ -69,6 +69,8 @@ public class EyeSlider : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         for (int i = 0; i < EYE_BONE_NUM; i++) {
+            m_ULBoneList[i].localPosition = Vector3.Scale(EYE_UPOS[i],REVERCE_POS);
+            m_URBoneList[i].localPosition = EYE_UPOS[i];
             m_ULBoneList[i].localRotation = Quaternion.Euler(Vector3.Scale(EYE_UROT[i],REVERCE_ROT));
             m_URBoneList[i].localRotation = Quaternion.Euler(EYE_UROT[i]);
         }

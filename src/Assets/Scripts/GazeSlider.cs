@@ -78,6 +78,10 @@ public class GazeSlider : MonoBehaviour {
                 eye.localRotation = Quaternion.Euler(EYE_ROT_DEFAULT[cnt]);
                 cnt++;
             }
+            for (int i = 0; i < m_lightBoneList.Count; i++)
+            {
+                m_lightBoneList[i].localPosition = LIGHT_POS_DEFAULT[i];
+            }
 
             Vector3 vec = m_eyeParent.position - Camera.main.transform.position;
             Quaternion quat = Quaternion.LookRotation(vec);

@@ -49,6 +49,6 @@ public class NewSpriteAlpha : MonoBehaviour
 
 	private void disableObject()
 	{
-		gameObject.SetActive(true);
+		gameObject.SetActive(false);
 	}
 }

@@ -128,7 +128,7 @@ public class ResultObject : SpriteObject
                     m_resultCnt = 0.0f;
 
                     // úüªïüït­pj¿ierr´nHv
-                    Destroy(m_diffParticle.gameObject);
+                    Destroy(m_diffParticle.transform.parent.gameObject);
 
                     m_resultMode++;
                 }

@@ -62,9 +62,12 @@ public class BGMPlayer {
 	}
 
 	/// <summary>
-	/// 頭から再生（fadeTime秒でフェードイン）
+	/// 頭から再生（fadeTime秒でフェードイン、曲なしなら鳴らさない）
 	/// </summary>
 	public void playBGM(float fadeTime) {
+		if (m_source == null) {
+			return;
+		}
 		m_fadeOutFlg = false;
 		m_fadeTime = fadeTime;
 		if (fadeTime > 0f) {

@@ -230,6 +230,7 @@ public class SoundPlayer : Singleton<SoundPlayer> {
 		}
 
 		distanceLoopSeVolume = 1.0f;
+		loopSource.volume = seMasterVolume * distanceLoopSeVolume;
 		loopSource.clip = info.clip;
 		loopSource.Play();
 

@@ -49,7 +49,7 @@ public class DemoButton : MonoBehaviour
     }
     public void closeDemoButton() {
         if (m_success) {
-            m_twPos.callWhenFinished = string.Empty;
+            m_twPos.callWhenFinished = "buttonDisappearEnded";
             m_twPos.Play(false);
             changeButtonEnable(false);
         }

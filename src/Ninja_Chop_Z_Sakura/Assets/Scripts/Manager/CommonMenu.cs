@@ -656,7 +656,7 @@ public class CommonMenu : MonoBehaviour {
 
 	public void enableHelpButton(){
 		helpButton.GetComponent<UIButton>().isEnabled = true;
-		backButton.GetComponent<UIButtonMessage>().enabled = true;
+		helpButton.GetComponent<UIButtonMessage>().enabled = true;
 	}
 
 	public void enableViewButton() {
