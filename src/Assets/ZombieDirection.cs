@@ -110,7 +110,7 @@ public class ZombieDirection : GameDirection {
     //　カメラをズームさせる
     //---------------------------------------------------------------
     private void scaleParent(float scale){
-        m_allParent.transform.localScale += new Vector3(Time.deltaTime*scale,Time.deltaTime*scale,1.0f);
+        m_allParent.transform.localScale += new Vector3(Time.deltaTime*scale,Time.deltaTime*scale,0.0f);
     }
 
     public override void endFunction(){

@@ -87,7 +87,7 @@ public class BuildDirection : GameDirection {
 	/// <param name="scale">拡大縮小速度</param>
 	private void scaleParent(float scale) {
 		this.m_allParent.transform.localScale += 
-			new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 1f);
+			new Vector3(Time.deltaTime * scale, Time.deltaTime * scale, 0f);
 	}
 	
 	/// <summary>

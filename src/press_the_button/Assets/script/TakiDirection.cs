@@ -126,7 +126,7 @@ public class TakiDirection : GameDirection {
 	 */
 	private void scaleParent(float scale){
 		
-		m_allParent.transform.localScale += new Vector3( Time.deltaTime * scale, Time.deltaTime * scale,1);
+		m_allParent.transform.localScale += new Vector3( Time.deltaTime * scale, Time.deltaTime * scale,0);
 		
 	}
 

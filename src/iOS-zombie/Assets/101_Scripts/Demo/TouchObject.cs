@@ -13,6 +13,7 @@ public class TouchObject : SpriteObject {
 	//----------------------
 	public void appTouchObject(Vector3 vecPos) {
 		GameObject obj = new GameObject();
+		m_touchObject = obj;
 		UISprite spr = createObjectSprite( obj, "TouchObject", "touchpoint" );
 		obj.transform.parent = gameObject.transform;
 		obj.transform.localPosition = vecPos + new Vector3(-48.0f, 20.0f, 0.0f);
@@ -21,7 +22,7 @@ public class TouchObject : SpriteObject {
 		// 透明にする
 		TweenAlpha tAlpha = TweenAlpha.Begin(obj, 0.1f, 0.0f);
 		tAlpha.delay = 0.1f;
-		tAlpha.eventReceiver = obj;
+		tAlpha.eventReceiver = gameObject;
 		tAlpha.callWhenFinished = "destroyTouchObject";
 		
 		// 拡大する
