@@ -229,8 +229,7 @@ public class SoundPlayer : Singleton<SoundPlayer> {
 			}
 		}
 
-		distanceLoopSeVolume = 1.0f;
-		loopSource.volume = seMasterVolume * distanceLoopSeVolume;
+		changeDistanceLoopSE(1.0f);
 		loopSource.clip = info.clip;
 		loopSource.Play();
 
