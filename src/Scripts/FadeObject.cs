@@ -48,7 +48,7 @@ public class FadeObject : MonoBehaviour
 	//================================================
 	public void startReturnFade(float duration)
 	{
-		TweenAlpha twn = TweenAlpha.Begin(gameObject, duration, 0f);
+		TweenAlpha.Begin(gameObject, duration, 0f);
 	}
 	
 	//================================================

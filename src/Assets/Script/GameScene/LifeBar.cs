@@ -225,8 +225,7 @@ public class LifeBar : MonoBehaviour
 		// qIuWFNg
 		foreach (UISprite child in m_cloneObject.GetComponentsInChildren<UISprite>())
 		{
-			GameObject	childSprObj	= child.gameObject;
-			TweenAlpha	childTws	= TweenAlpha.Begin(childSprObj,0.3f,0);
+			TweenAlpha.Begin(child.gameObject,0.3f,0);
 		}
 		
 		// ÃÐõóÒ

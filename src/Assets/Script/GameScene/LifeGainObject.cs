@@ -21,7 +21,7 @@ public class LifeGainObject : SpriteObject
 		// XP[Ì±¢
 		m_gainObject.transform.localScale		= GAIN_SCALE;
 		// ø¾
-		TweenAlpha	gainTwp	= TweenAlpha.Begin(m_gainObject,0.3f,1);
+		TweenAlpha.Begin(m_gainObject,0.3f,1);
 		// Ú®
 		TweenPosition	gainTwpos	= TweenPosition.Begin(m_gainObject,0.3f,Vector3.zero);
 		gainTwpos.eventReceiver			= this.gameObject;

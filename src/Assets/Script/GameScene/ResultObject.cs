@@ -201,7 +201,7 @@ public class ResultObject : SpriteObject
                         objNewRecord.transform.localScale = new Vector3(1024.0f, 192.0f, 1.0f);
                         spriteNewRecord.alpha = 0.0f;
 
-                        TweenAlpha twaNewRecord = TweenAlpha.Begin(objNewRecord, 0.1f, 1.0f);
+                        TweenAlpha.Begin(objNewRecord, 0.1f, 1.0f);
                         TweenScale tscNewRecord = TweenScale.Begin(objNewRecord, 0.25f, new Vector3(256.0f, 48.0f, 1.0f));
                         tscNewRecord.eventReceiver = this.gameObject;
                         tscNewRecord.callWhenFinished = "playRecordSE";
@@ -274,8 +274,8 @@ public class ResultObject : SpriteObject
         spriteResultBack.transform.localScale = new Vector3(0.0f, 480.0f, 1.0f);
 
         // ¤ÍÊÉpÌgåEü®
-        TweenScale tscResultBack = TweenScale.Begin(objResultBack, 0.5f, new Vector3(1280.0f, 480.0f, 1.0f));
-        TweenPosition tpoResultBack = TweenPosition.Begin(objResultBack, 0.5f, Vector3.zero);
+        TweenScale.Begin(objResultBack, 0.5f, new Vector3(1280.0f, 480.0f, 1.0f));
+        TweenPosition.Begin(objResultBack, 0.5f, Vector3.zero);
 
         //======================================================================
         // XRAÌwÉÆèwit[}bNXC^[[Xe[WuXRAvÌXvð´³¹é
@@ -300,9 +300,8 @@ public class ResultObject : SpriteObject
         foreach (UISprite spr in objResultPoint.GetComponentsInChildren<UISprite>())
         {
             spr.alpha = 0.0f;
-            GameObject sprObj = spr.transform.gameObject;
 
-            TweenAlpha twspr = TweenAlpha.Begin(sprObj, 0.5f, 1.0f);
+            TweenAlpha twspr = TweenAlpha.Begin(spr.gameObject, 0.5f, 1.0f);
             twspr.method = UITweener.Method.EaseIn;
             twspr.delay = 1.5f;
 
@@ -345,7 +344,7 @@ public class ResultObject : SpriteObject
         m_addWord.transform.localScale = WORD_SIZE[type];
 
         // hÌ¾³ÌÏpÌÊ
-        TweenAlpha twaAddWord = TweenAlpha.Begin(m_addWord, 0.3f, 1.0f);
+        TweenAlpha.Begin(m_addWord, 0.3f, 1.0f);
 
 		// XRAÌèoi
 		GameObject pointObj		=	new GameObject("word");
@@ -364,10 +363,9 @@ public class ResultObject : SpriteObject
 		foreach (UISprite spr in pointObj.GetComponentsInChildren<UISprite>())
         {
             spr.alpha = 0.0f;
-            GameObject sprObj = spr.transform.gameObject;
 
             // XRAÌèoÛ©ªiq
-            TweenAlpha twspr = TweenAlpha.Begin(sprObj, 0.3f, 1.0f);
+            TweenAlpha.Begin(spr.gameObject, 0.3f, 1.0f);
         }
 
         // ¤ÍÊÉpÌÚ®
@@ -426,8 +424,8 @@ public class ResultObject : SpriteObject
         m_bestWord.transform.localScale = WORD_SIZE[2];
 
         // ¤ÍÊÉpÌÊAÚ®
-        TweenAlpha twaBestWord = TweenAlpha.Begin(m_bestWord, 0.3f, 1.0f);
-        TweenPosition tpoBestWord = TweenPosition.Begin(m_bestWord, 0.5f, BEST_POSITION + new Vector3(20.0f, 0.0f, 0.0f));
+        TweenAlpha.Begin(m_bestWord, 0.3f, 1.0f);
+        TweenPosition.Begin(m_bestWord, 0.5f, BEST_POSITION + new Vector3(20.0f, 0.0f, 0.0f));
     }
 
     private void appBestSpdLv(GameObject bestObj, int lv, Vector3 pos)
@@ -448,12 +446,11 @@ public class ResultObject : SpriteObject
         foreach (UISprite spr in bestObj.GetComponentsInChildren<UISprite>())
         {
             spr.alpha = 0.0f;
-            GameObject sprObj = spr.transform.gameObject;
 
             // ÏÉÄÚ®
-            TweenAlpha twspr = TweenAlpha.Begin(sprObj, 0.25f, 1.0f);
+            TweenAlpha.Begin(spr.gameObject, 0.25f, 1.0f);
         }
-        TweenPosition tpoResultWord = TweenPosition.Begin(bestObj, 0.25f, BEST_POSITION + pos);
+        TweenPosition.Begin(bestObj, 0.25f, BEST_POSITION + pos);
     }
 
     private bool updateBestSpdLv()
@@ -477,7 +474,7 @@ public class ResultObject : SpriteObject
             m_bestArrow.transform.localScale = ARROW_SIZE;
 
             // ÏÉÄÚ®
-            TweenAlpha twaBestArrow = TweenAlpha.Begin(m_bestArrow, 0.25f, 1.0f);
+            TweenAlpha.Begin(m_bestArrow, 0.25f, 1.0f);
         }
 
         // 3bó¬XRAÉÆÌÆ
@@ -590,7 +587,7 @@ public class ResultObject : SpriteObject
         twa.delay = delay;
 
         // îTÌgåk¬A¬´½ÉÔððèó¾É½çR
-        TweenScale tws = TweenScale.Begin(scaleObj, duration, new Vector3(width, height, 1.0f)); ;
+        TweenScale tws = TweenScale.Begin(scaleObj, duration, new Vector3(width, height, 1.0f));
         tws.delay = delay;
     }
 

@@ -127,7 +127,7 @@ public class ComboCount : SpriteObject
 		{
 			// コンボ文字の表示用オブジェクト
 			m_comboStrObject = new GameObject();
-			UISprite combo = createObjectSprite(m_comboStrObject, "ComboStr", "ob_combo", 0);
+			createObjectSprite(m_comboStrObject, "ComboStr", "ob_combo", 0);
 			
 			// 親オブジェクトの設定
 			m_comboStrObject.transform.parent	= this.gameObject.transform;

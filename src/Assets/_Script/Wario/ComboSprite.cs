@@ -85,7 +85,7 @@ public class ComboSprite : SpriteObject
 			{	
 				string lightStr = "br_" + change_frame + (m_lightFlg ? "l" : "c");  
 			
-				UISprite sprite = changeObjectSprite(numSprite, "number_" + change_frame, lightStr );
+				changeObjectSprite(numSprite, "number_" + change_frame, lightStr );
 				m_numList[i] = nNoFull;
 			}
 			
@@ -144,7 +144,7 @@ public class ComboSprite : SpriteObject
 		if(m_lightFlg)
 		{
 			sprite.color = new Color(1.0f, 1.0f, 1.0f);
-			TweenColor tween = TweenColor.Begin(numSprite, 0.5f, new Color(0, 0, 0));
+			TweenColor.Begin(numSprite, 0.5f, new Color(0, 0, 0));
 		}
 		
 		// デプス値加算

@@ -27,7 +27,7 @@ public class DmgEffectObject : SpriteObject
 		dmgSprite.alpha 					= 0f;
 		
 		// 大小
-		TweenScale tween = TweenScale.Begin(m_dmgObject, 0.1f, new Vector3(340, 340, 1));
+		TweenScale.Begin(m_dmgObject, 0.1f, new Vector3(340, 340, 1));
 		
 		// フェードイン終わったら削除
 		TweenAlpha twn = TweenAlpha.Begin(m_dmgObject, 0.1f, 1f);

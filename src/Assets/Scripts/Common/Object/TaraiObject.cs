@@ -48,7 +48,7 @@ public class TaraiObject : SpriteObject
 	public void appTarai()
 	{
 		m_trObject  = new GameObject();
-		UISprite spr = createObjectSprite( m_trObject, "Tarai", "tarai", 0 );
+		createObjectSprite( m_trObject, "Tarai", "tarai", 0 );
 		
 		// 位置やスケールなど
 		m_trObject.transform.parent = gameObject.transform;
@@ -77,7 +77,7 @@ public class TaraiObject : SpriteObject
 		m_trObject.rigidbody2D.AddForce( new Vector2( 120f, 120f ) );
 		
 		// 回転
-		TweenRotation tr = TweenRotation.Begin( m_trObject, 0.5f, Quaternion.Euler( 0f, 0f, 250f ) );
+		TweenRotation.Begin( m_trObject, 0.5f, Quaternion.Euler( 0f, 0f, 250f ) );
 		
 		// 透明に
 		TweenAlpha ta = TweenAlpha.Begin( m_trObject, 1f, 0f );

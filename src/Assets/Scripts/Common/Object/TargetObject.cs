@@ -166,7 +166,7 @@ public class TargetObject : SpriteObject
 			for( int i = 0; i < TARGET_EFF_NUM; i++ ){
 				m_targetEffect[i] = new TargetEffect();
 				m_targetEffect[i].obj = new GameObject();
-				UISprite spr = createObjectSprite( m_targetEffect[i].obj, "TargetEff", 
+				createObjectSprite( m_targetEffect[i].obj, "TargetEff", 
 					"st"+(m_stageNo+1).ToString().PadLeft(2,'0')+"_icon_01", m_startDepth++ );
 				m_targetEffect[i].obj.transform.parent = targetEffParent.transform;
 				m_targetEffect[i].obj.SetActive( false );

@@ -192,8 +192,7 @@ public class GameMain : MonoBehaviour
 				m_titleObject.transform.parent = m_commonPanel.transform;
 				m_titleObject.transform.localPosition = new Vector3(-340f,280f,0);
 				m_titleObject.transform.localScale = m_gameDirect.m_mainTitleScale;
-				TweenScale titleScale =
-					TweenScale.Begin(m_titleObject, 0.4f, m_gameDirect.m_mainTitleScale * 0.5f);
+				TweenScale.Begin(m_titleObject, 0.4f, m_gameDirect.m_mainTitleScale * 0.5f);
 				m_titleObject.SetActive(false);
 			}
 		}
@@ -440,7 +439,7 @@ public class GameMain : MonoBehaviour
 					}
 					// トレーニング回数
 					SaveData.saveTrainingCount();
-					if(SaveData.loadTrainingCount() % DEFAULT_LIFE_MAX == 0){
+					if(SaveData.loadTrainingCount() % 10 == 0){
 						m_bonusFlg = true;
 					}
 				}
@@ -466,8 +465,7 @@ public class GameMain : MonoBehaviour
 	protected void beginStartCall()
 	{
 		// 開始演出を消す
-		GameObject directP = m_directPanel.transform.parent.parent.gameObject;
-		Destroy(directP);
+		Destroy(m_directPanel.transform.parent.parent.gameObject);
 		// 作品タイトル
 		m_titleObject.SetActive(true);
 		// 共通バーを表示
@@ -498,8 +496,7 @@ public class GameMain : MonoBehaviour
 				m_readyObject.SetActive(true);
 				m_readyObject.GetComponent<UISprite>().alpha = 0f;
 				m_readyObject.transform.localPosition = new Vector3(1280,0,0);
-				TweenPosition rePosition = 
-					TweenPosition.Begin(m_readyObject, 1.0f, new Vector3(0,0,0));
+				TweenPosition.Begin(m_readyObject, 1.0f, new Vector3(0,0,0));
 				TweenAlpha reTween =
 					TweenAlpha.Begin(m_readyObject,1.0f,1f);
 				reTween.eventReceiver = this.gameObject;
@@ -576,8 +573,7 @@ public class GameMain : MonoBehaviour
 			Destroy(m_failObject);
 			m_clearObject.SetActive(true);
 			m_clearObject.transform.localScale = new Vector3(1280,256,1);
-			TweenScale clsTween =
-				TweenScale.Begin(m_clearObject, 0.2f, new Vector3(640,128,1));
+			TweenScale.Begin(m_clearObject, 0.2f, new Vector3(640,128,1));
 			TweenAlpha cluTween =
 				TweenAlpha.Begin(m_clearObject, 0.2f, 0f);
 			cluTween.delay = 1.0f;
@@ -587,8 +583,7 @@ public class GameMain : MonoBehaviour
 			Destroy(m_clearObject);
 			m_failObject.SetActive(true);
 			m_failObject.transform.localScale = new Vector3(1280,256,1);
-			TweenScale fsTween =
-				TweenScale.Begin(m_failObject, 0.2f, new Vector3(640,128,1));
+			TweenScale.Begin(m_failObject, 0.2f, new Vector3(640,128,1));
 			TweenAlpha fuTween =
 				TweenAlpha.Begin(m_failObject, 0.2f, 0f);
 			fuTween.delay = 1.0f;
@@ -920,8 +915,7 @@ public class GameMain : MonoBehaviour
 		while (Time.time - tNow < 1.0f) {
 			yield return null;
 		}
-		string sndName = water ? "Down03":"Down02";
-		Singleton<SoundPlayer>.instance.playSE(sndName);
+		Singleton<SoundPlayer>.instance.playSE(water ? "Down03":"Down02");
 	}
 	
 	private IEnumerator deadRotationAnimation(Vector3 lastRot)
@@ -942,11 +936,11 @@ public class GameMain : MonoBehaviour
 	protected Vector3 deadMove(float yspd)
 	{
 		if (Time.timeScale != 0) {
-			m_girlObject.transform.localPosition +=  new Vector3(Mathf.Sin(0.017453292f * m_deadAngle) * 7.0f * Time.deltaTime, 0,0);
+			m_girlObject.transform.localPosition +=  new Vector3(Mathf.Sin(Mathf.Deg2Rad * m_deadAngle) * 7.0f * Time.deltaTime, 0,0);
 			m_deadAngle += 500f * Time.deltaTime; 
 			m_heightSlider.DefaultY -= Time.deltaTime * yspd;
 		}
-		return new Vector3((Mathf.Sin(0.017453292f * m_deadAngle) / 10), - Time.deltaTime * yspd, 0);
+		return new Vector3((Mathf.Sin(Mathf.Deg2Rad * m_deadAngle) / 10), - Time.deltaTime * yspd, 0);
 	}
 	
 	/**
