@@ -6,8 +6,8 @@ public class BlackObject : SpriteObject {
 
 	private void Start(){
 		m_blackObject = new GameObject ();
-		UISprite Sprite = createObjectSprite (m_blackObject, "BlackBack", "black", 20000);
-		Sprite.alpha = 0.5f;
+		UISprite blackSprite = createObjectSprite (m_blackObject, "BlackBack", "black", 20000);
+		blackSprite.alpha = 0.5f;
 		
 		m_blackObject.transform.parent = this.gameObject.transform;
 		m_blackObject.transform.localPosition = Vector3.zero;

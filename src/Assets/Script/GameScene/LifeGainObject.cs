@@ -44,9 +44,9 @@ public class LifeGainObject : SpriteObject
 		// èÔ(ÉØèÖü®ìÉü)
 		gainTwpos.Play(true);
 		// èÔ»¿(FÈErÏ»)
-		TweenAlpha	gainTwp	= m_gainObject.GetComponent<TweenAlpha>();
-		gainTwp.delay	= 1;
-		gainTwp.Play(false);
+		TweenAlpha	gainTwa	= m_gainObject.GetComponent<TweenAlpha>();
+		gainTwa.delay	= 1;
+		gainTwa.Play(false);
 	}
 	
 	// Ì¾³ÌÁjü

@@ -66,15 +66,15 @@ public class PointSprite : SpriteObject
 		for(int i=0;i<m_placeNum;i++)
 		{
 			// 一桁ずつの数字
-			string change_frame = strNo[strNo.Length - i - 1].ToString();
+			string digitName = strNo[strNo.Length - i - 1].ToString();
 
 			// 符号つきなら一番左は符号
 			if(m_markFlg && i == m_placeNum - 1)
 			{
-				change_frame = m_pointNum >= 0 ? "plus" : "minus";
+				digitName = m_pointNum >= 0 ? "plus" : "minus";
 			}
 
-			changeObjectSprite(m_numSpriteList[i], "num_" + change_frame, "br_" + change_frame);
+			changeObjectSprite(m_numSpriteList[i], "num_" + digitName, "br_" + digitName);
 		}
 	}
 

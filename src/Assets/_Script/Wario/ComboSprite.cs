@@ -44,10 +44,10 @@ public class ComboSprite : SpriteObject
 		for(int i=0;i<m_placeNum;i++)
 		{
 			// 一桁ずつの数字
-			int nNoFull = (int)char.GetNumericValue(strNo[strNo.Length - i - 1]);
+			int digit = (int)char.GetNumericValue(strNo[strNo.Length - i - 1]);
 		
 			// 数字調整
-			addNumberSprite(i, nNoFull);
+			addNumberSprite(i, digit);
 		}
 	}
 	
@@ -68,25 +68,25 @@ public class ComboSprite : SpriteObject
 		for(int i=0;i<m_placeNum;i++)
 		{
 			// 一桁ずつの数字
-			int nNoFull = (int)char.GetNumericValue(strNo[strNo.Length - i - 1]);
-			string change_frame = nNoFull.ToString();
-			bool markBool = false;
+			int digit = (int)char.GetNumericValue(strNo[strNo.Length - i - 1]);
+			string digitName = digit.ToString();
+			bool markPlace = false;
 			
 			// 符号つきなら
 			if(m_markFlg && changeMark && i == m_placeNum - 1)
 			{
-				change_frame = m_pointNum >= 0 ? "plus" : "minus";
-				markBool = true;
+				digitName = m_pointNum >= 0 ? "plus" : "minus";
+				markPlace = true;
 			}
 			
 			// 数字チェック
 			GameObject numSprite = m_numSpriteList[i];
-			if(m_numList[i] != nNoFull || markBool)
+			if(m_numList[i] != digit || markPlace)
 			{	
-				string lightStr = "br_" + change_frame + (m_lightFlg ? "l" : "c");  
+				string lightStr = "br_" + digitName + (m_lightFlg ? "l" : "c");  
 			
-				changeObjectSprite(numSprite, "number_" + change_frame, lightStr );
-				m_numList[i] = nNoFull;
+				changeObjectSprite(numSprite, "number_" + digitName, lightStr );
+				m_numList[i] = digit;
 			}
 			
 			// スプライトの位置調整
@@ -114,13 +114,13 @@ public class ComboSprite : SpriteObject
 	//=================================================
 	// 数字追加
 	//=================================================
-	public void addNumberSprite(int idx, int cNum)
+	public void addNumberSprite(int idx, int digit)
 	{
 		// 指定のスプライト検索
-		string change_frame = cNum.ToString();
+		string digitName = digit.ToString();
 		if(m_markFlg && idx == m_placeNum - 1)
 		{
-			change_frame = m_pointNum >= 0 ? "plus" : "minus";
+			digitName = m_pointNum >= 0 ? "plus" : "minus";
 		}
 			
 		float nw = NUMBER_W * (m_lightFlg ? 1.5f : 1.0f);
@@ -128,8 +128,8 @@ public class ComboSprite : SpriteObject
 		
 		// スプライト作成
 		GameObject numSprite = new GameObject();
-		string lightStr = "br_" + change_frame + (m_lightFlg ? "l" : "c");  
-		UISprite sprite = createObjectSprite(numSprite, "number_" + change_frame, lightStr, m_startDepth);
+		string lightStr = "br_" + digitName + (m_lightFlg ? "l" : "c");  
+		UISprite sprite = createObjectSprite(numSprite, "number_" + digitName, lightStr, m_startDepth);
 		
 		// 親オブジェクトの設定
 		numSprite.transform.parent	= this.gameObject.transform;
@@ -153,7 +153,7 @@ public class ComboSprite : SpriteObject
 		// 追加
 		m_numSpriteList.Add(numSprite);
 		// 桁数区別用
-		m_numList.Add(cNum);
+		m_numList.Add(digit);
 
 	}
 	
