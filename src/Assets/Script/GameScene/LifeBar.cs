@@ -236,8 +236,8 @@ public class LifeBar : MonoBehaviour
 		
 		// IuWFNg
 		m_lifeFontObject.transform.localScale	=	Vector3.one;
-		TweenScale	toTs	= m_lifeFontObject.GetComponent<TweenScale>();
-		toTs.enabled	= false;
+		TweenScale	fontTs	= m_lifeFontObject.GetComponent<TweenScale>();
+		fontTs.enabled	= false;
 		
 		m_lightObject.SetActive(false);
 		m_lvObject.SetActive(false);
