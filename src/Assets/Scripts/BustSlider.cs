@@ -110,7 +110,7 @@ public class BustSlider : MonoBehaviour {
         BUST_SCALE_MAX[3] = new Vector3(1076.2f/1000.0f,1076.2f/1000.0f,1096.6f/1000.0f)-BUST_SCALE[3];
         BUST_SCALE_MAX[4] = new Vector3(1136.2f/1000.0f,1136.2f/1000.0f,1136.2f/1000.0f)-BUST_SCALE[4];
         BUST_SCALE_MAX[5] = new Vector3(1,1,1)-BUST_SCALE[5];
-		m_param = SaveData.loadBodySlider(4);
+		m_param = SaveData.loadBodySlider((int)PARTS.BUST);
 	}
 	// Update is called once per frame
 	void Update () {

@@ -167,7 +167,7 @@ public class ClothManager : MonoBehaviour
 			m_bodyCloth[clothNo].SetActive(true);
 			
 			BustSlider bustSlider = m_girlObject.GetComponent<BustSlider>();
-			bustSlider.ClothFlg = (clothNo == 22);
+			bustSlider.ClothFlg = (clothNo == CLOTH_RIN);
 			break;
 			
 		case 3:

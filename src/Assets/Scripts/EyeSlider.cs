@@ -64,7 +64,7 @@ public class EyeSlider : MonoBehaviour {
         EYE_UROT_MAX[0] = new Vector3(4.898529f, -0.9961f, 6.30306f);
         EYE_UROT_MAX[1] = new Vector3(0.01569295f, -2.7678f, 1.094779f);
         EYE_UROT_MAX[2] = new Vector3(0.6339812f, 0.5437878f, 9.988402f);
-		m_param = SaveData.loadBodySlider(2);
+		m_param = SaveData.loadBodySlider((int)PARTS.EYE);
 	}
 	// Update is called once per frame
 	void Update () {

@@ -21,7 +21,7 @@ public class HeadSlider : MonoBehaviour
     {
         m_hDefault = m_hBone.localScale;
         m_default = m_Bone.localScale;
-        m_param = SaveData.loadBodySlider(1);
+        m_param = SaveData.loadBodySlider((int)PARTS.HEAD);
 
     }
 

@@ -59,7 +59,7 @@ public class DifficultyIcon : SpriteObject {
 
       // ハンコ
       GameObject clearObj = new GameObject();
-      UISprite clearSprite = createObjectSprite(clearObj, "Clear", "br_clear", DIFF_MAX);
+      UISprite clearSprite = createObjectSprite(clearObj, "Clear", "br_clear", START_DEPTH + 2);
       clearObj.transform.parent = obj.transform;
       clearObj.transform.localPosition = Vector3.zero;
       clearObj.transform.localScale = new Vector3(74f, 56f, 1f);
@@ -81,7 +81,7 @@ public class DifficultyIcon : SpriteObject {
 
       // 黒
       GameObject blackObj = new GameObject();
-      UISprite blackSprite = createObjectSprite(blackObj, "Black", "black", DIFF_MAX + 2);
+      UISprite blackSprite = createObjectSprite(blackObj, "Black", "black", START_DEPTH + 4);
       blackSprite.alpha = 0.5f;
       blackObj.transform.parent = obj.transform;
       blackObj.transform.localPosition = Vector3.zero;

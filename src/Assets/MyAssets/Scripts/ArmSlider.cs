@@ -22,7 +22,7 @@ public class ArmSlider : MonoBehaviour {
 	private void Start(){
 		m_LDefault = m_LBone.localScale;
 		m_RDefault = m_RBone.localScale;
-		m_param = SaveData.loadBodySlider(3);
+		m_param = SaveData.loadBodySlider((int)PARTS.ARM);
 	}
 
 	private void Update(){
