@@ -676,7 +676,7 @@ public class GirlMotion : MonoBehaviour {
 			GameObject shObj = Instantiate( Resources.Load( "Quad/Shuriken" ) ) as GameObject;
 			shObj.transform.parent = parentObj.transform;
 			
-			GameObject rightObj = GameObject.FindGameObjectWithTag( "Chop_Trail" ).gameObject;
+			GameObject rightObj = GameObject.FindGameObjectWithTag( "Chop_Trail" );
 			shObj.transform.localPosition			= rightObj.transform.position;
 			shObj.transform.localRotation			= Quaternion.Euler( 0f, -180f, 0f );
 			Singleton<SoundPlayer>.instance.playSE( "Shuriken01" );

@@ -32,8 +32,6 @@ public class EyeSlider : MonoBehaviour {
         Transform obj = m_headObject.transform.FindChild(PARENT_STR);
         Transform ulChildObj = obj;
         Transform urChildObj = obj;
-        Transform ulChildObj2 = obj;
-        Transform urChildObj2 = obj;
         for (int i = 0; i < EYE_BONE_NUM; i++) {
             ulChildObj = ulChildObj.FindChild(ULCHILD_STR[i]);
             urChildObj = urChildObj.FindChild(URCHILD_STR[i]);

@@ -75,7 +75,6 @@ public class HeightSlider : MonoBehaviour {
 			/*モーション更新用生成キャラ用*/
 			m_CBone.localScale	-= new Vector3( f1, f1, f1 );
 			m_CHBone.localScale += new Vector3( f1, f1, f1 );
-			Vector3 pos = transform.localPosition;
 			transform.localPosition += new Vector3( 0.0f, -paramK * GIRL_Y + m_heerSlider.HeerHeight, 0.0f);
 		}
 		else
@@ -93,7 +92,6 @@ public class HeightSlider : MonoBehaviour {
 			/*モーション更新用生成キャラ用*/
 			m_CBone.localScale	+= new Vector3( f1, f1, f1 );
 			m_CHBone.localScale -= new Vector3( f1, f1, f1 );
-			Vector3 pos = transform.localPosition;
 			transform.localPosition += new Vector3( 0.0f, paramK * GIRL_Y + m_heerSlider.HeerHeight, 0.0f);
 		}
 	}

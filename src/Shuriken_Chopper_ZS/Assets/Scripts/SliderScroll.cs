@@ -20,7 +20,7 @@ public class SliderScroll : MonoBehaviour
         for (int i = 0; i < SLIDER_NUM; ++i )
         {
             m_sliderList.Add(
-                (GameObject)gameObject.transform.FindChild("Slider0" + (i+1)).gameObject
+                gameObject.transform.FindChild("Slider0" + (i+1)).gameObject
                 );
         }
 

@@ -73,14 +73,14 @@ public class CommonMenu : MonoBehaviour {
 
 		if(viewButton != null) {
 			changeViewFunction("changeActiveMain");
-			mainPanel = GameObject.FindGameObjectWithTag("Menu_Panel").gameObject;
-			customPanel = GameObject.FindGameObjectWithTag("Custom_Panel").gameObject;
-			customScrollPanel = GameObject.FindGameObjectWithTag("Custom_Slider_Panel").gameObject;
-			trainingScrollPanel = GameObject.FindGameObjectWithTag("Training_Scroll_Panel").gameObject;
-			difficultyScrollPanel = GameObject.FindGameObjectWithTag("Difficulty_Scroll_Panel").gameObject;
-			customScrollCollider = GameObject.FindGameObjectWithTag("Custom_Slider_Collider").gameObject;
-			trainingScrollCollider = GameObject.FindGameObjectWithTag("Training_Scroll_Collider").gameObject;
-			difficultyScrollCollider = GameObject.FindGameObjectWithTag("Difficulty_Scroll_Collider").gameObject;
+			mainPanel = GameObject.FindGameObjectWithTag("Menu_Panel");
+			customPanel = GameObject.FindGameObjectWithTag("Custom_Panel");
+			customScrollPanel = GameObject.FindGameObjectWithTag("Custom_Slider_Panel");
+			trainingScrollPanel = GameObject.FindGameObjectWithTag("Training_Scroll_Panel");
+			difficultyScrollPanel = GameObject.FindGameObjectWithTag("Difficulty_Scroll_Panel");
+			customScrollCollider = GameObject.FindGameObjectWithTag("Custom_Slider_Collider");
+			trainingScrollCollider = GameObject.FindGameObjectWithTag("Training_Scroll_Collider");
+			difficultyScrollCollider = GameObject.FindGameObjectWithTag("Difficulty_Scroll_Collider");
 		}
 
 		if(selectObject != null) {
