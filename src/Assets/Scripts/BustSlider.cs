@@ -36,9 +36,9 @@ public class BustSlider : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         m_bodyObject = GameObject.FindGameObjectWithTag("Girl_Body_Bone");
-        Transform obj = m_bodyObject.transform.Find(PARENT_STR);
-        Transform lChildObj = obj;
-        Transform rChildObj = obj;
+        Transform parentBone = m_bodyObject.transform.Find(PARENT_STR);
+        Transform lChildObj = parentBone;
+        Transform rChildObj = parentBone;
         for (int i = 0; i < BUST_BONE_NUM; i++) {
             lChildObj = lChildObj.FindChild(LCHILD_STR[i]);
             rChildObj = rChildObj.FindChild(RCHILD_STR[i]);
@@ -48,9 +48,9 @@ public class BustSlider : MonoBehaviour {
         }
 
         m_clothObject = GameObject.FindGameObjectWithTag("Girl_Cloth_Bone");
-        obj = m_clothObject.transform.Find(PARENT_STR);
-        lChildObj = obj;
-        rChildObj = obj;
+        parentBone = m_clothObject.transform.Find(PARENT_STR);
+        lChildObj = parentBone;
+        rChildObj = parentBone;
         for (int i = 0; i < BUST_BONE_NUM; i++) {
             lChildObj = lChildObj.FindChild(LCHILD_STR[i]);
             rChildObj = rChildObj.FindChild(RCHILD_STR[i]);

@@ -306,12 +306,12 @@ public class ClothManager : MonoBehaviour
 	{
 		get
 		{
-			int intRes = 0;
+			int total = 0;
 			for (int j = 0; j < PARTS_MAX; j++)
 			{
-				intRes += TYPE_MAX[j];
+				total += TYPE_MAX[j];
 			}
-			return intRes;
+			return total;
 		}
 	}
 }

@@ -29,9 +29,9 @@ public class EyeSlider : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         m_headObject  = GameObject.FindGameObjectWithTag("Girl_Head_Bone");
-        Transform obj = m_headObject.transform.FindChild(PARENT_STR);
-        Transform ulChildObj = obj;
-        Transform urChildObj = obj;
+        Transform faceBone = m_headObject.transform.FindChild(PARENT_STR);
+        Transform ulChildObj = faceBone;
+        Transform urChildObj = faceBone;
         for (int i = 0; i < EYE_BONE_NUM; i++) {
             ulChildObj = ulChildObj.FindChild(ULCHILD_STR[i]);
             urChildObj = urChildObj.FindChild(URCHILD_STR[i]);

@@ -44,15 +44,15 @@ public class GazeSlider : MonoBehaviour {
 	void Start () {
 
         m_headObject = GameObject.FindGameObjectWithTag("Girl_Head_Bone");
-        Transform obj = m_headObject.transform.FindChild(PARENT_STR);
-        m_eyeParent = obj.FindChild(EYE_STR);
+        Transform faceBone = m_headObject.transform.FindChild(PARENT_STR);
+        m_eyeParent = faceBone.FindChild(EYE_STR);
         m_eyeBoneList = new List<Transform>();
         for (int i = 0; i < EYE_CHILD_STR.Count; i++) {
             m_eyeBoneList.Add(m_eyeParent.FindChild(EYE_CHILD_STR[i]));
         }
         m_lightBoneList = new List<Transform>();
         for (int i = 0; i < LIGHT_CHILD_STR.Count; i++) {
-            m_lightBoneList.Add(obj.FindChild(LIGHT_CHILD_STR[i]));
+            m_lightBoneList.Add(faceBone.FindChild(LIGHT_CHILD_STR[i]));
         }
 
         EYE_ROT_DEFAULT = new Vector3[EYE_CHILD_STR.Count];
@@ -83,12 +83,12 @@ public class GazeSlider : MonoBehaviour {
                 m_lightBoneList[i].localPosition = LIGHT_POS_DEFAULT[i];
             }
 
-            Vector3 vec = m_eyeParent.position - Camera.main.transform.position;
-            Quaternion quat = Quaternion.LookRotation(vec);
+            Vector3 lookDirection = m_eyeParent.position - Camera.main.transform.position;
+            Quaternion lookRotation = Quaternion.LookRotation(lookDirection);
 
-            m_paramX = quat.y / 0.3f;
+            m_paramX = lookRotation.y / 0.3f;
 
-            m_paramY = quat.x / -0.3f;
+            m_paramY = lookRotation.x / -0.3f;
 
 
             if (m_paramX > 1)

@@ -36,15 +36,15 @@ public class HeadSlider : MonoBehaviour
     {
         if (m_param <= 0.5f && m_param >= 0)
         {
-            float a = -m_param * 2 + 1;
-            float diff = SLIDER_MIN * a;
+            float rate = -m_param * 2 + 1;
+            float diff = SLIDER_MIN * rate;
             m_hBone.localScale += new Vector3(0, diff, diff);
             m_Bone.localScale += new Vector3(0, diff, diff);
         }
         else
         {
-            float a = (m_param - 0.5f) * 2;
-            float diff = SLIDER_MIN * a;
+            float rate = (m_param - 0.5f) * 2;
+            float diff = SLIDER_MIN * rate;
             m_hBone.localScale += new Vector3(diff, 0, 0);
             m_Bone.localScale += new Vector3(diff, 0, 0);
         }

@@ -65,11 +65,11 @@ public class MenuCamera : MonoBehaviour {
 
         int touchNum = TouchInput.checkTouchNum();
         Vector2 touchPosition = m_nguiCamera.ScreenToWorldPoint(touchPos);
-        Collider2D position = Physics2D.OverlapPoint(touchPosition);
+        Collider2D touchCollider = Physics2D.OverlapPoint(touchPosition);
 
         // 二点タップしたらカメラスライドを停止
         if(touchNum < 2) {
-          if(position == null) {
+          if(touchCollider == null) {
             Ray mouseRay = m_nguiCamera.ScreenPointToRay(touchPos);
 
             if(TouchInput.checkTouch()) {

@@ -102,12 +102,12 @@ public class GirlPat : MonoBehaviour {
 		m_isPatMode = false;
 		m_menuCamera = this.gameObject.GetComponent<MenuCamera>();
 		m_gyroRotate = this.gameObject.GetComponent<GyroRotate>();
-		GameObject g = GameObject.FindGameObjectWithTag("Girl_M").gameObject;
-		m_girlAnimator = g.GetComponent<GirlAnimator>();
+		GameObject girl = GameObject.FindGameObjectWithTag("Girl_M");
+		m_girlAnimator = girl.GetComponent<GirlAnimator>();
 		m_headCollider.enabled = false;
 		m_bustCollider.enabled = false;
-		m_heightSlider = g.GetComponent<HeightSlider>();
-		m_heerSlider = g.GetComponent<HeerSlider>();
+		m_heightSlider = girl.GetComponent<HeightSlider>();
+		m_heerSlider = girl.GetComponent<HeerSlider>();
 	}
 
 	private void Start(){

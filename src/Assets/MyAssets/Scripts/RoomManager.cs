@@ -14,11 +14,11 @@ public class RoomManager : MonoBehaviour {
 
 	private void Start(){
 		for(int i=0; i<TYPE_MAX; ++i){
-			bool flag = false;
+			bool shown = false;
 			if(SaveData.loadPartsFlg(TYPE_NO, i) == 1 && SaveData.loadRoomParts(i) == 1){
-				flag = true;
+				shown = true;
 			}
-			m_roomItems[i].SetActive(flag);
+			m_roomItems[i].SetActive(shown);
 		}
 	}
 
@@ -26,9 +26,9 @@ public class RoomManager : MonoBehaviour {
 		Entity_ItemPrice param = Resources.Load("Data/ItemPrice") as Entity_ItemPrice;
 		m_priceList = new List<int>();
 
-		int cnt = ClothManager.AllMax;
+		int offset = ClothManager.AllMax;
 		for(int i=0; i<TYPE_MAX; ++i){
-			m_priceList.Add(param.param[cnt+i].price);
+			m_priceList.Add(param.param[offset+i].price);
 		}
 		m_priceLoaded = true;
 	}

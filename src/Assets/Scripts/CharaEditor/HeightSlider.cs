@@ -25,7 +25,7 @@ public class HeightSlider : MonoBehaviour {
 	Vector3			m_hDefault;
 	Vector3			m_hPosDefault;
 	Vector3			m_bhDefault;
-	float			m_Default;
+	float			m_defaultY;
 
 	[SerializeField]
 	HeerSlider		m_heerSlider;
@@ -38,7 +38,7 @@ public class HeightSlider : MonoBehaviour {
 		m_hPosDefault	= m_HBone.localPosition;
 		m_hDefault		= m_HBone.localScale;
 		m_bhDefault		= m_BHBone.localScale;
-		m_Default		= transform.localPosition.y;
+		m_defaultY		= transform.localPosition.y;
 
 		m_param = SaveData.loadBodySlider( (int)PARTS.HEIGHT );
 	}
@@ -55,7 +55,7 @@ public class HeightSlider : MonoBehaviour {
 		m_CHBone.localScale = m_bhDefault;
 
 		Vector3 pos = transform.localPosition;
-		transform.localPosition = new Vector3 ( pos.x, m_Default, pos.z );
+		transform.localPosition = new Vector3 ( pos.x, m_defaultY, pos.z );
 	}
 
 	void LateUpdate () {
@@ -64,34 +64,34 @@ public class HeightSlider : MonoBehaviour {
 			//小さくする
 			float paramK = (-m_param * 2.0f + 1.0f);
 
-			float f1 = SLIDER_MAX * paramK;
-			float	f2 = PY_SLIDER * paramK;
-			float	f3 = PZ_SLIDER * paramK;
+			float scaleDiff = SLIDER_MAX * paramK;
+			float	headYDiff = PY_SLIDER * paramK;
+			float	headZDiff = PZ_SLIDER * paramK;
 
-			m_Bone.localScale	-= new Vector3( f1, f1, f1 );
-			m_HBone.localPosition -= new Vector3( 0.0f, f2, f3 );
-			m_BHBone.localScale += new Vector3( f1, f1, f1 );
+			m_Bone.localScale	-= new Vector3( scaleDiff, scaleDiff, scaleDiff );
+			m_HBone.localPosition -= new Vector3( 0.0f, headYDiff, headZDiff );
+			m_BHBone.localScale += new Vector3( scaleDiff, scaleDiff, scaleDiff );
 
 			/*モーション更新用生成キャラ用*/
-			m_CBone.localScale	-= new Vector3( f1, f1, f1 );
-			m_CHBone.localScale += new Vector3( f1, f1, f1 );
+			m_CBone.localScale	-= new Vector3( scaleDiff, scaleDiff, scaleDiff );
+			m_CHBone.localScale += new Vector3( scaleDiff, scaleDiff, scaleDiff );
 			transform.localPosition += new Vector3( 0.0f, -paramK * GIRL_Y + m_heerSlider.HeerHeight, 0.0f);
 		}
 		else
 		{
 			float paramK = (m_param - 0.5f) * 2.0f;
 
-			float	f1 = SLIDER_MIN * paramK;
-			float	f2 = PY_SLIDER * paramK;
-			float	f3 = PZ_SLIDER * paramK;
+			float	scaleDiff = SLIDER_MIN * paramK;
+			float	headYDiff = PY_SLIDER * paramK;
+			float	headZDiff = PZ_SLIDER * paramK;
 
-			m_Bone.localScale	+= new Vector3( f1, f1, f1 );
-			m_HBone.localPosition += new Vector3( 0.0f, f2, f3 );
-			m_BHBone.localScale -= new Vector3( f1, f1, f1 );
+			m_Bone.localScale	+= new Vector3( scaleDiff, scaleDiff, scaleDiff );
+			m_HBone.localPosition += new Vector3( 0.0f, headYDiff, headZDiff );
+			m_BHBone.localScale -= new Vector3( scaleDiff, scaleDiff, scaleDiff );
 
 			/*モーション更新用生成キャラ用*/
-			m_CBone.localScale	+= new Vector3( f1, f1, f1 );
-			m_CHBone.localScale -= new Vector3( f1, f1, f1 );
+			m_CBone.localScale	+= new Vector3( scaleDiff, scaleDiff, scaleDiff );
+			m_CHBone.localScale -= new Vector3( scaleDiff, scaleDiff, scaleDiff );
 			transform.localPosition += new Vector3( 0.0f, paramK * GIRL_Y + m_heerSlider.HeerHeight, 0.0f);
 		}
 	}
@@ -108,11 +108,11 @@ public class HeightSlider : MonoBehaviour {
 
 	public float DefaultY {
 		get {
-			return m_Default;
+			return m_defaultY;
 		}
 
 		set {
-			m_Default = value;
+			m_defaultY = value;
 		}
 	}
 }

@@ -36,13 +36,13 @@ public class LegSlider : MonoBehaviour {
 		m_CRBone.localScale = m_RDefault;
 	}
 	void LateUpdate () {
-		float	f1 = SLIDER_MIN + ( SLIDER_MAX - SLIDER_MIN ) * m_param;
+		float	scaleDiff = SLIDER_MIN + ( SLIDER_MAX - SLIDER_MIN ) * m_param;
 		
-		m_LBone.localScale += new Vector3( f1, 0.0f, f1 );
-		m_RBone.localScale += new Vector3( f1, 0.0f, f1 );
+		m_LBone.localScale += new Vector3( scaleDiff, 0.0f, scaleDiff );
+		m_RBone.localScale += new Vector3( scaleDiff, 0.0f, scaleDiff );
 		/*モーション更新用生成キャラ用*/
-		m_CLBone.localScale += new Vector3( f1, 0.0f, f1 );
-		m_CRBone.localScale += new Vector3( f1, 0.0f, f1 );
+		m_CLBone.localScale += new Vector3( scaleDiff, 0.0f, scaleDiff );
+		m_CRBone.localScale += new Vector3( scaleDiff, 0.0f, scaleDiff );
 	}
 
 	void OnLegSliderChange(float input) {

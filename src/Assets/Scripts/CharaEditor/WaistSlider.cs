@@ -30,10 +30,10 @@ public class WaistSlider : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float f1 = SLIDER_MIN + ( SLIDER_MAX - SLIDER_MIN ) * m_param;
-		m_Bone.localScale = m_default + new Vector3( f1, 0.0f, 0.0f );
+		float scaleDiff = SLIDER_MIN + ( SLIDER_MAX - SLIDER_MIN ) * m_param;
+		m_Bone.localScale = m_default + new Vector3( scaleDiff, 0.0f, 0.0f );
 		/*モーション更新用生成キャラ用*/
-		m_CBone.localScale = m_default + new Vector3( f1, 0.0f, 0.0f );
+		m_CBone.localScale = m_default + new Vector3( scaleDiff, 0.0f, 0.0f );
 
 	}
 	void LateUpdate () {

@@ -25,16 +25,16 @@ public class SliderScroll : MonoBehaviour
         }
 
         //スライダーとイベントを同期
-        GameObject so = GameObject.FindGameObjectWithTag("Girl_M");
-        m_slManager = so.GetComponent<SliderManager>();
-        int avc = 0;
+        GameObject girl = GameObject.FindGameObjectWithTag("Girl_M");
+        m_slManager = girl.GetComponent<SliderManager>();
+        int sliderNo = 0;
         foreach (GameObject sliderGo in m_sliderList)
         {
             UISlider sl = sliderGo.GetComponent<UISlider>();
-            sl.sliderValue = m_slManager.getSliderValue(avc);
-            sl.eventReceiver = so;
-            sl.functionName = m_slManager.getSliderFunctionName(avc);
-            avc++;
+            sl.sliderValue = m_slManager.getSliderValue(sliderNo);
+            sl.eventReceiver = girl;
+            sl.functionName = m_slManager.getSliderFunctionName(sliderNo);
+            sliderNo++;
         }
 
         GameObject sliderObject = gameObject.transform.parent.gameObject;

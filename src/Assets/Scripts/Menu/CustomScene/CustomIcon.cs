@@ -52,10 +52,10 @@ public class CustomIcon : SpriteObject {
 		tmpNameList.AddRange(BodyManager.ColorTypeName);
 		tmpNameList.Add(BodyManager.HairTypeName);
 		// 現在の番号の参照
-		List<int> tmpClothSizeList = new List<int>();
-		tmpClothSizeList.AddRange(m_clothManager.ClothNumber);
-		tmpClothSizeList.AddRange(m_bodyManager.ColorNumber);
-		tmpClothSizeList.Add(m_bodyManager.HairNo);
+		List<int> tmpClothNoList = new List<int>();
+		tmpClothNoList.AddRange(m_clothManager.ClothNumber);
+		tmpClothNoList.AddRange(m_bodyManager.ColorNumber);
+		tmpClothNoList.Add(m_bodyManager.HairNo);
 		// 番号の種類の参照
 		List<int> tmpNumTypeList = new List<int>();
 		tmpNumTypeList.AddRange(ClothManager.TypeMax);
@@ -74,7 +74,7 @@ public class CustomIcon : SpriteObject {
 			m_iconParents[i].transform.localPosition = new Vector3(0.0f, -ICON_SPACE*i, 0.0f);
 			m_iconParents[i].transform.localScale = Vector3.one;
 			// アイコン種類の参照
-			m_clothTypes[i] = tmpClothSizeList[i];
+			m_clothTypes[i] = tmpClothNoList[i];
             // アイコン表示の初期化
 			m_iconList[i] = new List<GameObject>();
 			m_numList[i] = new List<int>();

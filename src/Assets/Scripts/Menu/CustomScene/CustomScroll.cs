@@ -36,10 +36,10 @@ public class CustomScroll : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // タッチ判定付与
-        BoxCollider2D tmp = gameObject.AddComponent<BoxCollider2D>();
-        tmp.isTrigger = true;
-        tmp.center = new Vector2(272.0f, 0.0f);
-		tmp.size = new Vector2(ICON_SPACE*6.0f, 640.0f);  // 適当に
+        BoxCollider2D touchCollider = gameObject.AddComponent<BoxCollider2D>();
+        touchCollider.isTrigger = true;
+        touchCollider.center = new Vector2(272.0f, 0.0f);
+		touchCollider.size = new Vector2(ICON_SPACE*6.0f, 640.0f);  // 適当に
 
 		m_customIcon = gameObject.GetComponent<CustomIcon>();
 	}
