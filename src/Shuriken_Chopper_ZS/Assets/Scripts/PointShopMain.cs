@@ -55,21 +55,20 @@ public class PointShopMain : MonoBehaviour {
 			//テキストデータ読み込み
             PurchasableVirtualItem pvi = StoreInfo.GetPurchasableItemWithProductId(m_productIds[cnt]);
             MarketItem marketItem = ((PurchaseWithMarket)pvi.PurchaseType).MarketItem;
-			string[] var = new string[2];
-			var = marketItem.MarketTitle.Split(' ');
+			string[] titleParts = marketItem.MarketTitle.Split(' ');
 
             //ポイントラベルセット
             UILabel pLabel = btObj.transform.FindChild("point_label").GetComponent<UILabel>();
-            pLabel.text = var[0];
+            pLabel.text = titleParts[0];
 			//価格ラベルセット
 			btObj.transform.FindChild("price_label").GetComponent<UILabel>().text = marketItem.MarketPriceAndCurrency;
 
 			//ポイントラベルセット
             UILabel lbl = btObj.transform.FindChild("point_label").GetComponent<UILabel>();
-            string var2 = lbl.text;
-            var2 = int.Parse(var2).ToString("N0");
-            var2 = "+" + var2 + "pt";
-            lbl.text = var2;
+            string pointText = lbl.text;
+            pointText = int.Parse(pointText).ToString("N0");
+            pointText = "+" + pointText + "pt";
+            lbl.text = pointText;
 
             //ボタンアニメーション開始
             btObj.GetComponent<TweenPosition>().Play(true);

@@ -77,8 +77,8 @@ public class CaptureShare : MonoBehaviour {
 	private IEnumerator shareProcess(){
 		m_commonMenu.gameObject.SetActive(false);
 		string fileName = System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + EXTENSION;
-		string directoryName = SCREENSHOT_FOLDER + fileName;
-		Application.CaptureScreenshot(directoryName);
+		string screenshotPath = SCREENSHOT_FOLDER + fileName;
+		Application.CaptureScreenshot(screenshotPath);
 		MyNavigater.Instance.applyLoadView(true);
 		const float timeOut = 5f;
 		long fileSize = 0;
