@@ -15,19 +15,19 @@ public class SliderManager : MonoBehaviour {
 
 	public float getSliderValue( int slNo ) {
 		switch( slNo ) {
-		case 0:
+		case (int)PARTS.HEIGHT:
 			return gameObject.GetComponent<HeightSlider>().SliderParam;
-		case 1:
+		case (int)PARTS.HEAD:
 			return gameObject.GetComponent<HeadSlider>().SliderParam;
-		case 2:
+		case (int)PARTS.EYE:
 			return gameObject.GetComponent<EyeSlider>().SliderParam;
-		case 3:
+		case (int)PARTS.ARM:
 			return gameObject.GetComponent<ArmSlider>().SliderParam;
-		case 4:
+		case (int)PARTS.BUST:
 			return gameObject.GetComponent<BustSlider>().SliderParam;
-		case 5:
+		case (int)PARTS.WAIST:
 			return gameObject.GetComponent<WaistSlider>().SliderParam;
-		case 6:
+		case (int)PARTS.LEG:
 			return gameObject.GetComponent<LegSlider>().SliderParam;
 		default:
 			return 0.5f;

@@ -97,36 +97,36 @@ public class SliderScroll : MonoBehaviour
     //以下、7項目セーブ用（エディタから呼ぶ）
     private void saveHeightSlider()
     {
-        saveSliderValue(0);
+        saveSliderValue((int)PARTS.HEIGHT);
     }
 
     private void saveHeadSlider()
     {
-        saveSliderValue(1);
+        saveSliderValue((int)PARTS.HEAD);
     }
 
     private void saveEyeSlider()
     {
-        saveSliderValue(2);
+        saveSliderValue((int)PARTS.EYE);
     }
 
     private void saveArmSlider()
     {
-        saveSliderValue(3);
+        saveSliderValue((int)PARTS.ARM);
     }
 
     private void saveBustSlider()
     {
-        saveSliderValue(4);
+        saveSliderValue((int)PARTS.BUST);
     }
 
     private void saveWaistSlider()
     {
-        saveSliderValue(5);
+        saveSliderValue((int)PARTS.WAIST);
     }
 
     private void saveLegSlider()
     {
-        saveSliderValue(6);
+        saveSliderValue((int)PARTS.LEG);
     }
 }
