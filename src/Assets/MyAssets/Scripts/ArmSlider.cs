@@ -33,12 +33,12 @@ public class ArmSlider : MonoBehaviour {
 	}
 
 	private void LateUpdate(){
-		float now = SLIDER_MIN+(SLIDER_MAX-SLIDER_MIN) * m_param;
-		m_LBone.localScale += new Vector3(0f, now, now);
-		m_RBone.localScale += new Vector3(0f, now, now);
+		float scaleDiff = SLIDER_MIN+(SLIDER_MAX-SLIDER_MIN) * m_param;
+		m_LBone.localScale += new Vector3(0f, scaleDiff, scaleDiff);
+		m_RBone.localScale += new Vector3(0f, scaleDiff, scaleDiff);
 
-		m_CLBone.localScale += new Vector3(0f, now, now);
-		m_CRBone.localScale += new Vector3(0f, now, now);
+		m_CLBone.localScale += new Vector3(0f, scaleDiff, scaleDiff);
+		m_CRBone.localScale += new Vector3(0f, scaleDiff, scaleDiff);
 	}
 
 	private void OnArmSliderChange(float input){

@@ -38,12 +38,12 @@ public class WaistSlider : MonoBehaviour {
 	}
 	void LateUpdate () {
 		Vector3 old = m_BoneChild.localScale;
-		Vector3 old2 = m_BoneChild.lossyScale;
-		m_BoneChild.localScale = new Vector3( old.x / old2.x * m_cDefault.x , old.y / old2.y * m_cDefault.y, old.z / old2.z * m_cDefault.z );
+		Vector3 oldLossy = m_BoneChild.lossyScale;
+		m_BoneChild.localScale = new Vector3( old.x / oldLossy.x * m_cDefault.x , old.y / oldLossy.y * m_cDefault.y, old.z / oldLossy.z * m_cDefault.z );
 		/*モーション更新用生成キャラ用*/
 		Vector3 oldC = m_CBoneChild.localScale;
-		Vector3 oldC2 = m_CBoneChild.lossyScale;
-		m_CBoneChild.localScale = new Vector3( oldC.x / oldC2.x * m_cDefault.x , oldC.y / oldC2.y * m_cDefault.y, oldC.z / oldC2.z * m_cDefault.z );
+		Vector3 oldCLossy = m_CBoneChild.lossyScale;
+		m_CBoneChild.localScale = new Vector3( oldC.x / oldCLossy.x * m_cDefault.x , oldC.y / oldCLossy.y * m_cDefault.y, oldC.z / oldCLossy.z * m_cDefault.z );
 	}
 
 	public void OnWaistSliderChange(float input) {

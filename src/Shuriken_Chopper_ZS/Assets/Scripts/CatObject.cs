@@ -23,9 +23,9 @@ public class CatObject : MonoBehaviour {
         m_oobanObjects[1].SetActive(false);
 
         //アニメーション
-        TweenPosition ts = TweenPosition.Begin(gameObject, 0.5f, new Vector3(22.0f, 20.0f, 10.0f));
-        ts.delay = 0.2f;
-        ts.method = UITweener.Method.EaseOut;
+        TweenPosition tween = TweenPosition.Begin(gameObject, 0.5f, new Vector3(22.0f, 20.0f, 10.0f));
+        tween.delay = 0.2f;
+        tween.method = UITweener.Method.EaseOut;
 
         //猫アニメーション
         m_catAnimation = gameObject.GetComponent<Animation>();

@@ -124,11 +124,11 @@ public class CustomIcon : SpriteObject {
 		}
 
 		// 選択枠の作成
-		GameObject tmp = new GameObject();
-		createObjectSprite(tmp, "select_frame", "icon_dress");
-		tmp.transform.parent = gameObject.transform;	// 親
-		tmp.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);		// ローカル座標
-		tmp.transform.localScale = new Vector3(ICON_SIZE, ICON_SIZE, 1.0f); // サイズ
+		GameObject selectFrame = new GameObject();
+		createObjectSprite(selectFrame, "select_frame", "icon_dress");
+		selectFrame.transform.parent = gameObject.transform;	// 親
+		selectFrame.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);		// ローカル座標
+		selectFrame.transform.localScale = new Vector3(ICON_SIZE, ICON_SIZE, 1.0f); // サイズ
 
 		// スクロール位置の移動用
 		m_customScroll = gameObject.GetComponent<CustomScroll>();

@@ -542,23 +542,23 @@ public class CommonMenu : MonoBehaviour {
 	}
 
 	private void changeActiveMain() {
-		bool flg = !mainPanel.activeSelf;
-		mainPanel.SetActive(flg);
-		customPanel.SetActive(flg);
-		customScrollPanel.SetActive(flg);
-		trainingScrollPanel.SetActive(flg);
-		difficultyScrollPanel.SetActive(flg);
-		customScrollCollider.SetActive(flg);
-		trainingScrollCollider.SetActive(flg);
-		difficultyScrollCollider.SetActive(flg);
-		viewCover.GetComponent<UISprite>().alpha = (flg) ? 0.0f : 0.5f;
-		if(flg) {
+		bool showMain = !mainPanel.activeSelf;
+		mainPanel.SetActive(showMain);
+		customPanel.SetActive(showMain);
+		customScrollPanel.SetActive(showMain);
+		trainingScrollPanel.SetActive(showMain);
+		difficultyScrollPanel.SetActive(showMain);
+		customScrollCollider.SetActive(showMain);
+		trainingScrollCollider.SetActive(showMain);
+		difficultyScrollCollider.SetActive(showMain);
+		viewCover.GetComponent<UISprite>().alpha = (showMain) ? 0.0f : 0.5f;
+		if(showMain) {
 			cancelSE();
 		} else {
 			selectSE();
 		}
 
-		if(!flg) {
+		if(!showMain) {
 			m_backStr = backButton.GetComponent<UIButtonMessage>().functionName;
 			backObject = backButton.GetComponent<UIButtonMessage>().target;
 			m_helpStr = helpButton.GetComponent<UIButtonMessage>().functionName;
