@@ -348,13 +348,13 @@ public class MenuMain : MonoBehaviour {
   #region openTrainingMode
   private void openTrainingMode(int modeNo) {
     m_trainingNo = modeNo;
-    string trainingName = (m_trainingNo + 1).ToString().PadLeft(2, '0');
+    string trainingNoStr = (m_trainingNo + 1).ToString().PadLeft(2, '0');
 
     m_makimonoObject.SetActive(true);
-    m_makimonoObject.GetComponent<UISprite>().spriteName = "br_training_" + trainingName;
+    m_makimonoObject.GetComponent<UISprite>().spriteName = "br_training_" + trainingNoStr;
 
     // 巻物位置を調整
-    float parentPos = m_trainingObject.transform.parent.transform.localPosition.x;
+    float parentPos = m_trainingObject.transform.parent.localPosition.x;
     TrainingIcon icon = m_trainingObject.GetComponent<TrainingIcon>();
     Vector3 pos = icon.ButtonPosition(m_trainingNo);
     m_makimonoObject.transform.localPosition = pos + new Vector3(parentPos, 0f, 0f);
