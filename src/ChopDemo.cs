@@ -96,8 +96,8 @@ public class ChopDemo : GameMain
 		dObj.appDemoObject();
 
 
-		int clothNo = m_clothManager.ClothNumber[2];
-		if( clothNo == (int)ClothManager.CLOTH_RIKO || clothNo == (int)ClothManager.CLOTH_RIN )
+		int clothNo = m_clothManager.ClothNumber[(int)ClothManager.ClothType.TYPE_TOP];
+		if( clothNo == ClothManager.CLOTH_RIKO || clothNo == ClothManager.CLOTH_RIN )
 		{
 			m_boxObject.BoxPosition = new Vector3( -60f, -190f, 0.0f );
 			m_boxObject.BoxSize     = new Vector3( 496f, 350f, 1.0f);

@@ -81,7 +81,7 @@ public class ChopGauge : MonoBehaviour {
 	public void setTargetPoint(bool demo){
 		int targetPoint = (demo) ? 0 : Random.Range (-TARGET_POS_NUM, TARGET_POS_NUM + 1);
 		m_targetAngle = targetPoint * 8.0f;
-		float targetRad = 0.017453292f * (m_targetAngle + 90.0f);
+		float targetRad = Mathf.Deg2Rad * (m_targetAngle + 90.0f);
 
 		m_target.transform.localPosition = new Vector3 (Mathf.Cos (targetRad) * 310.0f, Mathf.Sin (targetRad) * 310.0f - 261.0f, 3.0f);
 		m_target.transform.localRotation = Quaternion.Euler (new Vector3 (0.0f, 0.0f, m_targetAngle));
@@ -89,7 +89,7 @@ public class ChopGauge : MonoBehaviour {
 		m_maskParent.transform.localPosition = new Vector3 (Mathf.Cos (targetRad) * 310.0f, Mathf.Sin (targetRad) * 310.0f - 261.0f, 0.0f);
 		m_maskParent.transform.localRotation = Quaternion.Euler (new Vector3 (0.0f, 0.0f, m_targetAngle));
 		
-		TweenPosition tween = TweenPosition.Begin (this.gameObject, APP_SPEED, new Vector3 (0.0f, 200.0f, 0.0f));
+		TweenPosition.Begin (this.gameObject, APP_SPEED, new Vector3 (0.0f, 200.0f, 0.0f));
 	}
 
 	public void thumbMove(){
@@ -109,7 +109,7 @@ public class ChopGauge : MonoBehaviour {
 			}
 		}
 
-		float thumbRad = 0.017453292f * (m_thumbAngle + 90.0f);
+		float thumbRad = Mathf.Deg2Rad * (m_thumbAngle + 90.0f);
 		m_thumb.transform.localPosition = new Vector3 (Mathf.Cos (thumbRad) * 320.0f, Mathf.Sin (thumbRad) * 320.0f - 261.0f ,0.0f);
 	}
 
@@ -126,7 +126,7 @@ public class ChopGauge : MonoBehaviour {
 			tAlpha.eventReceiver = thumb;
 			tAlpha.callWhenFinished = "destroyLifeBar";
 
-			TweenScale tSc = TweenScale.Begin(thumb,0.4f,	thumb.transform.localScale + new Vector3(80.0f,80.0f,0.0f));
+			TweenScale.Begin(thumb,0.4f,	thumb.transform.localScale + new Vector3(80.0f,80.0f,0.0f));
 
 		}
 	}
@@ -149,7 +149,7 @@ public class ChopGauge : MonoBehaviour {
 			}	
 			thumbStopTrail ();
 			
-			float thumbRad = 0.017453292f * (m_thumbAngle + 90.0f);
+			float thumbRad = Mathf.Deg2Rad * (m_thumbAngle + 90.0f);
 			m_thumb.transform.localPosition = new Vector3 (Mathf.Cos (thumbRad) * 320.0f, Mathf.Sin (thumbRad) * 320.0f - 261.0f ,0.0f);
 		}
 	}

@@ -97,7 +97,7 @@ public class ChopMain : GameMain {
 		
 				int clothNO = m_clothManager.ClothNumber[(int)ClothManager.ClothType.TYPE_TOP];
 		
-				if (clothNO == 13) {
+				if (clothNO == ClothManager.CLOTH_RIKO) {
 						m_boxObject.BoxPosition = new Vector3 (-60.0f, -190.0f, 0.0f);
 						m_boxObject.BoxSize = new Vector3 (496.0f, 350.0f, 1.0f);
 				}
@@ -126,8 +126,8 @@ public class ChopMain : GameMain {
 						m_scaleLv = diffParam.param [difflv + (stageNo * GameDifficulty.DifficultyMax)].param2;
 				} else {
 						Destroy (m_targetObject.gameObject);
-						m_gaugeLv = 10;
-						m_scaleLv = 10;
+						m_gaugeLv = GAUGE_BASIC;
+						m_scaleLv = SCALE_BASIC;
 						m_resultObject.StageNo = stageNo;
 				}
 
@@ -165,7 +165,7 @@ public class ChopMain : GameMain {
 					m_chopGauge.startScale ();
 
 					if (TouchInput.checkTouch ()) {
-								Vector3 clickPos = (Vector3)TouchInput.checkTouchPosition ();
+								Vector3 clickPos = TouchInput.checkTouchPosition ();
 								Ray ray = m_commonCamera.ScreenPointToRay (clickPos);
 								RaycastHit hitInfo = new RaycastHit ();
 								if (!Physics.Raycast (ray, out hitInfo, 12.0f)) {

@@ -14,7 +14,7 @@ public class ChopValueObject : SpriteObject {
 				m_valueObject.transform.localPosition = new Vector3 (-220.0f,0.0f,0.0f);
 				m_valueObject.transform.localScale = VALUE_SCALE;
 
-				TweenAlpha tAlpha = TweenAlpha.Begin (m_valueObject, 0.3f, 1.0f);
+				TweenAlpha.Begin (m_valueObject, 0.3f, 1.0f);
 				TweenPosition tPos = TweenPosition.Begin (m_valueObject, 0.3f, Vector3.zero);
 
 				tPos.eventReceiver = this.gameObject;

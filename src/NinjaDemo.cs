@@ -177,8 +177,8 @@ public class NinjaDemo : GameMain {
                             case 7:
                             case 10:
                                 // 指移動
-                                if (m_demoCnt >= 4f + (int)((i - 4) / 3) * 0.5f) {
-                                    m_fingerObject.moveFinger(DEMO_NINJA_POS[(int)((i - 4) / 3)]);
+                                if (m_demoCnt >= 4f + (i - 4) / 3 * 0.5f) {
+                                    m_fingerObject.moveFinger(DEMO_NINJA_POS[(i - 4) / 3]);
 
                                     m_demoSwitch[i] = true;
                                 }
@@ -187,7 +187,7 @@ public class NinjaDemo : GameMain {
                             case 8:
                             case 11:
                                 // 指タップ
-                                if (m_demoCnt >= 4.2f + (int)((i - 5) / 3) * 0.5f) {
+                                if (m_demoCnt >= 4.2f + (i - 5) / 3 * 0.5f) {
                                     m_fingerObject.tapFinger();
 
                                     m_demoSwitch[i] = true;
@@ -197,7 +197,7 @@ public class NinjaDemo : GameMain {
                             case 9:
                             case 12:
                                 // 忍者タッチ
-                                if (m_demoCnt >= 4.4f + (int)((i - 6) / 3) * 0.5f) {
+                                if (m_demoCnt >= 4.4f + (i - 6) / 3 * 0.5f) {
                                     m_demoPush = true;
 
                                     m_demoSwitch[i] = true;
@@ -206,8 +206,8 @@ public class NinjaDemo : GameMain {
                             case 15:
                             case 18:
                                 // 指移動
-                                if (m_demoCnt >= 6.5f + (int)((i - 15) / 3) * 0.5f) {
-                                    m_fingerObject.moveFinger(DEMO_NINJA_POS[(int)((i - 15) / 3) + 3]);
+                                if (m_demoCnt >= 6.5f + (i - 15) / 3 * 0.5f) {
+                                    m_fingerObject.moveFinger(DEMO_NINJA_POS[(i - 15) / 3 + 3]);
 
                                     m_demoSwitch[i] = true;
                                 }
@@ -215,7 +215,7 @@ public class NinjaDemo : GameMain {
                             case 16:
                             case 19:
                                 // 指タップ
-                                if (m_demoCnt >= 6.7f + (int)((i - 16) / 3) * 0.5f) {
+                                if (m_demoCnt >= 6.7f + (i - 16) / 3 * 0.5f) {
                                     m_fingerObject.tapFinger();
 
                                     m_demoSwitch[i] = true;
@@ -224,7 +224,7 @@ public class NinjaDemo : GameMain {
                             case 17:
                             case 20:
                                 // 忍者タッチ
-                                if (m_demoCnt >= 6.9f + (int)((i - 17) / 3) * 0.5f) {
+                                if (m_demoCnt >= 6.9f + (i - 17) / 3 * 0.5f) {
                                     m_demoPush = true;
 
                                     m_demoSwitch[i] = true;

@@ -160,7 +160,7 @@ public class EggMain : GameMain {
 								GameObject target = gotColls[0].gameObject;
 								if(gotColls.Length > 1){
 									for(int i = 0; i < gotColls.Length; i++){
-										distance[i] = Vector2.Distance(checkPoint, (Vector2)gotColls[i].gameObject.transform.position);
+										distance[i] = Vector2.Distance(checkPoint, gotColls[i].gameObject.transform.position);
 										if(distance[i] < min){
 											min = distance[i];
 											target = gotColls[i].gameObject;	
@@ -285,7 +285,7 @@ public class EggMain : GameMain {
 		int counterNum = fLevel + (fLevel - 1);
 		for(int i = 0; i < (finisher ? counterNum : 1); i++){
 			//ターゲットカウント加算（フィニッシャー時は少しずつずらす回数加算）
-			addTargetCount(centerPos, (float)i * 0.05f, typeNo);
+			addTargetCount(centerPos, i * 0.05f, typeNo);
 		}
 		
 		if(m_levelFlg){

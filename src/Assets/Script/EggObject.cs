@@ -379,7 +379,7 @@ public class EggObject : SpriteObject {
 		rigid.angularDrag = 0.05f;
 		rigid.gravityScale = 1.0f;
 		rigid.fixedAngle = true;
-		TweenRotation tRot = TweenRotation.Begin(obj, 0.5f, Quaternion.Euler(0.0f, 0.0f, 250.0f));
+		TweenRotation.Begin(obj, 0.5f, Quaternion.Euler(0.0f, 0.0f, 250.0f));
 		TweenAlpha  alp    = TweenAlpha.Begin(obj, 1.0f, 0.0f);
 		
 		rigid.AddForce(new Vector2(Random.Range(POWER_MIN, POWER_MAX) * (minus ? -1.0f : 1.0f), 80.0f));

@@ -180,7 +180,7 @@ public class MakiMain : GameMain {
 						} else {
 							// フィニッシャーの準備が整っていて、入力待ちになったら、フィニッシャー状態に移行する
 							if(m_lifeBar.FinisherMode == 1 && TouchInput.checkTouch()) {
-								Vector3 touchPos = (Vector3)TouchInput.checkTouchPosition();
+								Vector3 touchPos = TouchInput.checkTouchPosition();
 								
 								Ray ray = m_commonCamera.ScreenPointToRay(touchPos);
 								RaycastHit hit = new RaycastHit();
@@ -508,7 +508,7 @@ public class StrawObject : SpriteObject {
 		m_strawObjects = new GameObject[STRAW_NUM];
 		for(int i = 0; i < STRAW_NUM; i++) {
 			m_strawObjects[i] = new GameObject();
-			UISprite nidaiSprite = createObjectSprite(m_strawObjects[i], "Straw" + (i + 1), "st03_straw");
+			createObjectSprite(m_strawObjects[i], "Straw" + (i + 1), "st03_straw");
 			// 座標設定
 			m_strawObjects[i].transform.parent = nidaiParent.transform;
 			m_strawObjects[i].transform.localPosition = new Vector3(-160f + (STRAW_SPACE * i), 200f, 0f);
@@ -564,7 +564,7 @@ public class StrawObject : SpriteObject {
 
 			// パネル生成
 			m_panelObjects[i] = new GameObject();
-			UISprite panelSprite = createObjectSprite(m_panelObjects[i], "Panel" + (i + 1), "st03_plate");
+			createObjectSprite(m_panelObjects[i], "Panel" + (i + 1), "st03_plate");
 			// 座標設定
 			m_panelObjects[i].transform.parent = nidaiParent.transform;
 			m_panelObjects[i].transform.localPosition = new Vector3(-160f + (STRAW_SPACE * i), 256f, 0f);
@@ -572,7 +572,7 @@ public class StrawObject : SpriteObject {
 			
 			// 矢印生成
 			m_arrowObjects[i] = new GameObject();
-			UISprite arrowSprite = createObjectSprite(m_arrowObjects[i], "Arrow" + (i + 1), "st03_arrow");
+			createObjectSprite(m_arrowObjects[i], "Arrow" + (i + 1), "st03_arrow");
 			// 座標設定
 			m_arrowObjects[i].transform.parent = nidaiParent.transform;
 			m_arrowObjects[i].transform.localPosition = new Vector3(-160f + (STRAW_SPACE * i), 256f, 0f);

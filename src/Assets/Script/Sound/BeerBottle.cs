@@ -57,7 +57,7 @@ public class BeerBottleObject : SpriteObject
 			bottle.transform.localScale    = Vector3.one;
 
 			GameObject objM = new GameObject();
-			UISprite spriteM = createObjectSprite(objM, "Bottle_M", "st02_beer", (2+i));
+			createObjectSprite(objM, "Bottle_M", "st02_beer", (2+i));
 			objM.transform.parent        = bottle.transform;
 			objM.transform.localPosition = new Vector3(0f, 6f * (i-1), 0f);
 			objM.transform.localScale    = BOTTLE_M_SIZE;
@@ -81,12 +81,12 @@ public class BeerBottleObject : SpriteObject
 			objT.SetActive(false);
 
 			GameObject splash = new GameObject();
-			UISprite spriteP = createObjectSprite(splash, "Splash", "splash");
+			createObjectSprite(splash, "Splash", "splash");
 			splash.transform.parent        = bottle.transform;
 			splash.transform.localPosition = Vector3.zero;
 			splash.transform.localScale    = Vector3.zero;
-			TweenScale tScale = TweenScale.Begin(splash, 0.30f, new Vector3(351f, 351f, 0f));
-			TweenAlpha tAlpha = TweenAlpha.Begin(splash, 0.20f, 0);
+			TweenScale.Begin(splash, 0.30f, new Vector3(351f, 351f, 0f));
+			TweenAlpha.Begin(splash, 0.20f, 0);
 			splash.SetActive(false);
 
 			m_breakPattern[i] = 0;
@@ -162,8 +162,8 @@ public class BeerBottleObject : SpriteObject
 		rigid.angularDrag = 0.05f;
 		rigid.gravityScale = 1f;
 		rigid.fixedAngle = true;
-		TweenRotation rot = TweenRotation.Begin(obj, 0.50f, Quaternion.Euler(0,0,250));
-		TweenAlpha    ta  = TweenAlpha.Begin(obj, 1f, 0);
+		TweenRotation.Begin(obj, 0.50f, Quaternion.Euler(0,0,250));
+		TweenAlpha.Begin(obj, 1f, 0);
 		rigid.AddForce(new Vector2(UnityEngine.Random.Range(POWER_MIN, POWER_MAX), 80));
 		
 		//Front

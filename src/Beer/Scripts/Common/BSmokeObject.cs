@@ -20,16 +20,16 @@ public class BSmokeObject : SpriteObject
 			UISprite sprite = createObjectSprite(smoke,"Smoke" + (i+1),"smoke");
 			sprite.alpha = 0.0f;
 			smoke.transform.parent = gameObject.transform;
-			smoke.transform.localPosition = new Vector3((float)Random.Range(-100,101), (float)Random.Range(-200, 201), 0.0f);
-			smoke.transform.localRotation = Quaternion.Euler(new Vector3(0.0f,0.0f,(float)Random.Range(0,360)));
+			smoke.transform.localPosition = new Vector3(Random.Range(-100,101), Random.Range(-200, 201), 0.0f);
+			smoke.transform.localRotation = Quaternion.Euler(new Vector3(0.0f,0.0f,Random.Range(0,360)));
 			smoke.transform.localScale = new Vector3(SMOKE_W,SMOKE_H,1.0f);
 			float delay = Random.Range(0.0f,0.2f);
-			TweenAlpha a = TweenAlpha.Begin(smoke,0.1f,1.0f);
-			a.delay = 0.1f + delay;
-			TweenScale b = TweenScale.Begin(smoke,0.2f,Vector3.zero);
-			b.delay = 0.2f + delay;
-			b.eventReceiver = gameObject;
-			b.callWhenFinished = "countBanish";
+			TweenAlpha alphaTween = TweenAlpha.Begin(smoke,0.1f,1.0f);
+			alphaTween.delay = 0.1f + delay;
+			TweenScale scaleTween = TweenScale.Begin(smoke,0.2f,Vector3.zero);
+			scaleTween.delay = 0.2f + delay;
+			scaleTween.eventReceiver = gameObject;
+			scaleTween.callWhenFinished = "countBanish";
 		}
 	}
 	

@@ -65,7 +65,7 @@ public class BeerChopGauge : SpriteObject
 			
 			//サム生成
 			m_thumb = new GameObject();
-			UISprite thumb = createObjectSprite(m_thumb,"Thumb","st02_gauge_point");
+			createObjectSprite(m_thumb,"Thumb","st02_gauge_point");
 			m_thumb.transform.parent = m_gaugeParent.transform;
 			m_thumb.transform.localPosition = new Vector3(GAUGE_THUMB_RANGE/2.0f,0.0f,0.0f);
 			m_thumb.transform.localScale = THUMB_SIZE;

@@ -110,7 +110,7 @@ public class BeerMain : GameMain
 			Entity_Difficulty ent_Diff = Resources.Load("Data/Difficulty") as Entity_Difficulty;
 			m_targetObject.TargetMax = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].targetValue;
 			int param = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].param1;
-			m_scrollSpeed = SPD_BASIC + (float)param / 40.0f;
+			m_scrollSpeed = SPD_BASIC + param / 40.0f;
 			m_startDelayFlg = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].param2 == 1 ? true : false;
 		}
 		else
@@ -180,7 +180,7 @@ public class BeerMain : GameMain
 						if(TouchInput.checkTouch())
 						{
 							//タッチチェック
-							Vector3 inputPos = (Vector3)TouchInput.checkTouchPosition();
+							Vector3 inputPos = TouchInput.checkTouchPosition();
 							Ray ray = m_commonCamera.ScreenPointToRay(inputPos);
 							RaycastHit hit = new RaycastHit();
 							if(!Physics.Raycast(ray, out hit, 12.0f))

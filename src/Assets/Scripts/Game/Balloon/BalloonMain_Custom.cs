@@ -254,8 +254,8 @@ public class BalloonMain : GameMain
 							//------------------------------------------------//
 							// NGUI座標系に対応した座標
 							//------------------------------------------------//
-							Vector2 _toWPos = (Vector2)m_nguiCamera.ScreenToWorldPoint(_inputPos);
-							Vector2 _toVPos = (Vector2)m_nguiCamera.WorldToViewportPoint(_toWPos);
+							Vector2 _toWPos = m_nguiCamera.ScreenToWorldPoint(_inputPos);
+							Vector2 _toVPos = m_nguiCamera.WorldToViewportPoint(_toWPos);
 							m_taraiX = _toVPos.x;		// 桶の位置を変更
 
 							if(m_lifeParticle != null)
@@ -281,7 +281,7 @@ public class BalloonMain : GameMain
 									//------------------------------------------------//
 									for(int i = 0; i < _touchCollider.Length; i++)
 									{
-										_dist[i] = Vector2.Distance(_toWPos, (Vector2)_touchCollider[i].gameObject.transform.localPosition);
+										_dist[i] = Vector2.Distance(_toWPos, _touchCollider[i].gameObject.transform.localPosition);
 										// 最小なら最小を代入
 										if(_dist[i] < _minDist)
 										{

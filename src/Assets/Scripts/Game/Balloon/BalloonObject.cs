@@ -277,7 +277,7 @@ public class BalloonObject : SpriteObject
 			m_pieceObject[i].transform.localPosition = _pPoint + PIECE_POSITION[i];	// ピースの位置を設定
 			
 			// ピースがスケール0になる演出
-			TweenScale _pScale = TweenScale.Begin(m_pieceObject[i], 0.2f, Vector3.zero);
+			TweenScale.Begin(m_pieceObject[i], 0.2f, Vector3.zero);
 		}
 
 		m_effectObject.SetActive(true);												// エフェクトオブジェクトを表示しないと演出が始められないから表示
