@@ -201,7 +201,6 @@ public class EggMain : GameMain {
 						}
 						break;
 					case 3:
-						bool angleRate = true;
 						CircleCollider2D[] allEggs = m_eggObject.AllParent.transform.GetComponentsInChildren<CircleCollider2D>();
 						foreach(CircleCollider2D egg in allEggs){
 							GameObject target = egg.gameObject;

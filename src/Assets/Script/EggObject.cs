@@ -142,7 +142,7 @@ public class EggObject : SpriteObject {
 		//Egg_Mを生成
 		int depth = pType > 4 ? 9000 : 10001;
 		GameObject judgObj = new GameObject();
-		UISprite sprite = createObjectSprite(judgObj, "Egg_M", "st04_egg_0" + colorNo, depth + SHELL_NUM + 1);
+		createObjectSprite(judgObj, "Egg_M", "st04_egg_0" + colorNo, depth + SHELL_NUM + 1);
 		judgObj.transform.parent		 = obj.transform;
 		judgObj.transform.localPosition  = Vector3.zero;
 		judgObj.transform.localScale	 = MASTER_SIZE;
@@ -156,7 +156,7 @@ public class EggObject : SpriteObject {
 		for(int i = 0; i < SHELL_NUM; i++){
 			GameObject shellObj = new GameObject();
 			string shellNo = (i + 1).ToString().PadLeft(2, '0');
-			UISprite shell = createObjectSprite(shellObj, "Egg_S" + shellNo, "st04_egg_0" + colorNo + "_h" + shellNo, 10022 + i);
+			createObjectSprite(shellObj, "Egg_S" + shellNo, "st04_egg_0" + colorNo + "_h" + shellNo, 10022 + i);
 			shellObj.transform.parent			= obj.transform;
 			shellObj.transform.localPosition	= SHELL_POS[i];
 			shellObj.transform.localScale		= SHELL_SIZE[i];
@@ -165,7 +165,7 @@ public class EggObject : SpriteObject {
 		
 		//ひよこ生成
 		GameObject hiyokoObj = new GameObject();
-		UISprite hiyoko = createObjectSprite(hiyokoObj, "Hiyoko", "st04_hiyoko_0" + colorNo, 10021);
+		createObjectSprite(hiyokoObj, "Hiyoko", "st04_hiyoko_0" + colorNo, 10021);
 		hiyokoObj.transform.parent			 = obj.transform;
 		hiyokoObj.transform.localPosition	 = Vector3.zero;
 		hiyokoObj.transform.localScale		 = HIYOKO_SIZE;
@@ -192,7 +192,7 @@ public class EggObject : SpriteObject {
 		
 		while(loopCnt < 1){
 			bool eggFlg = true;
-			posType = Random.Range(0, 10);
+			posType = Random.Range(0, POSITION_NUM);
 			
 			foreach(EggData eData in m_eggList){
 				if(eData.position == posType){
@@ -206,7 +206,7 @@ public class EggObject : SpriteObject {
 		}
 		
 		//エサタイプ決定
-		int eggType = Random.Range(0, 6);
+		int eggType = Random.Range(0, COLOR_NUM);
 		if(Random.Range(1, 300) < m_metalMax){
 			eggType = 6;
 		}
@@ -380,7 +380,7 @@ public class EggObject : SpriteObject {
 		rigid.gravityScale = 1.0f;
 		rigid.fixedAngle = true;
 		TweenRotation.Begin(obj, 0.5f, Quaternion.Euler(0.0f, 0.0f, 250.0f));
-		TweenAlpha  alp    = TweenAlpha.Begin(obj, 1.0f, 0.0f);
+		TweenAlpha.Begin(obj, 1.0f, 0.0f);
 		
 		rigid.AddForce(new Vector2(Random.Range(POWER_MIN, POWER_MAX) * (minus ? -1.0f : 1.0f), 80.0f));
 

@@ -34,7 +34,7 @@ public class HomeRunObject : SpriteObject
 	public void appHomeRunObject() {
 		
 		m_homerunObject = new GameObject ();
-		UISprite sprite01 = createObjectSprite (m_homerunObject, "HomeRun", "st03_homerun_00");
+		createObjectSprite (m_homerunObject, "HomeRun", "st03_homerun_00");
 	
 		
 		m_homerunObject.transform.parent        = this.gameObject.transform;
@@ -77,7 +77,7 @@ public class PitcherObject : SpriteObject
 	{
 		
 		GameObject pitcherObject = new GameObject ();
-		UISprite sprite01 = createObjectSprite (pitcherObject, "Pitcher", "st03_pitcher_00");
+		createObjectSprite (pitcherObject, "Pitcher", "st03_pitcher_00");
 		
 		pitcherObject.transform.parent = this.gameObject.transform;
 		pitcherObject.transform.localPosition = PITCHER_POSITION;

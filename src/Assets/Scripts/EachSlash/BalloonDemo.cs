@@ -370,7 +370,6 @@ public class BalloonDemo : GameMain {
 		BalloonObject BalObj = parent.GetComponent<BalloonObject>();
 		BalObj.swellBalloon(seFlg);
 
-		int index = BalObj.ColorType;
 
 		appComboCount( pos );
 	}	
