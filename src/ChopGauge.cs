@@ -54,28 +54,28 @@ public class ChopGauge : MonoBehaviour {
 		}
 		
 		// デプスの設定
-		UISprite sp01 = m_content.GetComponent<UISprite> ();
-		int depth01 = GameMain.SceneDepth + 1;
-		GameMain.SceneDepth = depth01;
-		sp01.depth = depth01;
+		UISprite contentSprite = m_content.GetComponent<UISprite> ();
+		int contentDepth = GameMain.SceneDepth + 1;
+		GameMain.SceneDepth = contentDepth;
+		contentSprite.depth = contentDepth;
 		
 		// 的
-		UISprite sp02 = m_target.GetComponent<UISprite> ();
-		int depth02 = GameMain.SceneDepth + 1;
-		GameMain.SceneDepth = depth02;
-		sp02.depth = depth02;
+		UISprite targetSprite = m_target.GetComponent<UISprite> ();
+		int targetDepth = GameMain.SceneDepth + 1;
+		GameMain.SceneDepth = targetDepth;
+		targetSprite.depth = targetDepth;
 		
 		// サム
-		UISprite sp03 = m_thumb.GetComponent<UISprite> ();
-		int depth03 = GameMain.SceneDepth + 1;
-		GameMain.SceneDepth = depth03;
-		sp03.depth = depth03;
+		UISprite thumbSprite = m_thumb.GetComponent<UISprite> ();
+		int thumbDepth = GameMain.SceneDepth + 1;
+		GameMain.SceneDepth = thumbDepth;
+		thumbSprite.depth = thumbDepth;
 		
 		// フレーム
-		UISprite sp04 = m_frame.GetComponent<UISprite> ();
-		int depth04 = GameMain.SceneDepth + 1;
-		GameMain.SceneDepth = depth04;
-		sp04.depth = depth04;
+		UISprite frameSprite = m_frame.GetComponent<UISprite> ();
+		int frameDepth = GameMain.SceneDepth + 1;
+		GameMain.SceneDepth = frameDepth;
+		frameSprite.depth = frameDepth;
 	}
 
 	public void setTargetPoint(bool demo){
@@ -93,16 +93,16 @@ public class ChopGauge : MonoBehaviour {
 	}
 
 	public void thumbMove(){
-		float thumb = Time.deltaTime * m_gaugeSpeed;
+		float thumbStep = Time.deltaTime * m_gaugeSpeed;
 
 		if(m_returnFlg){
-			m_thumbAngle -= thumb;
+			m_thumbAngle -= thumbStep;
 			if(m_thumbAngle <= -50.0f){
 				m_thumbAngle = -50.0f;
 				m_returnFlg = false;
 			}
 		}else{
-			m_thumbAngle += thumb;
+			m_thumbAngle += thumbStep;
 			if(m_thumbAngle >= 50.0f){
 				m_thumbAngle = 50.0f;
 				m_returnFlg = true;
@@ -206,8 +206,8 @@ public class ChopGauge : MonoBehaviour {
 		GameObject.Destroy(this.gameObject);
 	}
 
-	public void setSpeed(int comboCnt){
-		m_gaugeSpeed = TIME_SPEED + (comboCnt * 2);
+	public void setSpeed(int gaugeLv){
+		m_gaugeSpeed = TIME_SPEED + (gaugeLv * 2);
 	}
 
 	public void setScaleSpeed(float speed){

@@ -265,7 +265,7 @@ public class ChopMain : GameMain {
 					m_milkObject.appMilk (m_chopPower);
 		 
 					int addScore = 0;
-					int finishCount = m_lifeBar.FinisherLevel;
+					int finisherLevel = m_lifeBar.FinisherLevel;
 					switch (m_chopPower) {
 					case 5:
 							Singleton<SoundPlayer>.instance.playSE ("Critical_Cut");
@@ -274,7 +274,7 @@ public class ChopMain : GameMain {
 							if (!m_finisherFlg) {
 									addScore += m_chopPower * 10 + m_comboCnt * 3;
 							} else {
-									addScore += ((m_chopPower * 10) + (m_comboCnt * 3)) * finishCount;
+									addScore += ((m_chopPower * 10) + (m_comboCnt * 3)) * finisherLevel;
 							}
 							addScorePoint (addScore);
 						break;
@@ -291,7 +291,7 @@ public class ChopMain : GameMain {
 											addTargetCount (new Vector3 (-60.0f + 48.0f * i, 0.0f, 0.0f), i * 0.1f, 0);
 									}
 							} else {
-									for (int i = 0; i < m_chopPower * finishCount; i++) {
+									for (int i = 0; i < m_chopPower * finisherLevel; i++) {
 											addTargetCount (new Vector3 (-60.0f + 24.0f * i, 0.0f, 0.0f), i * 0.05f, 0);
 									}
 							}

@@ -395,11 +395,11 @@ public class BattingDemo : GameMain
 						// モード２－１：ボール動作中
 					case 2:
 						// 動作終了判定
-						bool borFlg = false;
+						bool retFlg = false;
 
 						// フィニッシャーバットフラグがTrueの時の処理
 						if(m_fBatFlg){
-							borFlg = true;
+							retFlg = true;
 							m_fBatFlg = false;
 						}else{
 							// オーラスイッチ
@@ -426,7 +426,7 @@ public class BattingDemo : GameMain
 							if(m_hrWall.CollisionFlg){
 								m_homerunObject.activeHomeRun();
 								m_hrWall.CollisionFlg = false;
-								borFlg = true;
+								retFlg = true;
 
 								appComboCount();
 								
@@ -458,7 +458,7 @@ public class BattingDemo : GameMain
 								banishComboCount();
 								
 								m_strWall.CollisionFlg = false;
-								borFlg = true;
+								retFlg = true;
 								
 								// サウンド
 								Singleton<SoundPlayer>.instance.playSE ("Fence");
@@ -472,12 +472,12 @@ public class BattingDemo : GameMain
 							// ストライクカウント
 							m_battingCnt += Time.deltaTime;
 							if(m_battingCnt >= 6.0f){
-								borFlg = true;
+								retFlg = true;
 							}
 						}
 
 						// 動作終了時の処理
-						if(borFlg){
+						if(retFlg){
 							// ボールの解除
 							Destroy (m_ballObject);
 							

@@ -596,9 +596,9 @@ public class BeerDemo : GameMain
 		valObj.transform.parent = m_valueParent.transform;
 		valObj.transform.localPosition = new Vector3(-400.0f, -60.0f, 0.0f);
 		valObj.transform.localScale = Vector3.one;
-		ChopValueObject valGame = valObj.AddComponent<ChopValueObject>();
-		valGame.m_sceneAtlas = m_gameAtlas;
-		valGame.appValue();
+		ChopValueObject chopValue = valObj.AddComponent<ChopValueObject>();
+		chopValue.m_sceneAtlas = m_gameAtlas;
+		chopValue.appValue();
 	}
 
 	/// <summary>

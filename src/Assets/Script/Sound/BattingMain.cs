@@ -78,10 +78,10 @@ public class BattingMain : GameMain
 
 		m_ptclParent = new GameObject ("ParticleParent");
 
-		GameObject gameObject = new GameObject ("BattingAllParent");
-		gameObject.transform.parent        = this.gameObject.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale    = Vector3.one;
+		GameObject batAllParent = new GameObject ("BattingAllParent");
+		batAllParent.transform.parent        = this.gameObject.transform;
+		batAllParent.transform.localPosition = Vector3.zero;
+		batAllParent.transform.localScale    = Vector3.one;
 
 		//ピッチャー生成
 		m_pitcherObject = m_backPanel.AddComponent<PitcherObject>();
@@ -99,18 +99,18 @@ public class BattingMain : GameMain
 
 		//フィン類親
 		m_taraiParent = new GameObject ("TaraiParent");
-		m_taraiParent.transform.parent = gameObject.transform;
+		m_taraiParent.transform.parent = batAllParent.transform;
 		m_taraiParent.transform.localPosition = Vector3.zero;
 		m_taraiParent.transform.localScale = Vector3.one;
 
 
 		//煙パーティクル生成
-		m_smokeObject = gameObject.AddComponent<SmokeObject>();
+		m_smokeObject = batAllParent.AddComponent<SmokeObject>();
 		m_smokeObject.m_sceneAtlas = m_gameAtlas;
 
 
 		//ブラックイン・アウト
-        m_blackObject = gameObject.AddComponent<BlackObject>();
+        m_blackObject = batAllParent.AddComponent<BlackObject>();
         m_blackObject.m_sceneAtlas = m_gameAtlas;
 
 		m_battingStage = Instantiate (Resources.Load ("Batting/Stage")) as GameObject;

@@ -7,15 +7,15 @@ public class HitLineObject : SpriteObject
 
 	public void appHitLine ()
 	{
-		GameObject gameObject = new GameObject ();
-		UISprite sprite = createObjectSprite (gameObject, "HitLine", "st03_hit");
+		GameObject hitLine = new GameObject ();
+		UISprite sprite = createObjectSprite (hitLine, "HitLine", "st03_hit");
 		sprite.alpha = 0.50f;
 
-		gameObject.transform.parent = this.gameObject.transform;
-		gameObject.transform.localPosition = HIT_POSITION;
-		gameObject.transform.localScale = HIT_SIZE;
+		hitLine.transform.parent = this.gameObject.transform;
+		hitLine.transform.localPosition = HIT_POSITION;
+		hitLine.transform.localScale = HIT_SIZE;
 
-		TweenAlpha tween = TweenAlpha.Begin (gameObject, 0.40f, 1.0f);
+		TweenAlpha tween = TweenAlpha.Begin (hitLine, 0.40f, 1.0f);
 		tween.style = UITweener.Style.PingPong;
 
 	}

@@ -196,27 +196,27 @@ public class BeerBottleObject : SpriteObject
 
 		for (int i=0; i<BOTTLE_NUM; i++) {
 
-			GameObject tObj = m_bottleParent.transform.GetChild(i).gameObject;
+			GameObject bottle = m_bottleParent.transform.GetChild(i).gameObject;
 
 			if(m_breakPattern[i] == 0) {
 				m_breakCnt[i] += Time.deltaTime;
 				if(m_breakCnt[i] >= 0.2f + 0.04f * i) {
 					if(m_breakPower > i) {
-						foreach(GameObject kObj in Utility.GetChildren(tObj, true)) {
-							switch(kObj.name) {
+						foreach(GameObject part in Utility.GetChildren(bottle, true)) {
+							switch(part.name) {
 							case "Bottle_M":
-								kObj.SetActive(false);
+								part.SetActive(false);
 								break;
 							case "Bottle_T":
-								kObj.SetActive(true);
-								setForce(kObj);
+								part.SetActive(true);
+								setForce(part);
 								break;
 							case "Bottle_B":
-								kObj.SetActive(true);
+								part.SetActive(true);
 								break;
 							}
 						}
-						appParticleEffect(tObj);
+						appParticleEffect(bottle);
 						m_breakPattern[i] = 1;
 
 						if(i == 0) {
@@ -228,7 +228,7 @@ public class BeerBottleObject : SpriteObject
 						}
 						Singleton<SoundPlayer>.instance.playSE("Beer");
 					}else{
-						setForce(tObj);
+						setForce(bottle);
 						m_breakPattern[i] = 2;
 					}
 				}
@@ -250,8 +250,8 @@ public class BeerBottleObject : SpriteObject
 
 		for (int i=0; i<BOTTLE_NUM; i++) {
 			if(m_breakPattern[i] == 1) {
-				GameObject tObj = m_bottleParent.transform.GetChild(i).gameObject;
-				GameObject beerPtcleObj = tObj.transform.FindChild("BeerParticle").gameObject;
+				GameObject bottle = m_bottleParent.transform.GetChild(i).gameObject;
+				GameObject beerPtcleObj = bottle.transform.FindChild("BeerParticle").gameObject;
 				ParticleSystem ptcle = beerPtcleObj.particleSystem;
 
 				if(ptcle.isPlaying && ptcle.time >= 0.6f &&

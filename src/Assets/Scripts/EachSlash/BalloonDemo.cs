@@ -252,8 +252,8 @@ public class BalloonDemo : GameMain {
 						attackMove( pos );
 						
 						Vector2 posAfterConvert = m_nguiCamera.ScreenToWorldPoint( touchPos );
-						Vector2 pp = m_nguiCamera.WorldToViewportPoint( posAfterConvert );
-						m_taraiX = pp.x;
+						Vector2 viewportPos = m_nguiCamera.WorldToViewportPoint( posAfterConvert );
+						m_taraiX = viewportPos.x;
 						
 						Collider2D collObj = m_balloonParent.GetComponentInChildren<Collider2D>();
 						if( collObj != null && m_demoSuccessFlg ){
@@ -359,16 +359,16 @@ public class BalloonDemo : GameMain {
 		obj.transform.localScale = Vector3.one;
 		BalloonObject balloon = obj.AddComponent<BalloonObject>();
 		balloon.m_sceneAtlas = m_balloonAtlas;
-		int ran = Random.Range( 0, 4 );
-		balloon.appBalloonDemo( ran, m_demoSX, m_demoEX, m_demoAngle, this );
+		int colorType = Random.Range( 0, 4 );
+		balloon.appBalloonDemo( colorType, m_demoSX, m_demoEX, m_demoAngle, this );
 	}
 
 	//風船割る
 	void destroyBalloon(GameObject destroyObj, bool finisher, bool seFlg) {
 		Vector3 pos = destroyObj.transform.localPosition;
 		GameObject parent = destroyObj.transform.parent.gameObject;
-		BalloonObject BalObj = parent.GetComponent<BalloonObject>();
-		BalObj.swellBalloon(seFlg);
+		BalloonObject balloonObj = parent.GetComponent<BalloonObject>();
+		balloonObj.swellBalloon(seFlg);
 
 
 		appComboCount( pos );

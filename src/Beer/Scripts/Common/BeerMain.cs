@@ -417,7 +417,7 @@ public class BeerMain : GameMain
 			}
 			
 			//回復
-			gainLife(FINISHER_CNT,MINUS_LIFE,new Vector3(FINISHER_WAIT,4.5f,-14.0f));
+			gainLife(FINISHER_CNT,MINUS_LIFE,new Vector3(0.1f,4.5f,-14.0f));
 		}
 	}
 	

@@ -353,7 +353,7 @@ public class BalloonMain : GameMain
 						m_startFlg = false;
 						endCall();
 					}
-					gainLife(SPD_DIFF, MINUS_LIFE, new Vector3((m_taraiX - 0.5f) * 5.0f, 4.2f, -14.0f));
+					gainLife(10, MINUS_LIFE, new Vector3((m_taraiX - 0.5f) * 5.0f, 4.2f, -14.0f));
 				}
 			}
 			else
