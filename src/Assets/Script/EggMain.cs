@@ -51,23 +51,23 @@ public class EggMain : GameMain {
 		m_ptclParent.transform.localPosition = new Vector3(-400.0f / 100.0f, 400.0f / 100.0f, 1.0f);
 		
 		//背景とエサは同じ親の元に設置（設定をわかりやすく）
-		GameObject tmpObj = new GameObject ("EggObject");
-		tmpObj.transform.parent = gameObject.transform;
-		tmpObj.transform.localPosition	= Vector3.zero;
-		tmpObj.transform.localRotation	= Quaternion.Euler(Vector3.zero);
-		tmpObj.transform.localScale		= Vector3.one;
+		GameObject eggObject = new GameObject ("EggObject");
+		eggObject.transform.parent = gameObject.transform;
+		eggObject.transform.localPosition	= Vector3.zero;
+		eggObject.transform.localRotation	= Quaternion.Euler(Vector3.zero);
+		eggObject.transform.localScale		= Vector3.one;
 
 		m_taraiParent = new GameObject("TaraiParent");
-		m_taraiParent.transform.parent = tmpObj.transform;
+		m_taraiParent.transform.parent = eggObject.transform;
 		m_taraiParent.transform.localPosition = Vector3.zero;
 		m_taraiParent.transform.localScale = Vector3.one;
 
 		//煙を生成
-		m_smokeObject = tmpObj.AddComponent<SmokeObject>();
+		m_smokeObject = eggObject.AddComponent<SmokeObject>();
 		m_smokeObject.m_sceneAtlas = m_gameAtlas;
 
 		//暗転用オブジェクト生成
-		m_blackObject = tmpObj.AddComponent<BlackObject>();
+		m_blackObject = eggObject.AddComponent<BlackObject>();
 		m_blackObject.m_sceneAtlas = m_gameAtlas;
 		//エサオブジェクトスクリプト追加
 		m_eggObject = m_backPanel.AddComponent<EggObject>();

@@ -429,17 +429,17 @@ public class MakiMain : GameMain {
 	}
 
 	private void appParticle() {
-		GameObject slashParticle_o = Instantiate(Resources.Load("Effect/SlashParticle")) as GameObject;
-		slashParticle_o.transform.parent = m_ptclParent.transform;
-		slashParticle_o.transform.localPosition = Vector3.zero;
+		GameObject particle = Instantiate(Resources.Load("Effect/SlashParticle")) as GameObject;
+		particle.transform.parent = m_ptclParent.transform;
+		particle.transform.localPosition = Vector3.zero;
 
-		Vector3 obj1 = m_ptclParent.transform.localPosition;
-		Vector3 obj2 = new Vector3(m_truckObject.TruckX * 0.025f - 8f + (m_arrowCnt * 4f), 10f, 5f);
-		Vector3 v = (obj2 - obj1);
-		Quaternion q = Quaternion.LookRotation(v);
-		slashParticle_o.transform.rotation = Quaternion.Slerp(slashParticle_o.transform.rotation, q, 1f);
+		Vector3 fromPos = m_ptclParent.transform.localPosition;
+		Vector3 toPos = new Vector3(m_truckObject.TruckX * 0.025f - 8f + (m_arrowCnt * 4f), 10f, 5f);
+		Vector3 toTarget = (toPos - fromPos);
+		Quaternion looking = Quaternion.LookRotation(toTarget);
+		particle.transform.rotation = Quaternion.Slerp(particle.transform.rotation, looking, 1f);
 
-		Destroy(slashParticle_o, slashParticle_o.GetComponentInChildren<ParticleSystem>().duration);
+		Destroy(particle, particle.GetComponentInChildren<ParticleSystem>().duration);
 	}
 
 	// たらい処理

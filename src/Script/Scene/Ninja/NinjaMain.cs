@@ -70,25 +70,25 @@ public class NinjaMain : GameMain
 		m_ptclParent.transform.localPosition = new Vector3(-4.0f, 4.0f, 1.0f);
 
 		// ゲームオブジェクト
-		GameObject NinjaObject = new GameObject("NinjaObject");
-		NinjaObject.transform.parent = gameObject.transform;
-		NinjaObject.transform.localPosition = Vector3.zero;
-		NinjaObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-		NinjaObject.transform.localScale = Vector3.one;
+		GameObject ninjaObject = new GameObject("NinjaObject");
+		ninjaObject.transform.parent = gameObject.transform;
+		ninjaObject.transform.localPosition = Vector3.zero;
+		ninjaObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
+		ninjaObject.transform.localScale = Vector3.one;
 
 		// クラスにアタッチします
-		m_slashObject = NinjaObject.AddComponent<SlashObject>();
+		m_slashObject = ninjaObject.AddComponent<SlashObject>();
 		m_slashObject.m_sceneAtlas = m_gameAtlas;
 		m_slashObject.SlashAngle = 30.0f;
 		m_slashObject.SlashDelay = FINISHER_WAIT;
-		m_smokeObject = NinjaObject.AddComponent<SmokeObject>();
+		m_smokeObject = ninjaObject.AddComponent<SmokeObject>();
 		m_smokeObject.m_sceneAtlas = m_gameAtlas;
-		m_blackObject = NinjaObject.AddComponent<BlackObject>();
+		m_blackObject = ninjaObject.AddComponent<BlackObject>();
 		m_blackObject.m_sceneAtlas = m_gameAtlas;
 
 		// Taraiパーツの親を作る
 		m_taraiParent = new GameObject("TaraiParent");
-		m_taraiParent.transform.parent = NinjaObject.transform;
+		m_taraiParent.transform.parent = ninjaObject.transform;
 		m_taraiParent.transform.localPosition = Vector3.zero;
 		m_taraiParent.transform.localScale = Vector3.one;
 
@@ -98,10 +98,10 @@ public class NinjaMain : GameMain
 		m_ninjaParent.transform.localPosition = new Vector3(120.0f, 0.0f, 0.0f);
 
 		// ゲームオブジェクト
-		GameObject DoorObject = new GameObject("DoorParent");
+		GameObject doorParent = new GameObject("DoorParent");
 
 		// クラスにアタッチします
-		m_doorObject = DoorObject.AddComponent<DoorObject>();
+		m_doorObject = doorParent.AddComponent<DoorObject>();
 
 		// 親を継承します
 		m_doorObject.transform.parent = m_backPanel.transform;
@@ -128,17 +128,17 @@ public class NinjaMain : GameMain
 
 		// 仮
 		m_targetObject.TargetMax = 100;
-		int no = GameDifficulty.NowDifficulty;
+		int difficulty = GameDifficulty.NowDifficulty;
 		if (m_levelFlg == false)
 		{
 			// 難易度ファイル読み込み
-			Entity_Difficulty outputData2 = Resources.Load("Data/Difficulty") as Entity_Difficulty;
+			Entity_Difficulty difficultyData = Resources.Load("Data/Difficulty") as Entity_Difficulty;
 
 			// 難易度データのセット
-			m_targetObject.TargetMax = outputData2.param[no + stageNo * GameDifficulty.DifficultyMax].targetValue;
-			m_lifeLv = outputData2.param[no + stageNo * GameDifficulty.DifficultyMax].param1;
-			m_appLv = outputData2.param[no + stageNo * GameDifficulty.DifficultyMax].param2;
-			m_catLv = outputData2.param[no + stageNo * GameDifficulty.DifficultyMax].param3;
+			m_targetObject.TargetMax = difficultyData.param[difficulty + stageNo * GameDifficulty.DifficultyMax].targetValue;
+			m_lifeLv = difficultyData.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param1;
+			m_appLv = difficultyData.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param2;
+			m_catLv = difficultyData.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param3;
 		}
 		else
 		{
@@ -254,10 +254,10 @@ public class NinjaMain : GameMain
 										resetGainCount();
 
 										// 残りのゲームオブジェクトを止める
-										NinjaObject[] obj = m_ninjaParent.GetComponentsInChildren<NinjaObject>();
-										foreach (NinjaObject Ninja in obj)
+										NinjaObject[] ninjas = m_ninjaParent.GetComponentsInChildren<NinjaObject>();
+										foreach (NinjaObject ninja in ninjas)
 										{
-											Ninja.StopFlg = true;
+											ninja.StopFlg = true;
 										}
 
 										m_doorObject.StopFlg = true;
@@ -322,15 +322,15 @@ public class NinjaMain : GameMain
 							bool seFlg = true;
 							{
 								// ゲームオブジェクトを止める
-								NinjaObject[] obj = m_ninjaParent.GetComponentsInChildren<NinjaObject>();
-								foreach (NinjaObject Ninja in obj)
+								NinjaObject[] ninjas = m_ninjaParent.GetComponentsInChildren<NinjaObject>();
+								foreach (NinjaObject ninja in ninjas)
 								{
-									Ninja.StopFlg = false;
-									if (Ninja.NinjaType != 5)
+									ninja.StopFlg = false;
+									if (ninja.NinjaType != 5)
 									{
-										if (!Ninja.DeadFlg)
+										if (!ninja.DeadFlg)
 										{
-											destroyNinjaPanel(Ninja.transform.FindChild("Ninja_M").gameObject, true, seFlg);
+											destroyNinjaPanel(ninja.transform.FindChild("Ninja_M").gameObject, true, seFlg);
 										}
 									}
 									seFlg = false;
@@ -597,14 +597,14 @@ public class NinjaMain : GameMain
 	private void appParticle(int posType)
 	{
 		// 中身の空ゲームオブジェクトを作る
-		GameObject PtclParent = Object.Instantiate(Resources.Load("Effect/SlashParticle")) as GameObject;
-		PtclParent.transform.parent = m_ptclParent.transform;
-		PtclParent.transform.localPosition = Vector3.zero;
-		Vector3 po = m_ptclParent.transform.localPosition;
-		Vector3 a = (PARTICLE_POS[posType] - po);
-		Quaternion rotation = Quaternion.LookRotation(a);
-		PtclParent.transform.rotation = rotation;
+		GameObject particle = Object.Instantiate(Resources.Load("Effect/SlashParticle")) as GameObject;
+		particle.transform.parent = m_ptclParent.transform;
+		particle.transform.localPosition = Vector3.zero;
+		Vector3 fromPos = m_ptclParent.transform.localPosition;
+		Vector3 toTarget = (PARTICLE_POS[posType] - fromPos);
+		Quaternion rotation = Quaternion.LookRotation(toTarget);
+		particle.transform.rotation = rotation;
 
-		Object.Destroy(PtclParent, PtclParent.GetComponentInChildren<ParticleSystem>().duration);
+		Object.Destroy(particle, particle.GetComponentInChildren<ParticleSystem>().duration);
 	}
 }

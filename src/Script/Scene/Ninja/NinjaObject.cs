@@ -256,21 +256,21 @@ public class NinjaObject : MonoBehaviour
 				m_deadCnt -= Time.deltaTime;
 
 				// 一定時間で分かれてフェードアウト
-				float aTime = DEAD_TIME - (DEAD_DELAY + MOVE_DELAY);
-				if (m_deadCnt <= aTime && m_deadCnt >= aTime - MOVE_TIME)
+				float moveTime = DEAD_TIME - (DEAD_DELAY + MOVE_DELAY);
+				if (m_deadCnt <= moveTime && m_deadCnt >= moveTime - MOVE_TIME)
 				{
-					float plus = Time.deltaTime * MOVE_SPEED;
-					m_topPanel.transform.localPosition += new Vector3(-plus, plus, 0.0f);
-					m_bottomPanel.transform.localPosition += new Vector3(plus, -plus, 0.0f);
+					float move = Time.deltaTime * MOVE_SPEED;
+					m_topPanel.transform.localPosition += new Vector3(-move, move, 0.0f);
+					m_bottomPanel.transform.localPosition += new Vector3(move, -move, 0.0f);
 				}
 
-				float fTime = DEAD_TIME - (DEAD_DELAY + MOVE_DELAY + ALPHA_DELAY + ALPHA_TIME);
-				if (m_deadCnt <= fTime)
+				float fadeTime = DEAD_TIME - (DEAD_DELAY + MOVE_DELAY + ALPHA_DELAY + ALPHA_TIME);
+				if (m_deadCnt <= fadeTime)
 				{
 					// 一定時間でフェードアウトしていく
-					float col = m_deadCnt / ALPHA_TIME;
-					m_topPanel.renderer.material.color = new Color(1, 1, 1, col);
-					m_bottomPanel.renderer.material.color = new Color(1, 1, 1, col);
+					float alpha = m_deadCnt / ALPHA_TIME;
+					m_topPanel.renderer.material.color = new Color(1, 1, 1, alpha);
+					m_bottomPanel.renderer.material.color = new Color(1, 1, 1, alpha);
 				}
 
 				if (m_deadCnt <= 0.0f)
