@@ -42,7 +42,7 @@ public class ChopMain : GameMain {
 		public override void Start () {
 				base.Start ();
 		
-				m_gameCountMax = 30 * 1;
+				m_gameCountMax = 30;
 
 				m_girlAnimator.playBodyAnimation ("Attack_Idle");
 				m_girlAnimator.playHeadAnimation ("Idle");

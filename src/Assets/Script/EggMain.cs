@@ -238,7 +238,7 @@ public class EggMain : GameMain {
 				checkIdleAnimation();
 			}
 
-			gainLife(LIFE_DIFF, MINUS_LIFE, new Vector3(-23.0f / 10.0f, 52.0f / 10.0f, -18.0f));
+			gainLife(LIFE_DIFF, MINUS_LIFE, new Vector3(-2.3f, 5.2f, -18.0f));
 		}
 	}
 	

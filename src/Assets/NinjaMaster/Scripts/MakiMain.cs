@@ -948,7 +948,7 @@ public class DoorObject : SpriteObject {
 	}
 
 	public bool checkOpenFlg(int num) {
-		return m_openTime[num] > 0f ? true : false;
+		return m_openTime[num] > 0f;
 	}
 
 	// ドアがしまっているか

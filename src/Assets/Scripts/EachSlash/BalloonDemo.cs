@@ -42,7 +42,7 @@ public class BalloonDemo : GameMain {
 	float m_fCnt;
 	int m_fMode;
 
-	float m_taraiX	= (1136.0f / 2.0f ) / 1136f;
+	float m_taraiX	= 0.5f;
 
 	public override void Start () {
 		m_demoFlg = true;

@@ -111,7 +111,7 @@ public class BeerMain : GameMain
 			m_targetObject.TargetMax = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].targetValue;
 			int param = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].param1;
 			m_scrollSpeed = SPD_BASIC + param / 40.0f;
-			m_startDelayFlg = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].param2 == 1 ? true : false;
+			m_startDelayFlg = ent_Diff.param[difficult + (stageNo * GameDifficulty.DifficultyMax)].param2 == 1;
 		}
 		else
 		{
