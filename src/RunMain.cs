@@ -430,7 +430,7 @@ public class RunMain : GameMain {
 						bool checkAttack = false;
 						
 						if (m_lifeBar.FinisherMode == 1) {
-							Vector3 checkVec = (Vector3)TouchInput.checkTouchPosition();
+							Vector3 checkVec = TouchInput.checkTouchPosition();
 							Ray ray = m_commonCamera.ScreenPointToRay(checkVec); 
 							RaycastHit hit = new RaycastHit();
 							if (Physics.Raycast(ray, out hit, 12.0f)) {
@@ -452,7 +452,7 @@ public class RunMain : GameMain {
 						}
 						
 						if (!checkAttack) {
-							Vector2 checkVec = (Vector2)m_commonCamera.ScreenToWorldPoint((Vector3)TouchInput.checkTouchPosition());
+							Vector2 checkVec = m_commonCamera.ScreenToWorldPoint(TouchInput.checkTouchPosition());
 							Collider2D collider = Physics2D.OverlapPoint(checkVec);
 							
 							if (collider) {
@@ -899,7 +899,7 @@ public class RunMain : GameMain {
 			}
 		}
 		
-		m_distanceGauge.updateGauge((float)distanceValue / m_goalDistance, (float)carValue / m_goalDistance);
+		m_distanceGauge.updateGauge(distanceValue / m_goalDistance, carValue / m_goalDistance);
 	}
 
 	private void appValue(int valueNum) {

@@ -113,8 +113,8 @@ public class ZombieMain : GameMain {
             m_scaleLv = diff.param[difficulty].param2;
         }else{  //レベル上げ中はターゲット消す
             Destroy(m_targetObject.gameObject);
-            m_gaugeLv = 10;
-            m_scaleLv = 10;
+            m_gaugeLv = GAUGE_BASIC;
+            m_scaleLv = SCALE_BASIC;
 
             m_resultObject.StageNo = stageNo;
         }

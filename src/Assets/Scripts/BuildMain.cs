@@ -115,7 +115,7 @@ public class BuildMain : GameMain {
 			this.m_targetObject.TargetMax = stageData.param[difficuty + (stageNo * GameDifficulty.DifficultyMax)].targetValue;
 
 			// 速さ取得
-			this.m_appLv = stageData.param[difficuty + (stageNo * 21)].param1;
+			this.m_appLv = stageData.param[difficuty + (stageNo * GameDifficulty.DifficultyMax)].param1;
 
 			stories = this.m_targetObject.TargetMax;
 		}
@@ -223,7 +223,7 @@ public class BuildMain : GameMain {
 
 									this.appComboCount(Vector3.zero);
 									this.addTargetCount(new Vector3(0f, 0f, 0f), 0);
-									int addScore = 3 + (int)(((float)this.m_comboCnt) * 1.5f);
+									int addScore = 3 + (int)(this.m_comboCnt * 1.5f);
 									this.addScorePoint(addScore);
 
 									Singleton<SoundPlayer>.instance.playSE("Quake");
@@ -253,7 +253,7 @@ public class BuildMain : GameMain {
 						
 						if (this.m_lifeBar.FinisherMode == 1) {
 							if (TouchInput.checkTouch()) {
-								Vector3 inputPoint = (Vector3)TouchInput.checkTouchPosition();
+								Vector3 inputPoint = TouchInput.checkTouchPosition();
 								Ray ray = this.m_commonCamera.ScreenPointToRay(inputPoint);
 								RaycastHit hit = new RaycastHit();
 								if (Physics.Raycast(ray, out hit, 12f)) {
@@ -338,7 +338,7 @@ public class BuildMain : GameMain {
 							this.appComboCount(Vector3.zero);
 						}
 						for (int i = 0; i < this.m_finisherLevel; i++) {
-							this.addTargetCount(new Vector3(0f, 0f, 0f), (float)(i * 0.2f), 0);
+							this.addTargetCount(new Vector3(0f, 0f, 0f), i * 0.2f, 0);
 						}
 						int allAddScore = (FINISHER_CNT + this.m_comboCnt) * this.m_finisherLevel;
 						this.addScorePoint(allAddScore);
@@ -421,7 +421,7 @@ public class BuildMain : GameMain {
 		GameObject hit = (GameObject)GameObject.Instantiate(Resources.Load("Effect/Eff_Hit_5"));
 		hit.transform.parent = this.m_ptclParent.transform;
 		hit.transform.localPosition = this.HIT_POS - new Vector3(HIT_DIFF * no, 0f, 0f);
-		hit.transform.localRotation = Quaternion.Euler(0f, (float)Random.Range(0, 359), 0f);
+		hit.transform.localRotation = Quaternion.Euler(0f, Random.Range(0, 359), 0f);
 		GameObject.Destroy(hit, hit.GetComponentInChildren<ParticleSystem>().duration);
 
 		GameObject ptcl = (GameObject)GameObject.Instantiate(Resources.Load("Effect/SlashParticle"));

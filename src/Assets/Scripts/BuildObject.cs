@@ -54,7 +54,7 @@ public class BuildObject : SpriteObject {
 		// １段目建物の表示座標設定
 		GameObject build	= new GameObject("Build_" + ("" + i).PadLeft(2,'0'));
 		build.transform.parent	= this.m_buildParent.transform;
-		build.transform.localPosition	= new Vector3(BUILD_X, BUILD_Y + ((float)BUILD_SIZE.y * i), 0f);
+		build.transform.localPosition	= new Vector3(BUILD_X, BUILD_Y + (BUILD_SIZE.y * i), 0f);
 		build.transform.localScale		= Vector3.one;
 		
 		// 大きい建物表示
@@ -91,7 +91,7 @@ public class BuildObject : SpriteObject {
 		}
 
 		//下への移動を先に用意しておく
-		TweenPosition tp	= TweenPosition.Begin(build, 0.5f, new Vector3(BUILD_X, BUILD_Y + ((float)BUILD_SIZE.y * i) - BUILD_SIZE.y, 0f));
+		TweenPosition tp	= TweenPosition.Begin(build, 0.5f, new Vector3(BUILD_X, BUILD_Y + (BUILD_SIZE.y * i) - BUILD_SIZE.y, 0f));
 		tp.enabled			= false;
 		tp.method			= UITweener.Method.EaseOut;
 		
@@ -215,7 +215,7 @@ public class BuildObject : SpriteObject {
 			tp.enabled = false;
 			tp.from = gObj.transform.localPosition;
 			tp.to = gObj.transform.localPosition - new Vector3(0f, BUILD_SIZE.y, 0f);
-			height += (float)BUILD_SIZE.y;
+			height += BUILD_SIZE.y;
 		}
 
 		this.stopBuilding();

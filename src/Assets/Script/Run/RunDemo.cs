@@ -293,7 +293,7 @@ public class RunDemo : GameMain
         m_compType = 0;
 
         // 目標距離
-        m_goalDistance = (m_compType != 3) ? 10000.0f : 10000.0f;
+        m_goalDistance = 10000.0f;
 
         // 距離ゲージ
         m_distanceGauge = m_commonPanel.AddComponent<DistanceGauge>();
@@ -1112,7 +1112,7 @@ public class RunDemo : GameMain
         if (target)
         {
             // 相手の距離とのチェック
-            m_winner = (m_competitor.Distance < m_distance) ? true : false;
+            m_winner = m_competitor.Distance < m_distance;
             if (!m_levelFlg)
             {
                 addTargetCountSimple(dist);

@@ -81,9 +81,9 @@ public class OkeDemo : GameMain
 		m_oSwipeObject = m_commonPanel.AddComponent<OkeSwipeObject>();
 		m_oSwipeObject.m_sceneAtlas = m_okeAtlas;
 
-		int maxLife = m_clothManager.ClothNumber[2];
+		int clothNo = m_clothManager.ClothNumber[(int)ClothManager.ClothType.TYPE_TOP];
 		
-		if(maxLife == 8 || maxLife == 1)
+		if(clothNo == 8 || clothNo == 1)
 		{
 			m_boxObject.BoxPosition = new Vector3(0.0f,-205.0f,0.0f);
 			m_boxObject.BoxSize = new Vector3(348.0f,280.0f,1.0f);
