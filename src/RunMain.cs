@@ -784,8 +784,8 @@ public class RunMain : GameMain {
 		}
 		else {
 			if (m_girlAnimator.BodyTime[0] >= 1.0f) {
-				m_girlAnimator.changeBodyAnimation("Run", FINISHER_WAIT);
-				m_girlAnimator.changeHeadAnimation("Idle", FINISHER_WAIT);
+				m_girlAnimator.changeBodyAnimation("Run", 0.1f);
+				m_girlAnimator.changeHeadAnimation("Idle", 0.1f);
 				
 				m_girlAnimator.changeHandTrailEnable(false);
 			}
@@ -846,7 +846,7 @@ public class RunMain : GameMain {
 		fallTarai(new Vector3(-160.0f, 0.0f, 0.0f), new Vector3(0.75f, 0.75f, 0.75f));
 		
 		//	speedScale減少
-		m_speedScale = Mathf.Min(m_speedScale, FINISHER_WAIT);
+		m_speedScale = Mathf.Min(m_speedScale, 0.1f);
 		Singleton<SoundPlayer>.instance.playSE("RunDown");
 	}
 	

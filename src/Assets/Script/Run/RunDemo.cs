@@ -891,8 +891,8 @@ public class RunDemo : GameMain
     /// </summary>
     private void damageAnimation()
     {
-        m_girlAnimator.changeBodyAnimation("Run_Damage_01", FINISHER_WAIT);
-        m_girlAnimator.changeHeadAnimation("Taki_02", FINISHER_WAIT);
+        m_girlAnimator.changeBodyAnimation("Run_Damage_01", 0.1f);
+        m_girlAnimator.changeHeadAnimation("Taki_02", 0.1f);
         m_girlAnimator.changeHandTrailEnable(false);
     }
 
@@ -975,8 +975,8 @@ public class RunDemo : GameMain
         {
             if (m_girlAnimator.BodyTime[0] >= 1.0f)
             {
-                m_girlAnimator.changeBodyAnimation("Run", FINISHER_WAIT);
-                m_girlAnimator.changeHeadAnimation("Idle", FINISHER_WAIT);
+                m_girlAnimator.changeBodyAnimation("Run", 0.1f);
+                m_girlAnimator.changeHeadAnimation("Idle", 0.1f);
                 m_girlAnimator.changeHandTrailEnable(false);
             }
         }
@@ -1032,7 +1032,7 @@ public class RunDemo : GameMain
 
         fallTarai(new Vector3(-160.0f, 0.0f, 0.0f), new Vector3(0.75f, 0.75f, 0.75f));
 
-        m_speedScale = FINISHER_WAIT;
+        m_speedScale = 0.1f;
     }
 
     /// <summary>
