@@ -120,13 +120,13 @@ public class RunMain : GameMain {
 		m_ptclParent.transform.localPosition = new Vector3(-4.0f, 4.0f, 1.0f);
 		
 		//	各コンポーネントを作成
-		GameObject blackObject = new GameObject("RunObject");
-		blackObject.transform.parent = gameObject.transform;
-		blackObject.transform.localPosition = Vector3.zero;
-		blackObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-		blackObject.transform.localScale = Vector3.one;
+		GameObject runObject = new GameObject("RunObject");
+		runObject.transform.parent = gameObject.transform;
+		runObject.transform.localPosition = Vector3.zero;
+		runObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
+		runObject.transform.localScale = Vector3.one;
 		
-		m_blackObject = blackObject.AddComponent<BlackObject>();
+		m_blackObject = runObject.AddComponent<BlackObject>();
 		m_blackObject.m_sceneAtlas = m_gameAtlas;
 		
 		m_rhythmBar = m_commonPanel.AddComponent<RhythmBar>();
@@ -144,27 +144,27 @@ public class RunMain : GameMain {
 		m_backObjectParent = m_backPanel.transform.FindChild("BackObject").gameObject;
 		
 		//	親に子供のゲームオブジェクトを生成
-		GameObject m_backScroll = m_backObjectParent.transform.FindChild("BackScroll").gameObject;
-		GameObject m_frontScroll = m_backObjectParent.transform.FindChild("FrontScroll").gameObject;
+		GameObject backScroll = m_backObjectParent.transform.FindChild("BackScroll").gameObject;
+		GameObject frontScroll = m_backObjectParent.transform.FindChild("FrontScroll").gameObject;
 		
 		//	色々追加
-		m_laceLineObject = m_frontScroll.AddComponent<LaceLineObject>();
+		m_laceLineObject = frontScroll.AddComponent<LaceLineObject>();
 		m_laceLineObject.m_sceneAtlas = m_runAtlas;
-		m_laceLineObject.setParent(m_frontScroll);
+		m_laceLineObject.setParent(frontScroll);
 		m_laceLineObject.appLaceLine(-180.0f);
 		
-		m_pironObject = m_frontScroll.AddComponent<PironObject>();
+		m_pironObject = frontScroll.AddComponent<PironObject>();
 		m_pironObject.m_sceneAtlas = m_runAtlas;
-		m_pironObject.setParent(m_frontScroll);
+		m_pironObject.setParent(frontScroll);
 		m_pironObject.appPiron(-180.0f);
 		
-		m_boardObject = m_frontScroll.AddComponent<BoardObject>();
+		m_boardObject = frontScroll.AddComponent<BoardObject>();
 		m_boardObject.m_sceneAtlas = m_runAtlas;
-		m_boardObject.setParent(m_frontScroll);
+		m_boardObject.setParent(frontScroll);
 		
-		m_runBackObject = m_backScroll.AddComponent<RunBackObject>();
+		m_runBackObject = backScroll.AddComponent<RunBackObject>();
 		m_runBackObject.m_sceneAtlas = m_runAtlas;
-		m_runBackObject.setParent(m_backScroll);
+		m_runBackObject.setParent(backScroll);
 		
 		m_runBackObject.appBackObject(-120.0f, 0);
 		m_runBackObject.appBackObject(-60.0f, 1);
@@ -204,21 +204,21 @@ public class RunMain : GameMain {
 			RunTraining.ResetLevel();
 		}
 		
-		int m_stageNo = 6;
-		m_targetObject.StageNo = m_stageNo;
+		int stageNo = 6;
+		m_targetObject.StageNo = stageNo;
 		
-		int m_diff = GameDifficulty.NowDifficulty;
+		int difficulty = GameDifficulty.NowDifficulty;
 
 		if (!m_levelFlg) {
 			Entity_Difficulty table = Resources.Load("Data/Difficulty") as Entity_Difficulty;
 
-			m_goalDistance = table.param[m_diff + m_stageNo * GameDifficulty.DifficultyMax].targetValue;
+			m_goalDistance = table.param[difficulty + stageNo * GameDifficulty.DifficultyMax].targetValue;
 			m_targetObject.TargetMax = (int)(m_goalDistance);
 
-			m_compType = table.param[m_diff + m_stageNo * GameDifficulty.DifficultyMax].param1;
+			m_compType = table.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param1;
 
-			m_appLv = table.param[m_diff + m_stageNo * GameDifficulty.DifficultyMax].param2;
-			m_rhythmManager.SpeedLevel = table.param[m_diff + m_stageNo * GameDifficulty.DifficultyMax].param3;
+			m_appLv = table.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param2;
+			m_rhythmManager.SpeedLevel = table.param[difficulty + stageNo * GameDifficulty.DifficultyMax].param3;
 		}
 		else {
 			Destroy(m_targetObject.gameObject);
@@ -238,7 +238,7 @@ public class RunMain : GameMain {
 				m_goalDistance = 99999;
 			}
 			
-			m_resultObject.StageNo = m_stageNo;
+			m_resultObject.StageNo = stageNo;
 		}
 		
 		m_distanceGauge = m_commonPanel.AddComponent<DistanceGauge>();
@@ -248,10 +248,10 @@ public class RunMain : GameMain {
 		
 		switch (m_compType) {
 			case 3 :
-				m_competitor = m_frontScroll.AddComponent<RocketObject>();
+				m_competitor = frontScroll.AddComponent<RocketObject>();
 				break;
 			default :
-				m_competitor = m_frontScroll.AddComponent<CarObject>();
+				m_competitor = frontScroll.AddComponent<CarObject>();
 				break;
 		}
 		m_competitor.m_sceneAtlas = m_runAtlas;
@@ -479,30 +479,30 @@ public class RunMain : GameMain {
 					//	移動距離計算
 					float speedScale = Time.deltaTime * NEXT_LINE_DIST * m_speed;
 					
-					foreach (GameObject leftScroll in m_frontScrollObjects) {
-						float scale = leftScroll.transform.localScale.x / 5.0f;
+					foreach (GameObject frontObject in m_frontScrollObjects) {
+						float scale = frontObject.transform.localScale.x / 5.0f;
 						
-						Vector3 posBuffer = leftScroll.transform.localPosition;
+						Vector3 posBuffer = frontObject.transform.localPosition;
 						posBuffer.x -= speedScale;
 						
 						if (posBuffer.x <= -(scale)) {
 							posBuffer.x += (scale);
 						}
 						
-						leftScroll.transform.localPosition = posBuffer;
+						frontObject.transform.localPosition = posBuffer;
 					}
 					
-					foreach (GameObject rightScroll in m_backScrollObjects) {
-						float scale = rightScroll.transform.localScale.x / 8.0f;
+					foreach (GameObject backObject in m_backScrollObjects) {
+						float scale = backObject.transform.localScale.x / 8.0f;
 						
-						Vector3 posBuffer = rightScroll.transform.localPosition;
+						Vector3 posBuffer = backObject.transform.localPosition;
 						posBuffer.x -= (speedScale / 4.0f);
 						
 						if (posBuffer.x <= -(scale)) {
 							posBuffer.x += (scale);
 						}
 						
-						rightScroll.transform.localPosition = posBuffer;
+						backObject.transform.localPosition = posBuffer;
 					}
 					
 					if (Time.deltaTime != 0.0f) {					
@@ -803,15 +803,15 @@ public class RunMain : GameMain {
 	
 	private void successProcess(Vector3 pos, Vector3 ptclPos, bool perfect, bool finisher) {
 		//	スコア加算
-		int m_addScore = 0;
+		int addScore = 0;
 		if (!m_winner) {
-			m_addScore = 1 + Mathf.RoundToInt(m_comboCnt * 0.1f);
+			addScore = 1 + Mathf.RoundToInt(m_comboCnt * 0.1f);
 		}
 		else {
-			m_addScore = 1 + Mathf.RoundToInt(m_comboCnt * 0.25f);
+			addScore = 1 + Mathf.RoundToInt(m_comboCnt * 0.25f);
 		}
 		
-		addScorePoint(m_addScore);
+		addScorePoint(addScore);
 		
 		if (perfect) {
 			appComboCount(pos);

@@ -602,9 +602,9 @@ public class RunDemo : GameMain
                     // オブジェクトが存在していたら
                     if (rhythmObj != null)
                     {
-                        int rt = m_rhythmManager.SuccessType;
-                        appValue(rt);
-                        successProcess(rhythmObj.transform.localPosition, (rt == 0), false);
+                        int successType = m_rhythmManager.SuccessType;
+                        appValue(successType);
+                        successProcess(rhythmObj.transform.localPosition, (successType == 0), false);
                         upSpeedScale();
                     }
                     // オブジェクトがnullなら
@@ -682,8 +682,8 @@ public class RunDemo : GameMain
 
                 if ((m_nextBackCnt + 1) * NEXT_BACK_DIST <= m_distance)
                 {
-                    int rnd = Random.Range(0, 5);
-                    switch (rnd)
+                    int backType = Random.Range(0, 5);
+                    switch (backType)
                     {
                         case 2:
                         case 3:
@@ -693,7 +693,7 @@ public class RunDemo : GameMain
                             m_nextBackCnt = m_nextBackCnt + 1;
                             break;
                     }
-                    m_runBackObject.appBackObject(CORNER_X, rnd);
+                    m_runBackObject.appBackObject(CORNER_X, backType);
                 }
 
                 // スピードゲージ関係
@@ -1106,8 +1106,8 @@ public class RunDemo : GameMain
         {
             m_distance += m_speed;
         }
-        int dist = Mathf.RoundToInt(m_distance);
-        int dist02 = Mathf.RoundToInt(m_competitor.Distance);
+        int distanceValue = Mathf.RoundToInt(m_distance);
+        int carValue = Mathf.RoundToInt(m_competitor.Distance);
 
         if (target)
         {
@@ -1115,10 +1115,10 @@ public class RunDemo : GameMain
             m_winner = m_competitor.Distance < m_distance;
             if (!m_levelFlg)
             {
-                addTargetCountSimple(dist);
+                addTargetCountSimple(distanceValue);
             }
         }
 
-        m_distanceGauge.updateGauge(dist / m_goalDistance, dist02 / m_goalDistance);
+        m_distanceGauge.updateGauge(distanceValue / m_goalDistance, carValue / m_goalDistance);
     }
 }
