@@ -140,9 +140,9 @@ public class BuildDemo : GameMain
 		m_defaultPosition = Vector3.zero;
 
 		//お遊び用共通オブジェクトの召喚
-		DemoObject dObj = m_commonPanel.AddComponent<DemoObject>();
-		dObj.m_sceneAtlas = m_gameAtlas;
-		dObj.appDemoObject();
+		DemoObject demoObject = m_commonPanel.AddComponent<DemoObject>();
+		demoObject.m_sceneAtlas = m_gameAtlas;
+		demoObject.appDemoObject();
 
 		m_fingerObject = m_commonPanel.AddComponent<FingerObject>();
 		m_fingerObject.m_sceneAtlas = m_gameAtlas;
@@ -237,10 +237,10 @@ public class BuildDemo : GameMain
 				case 10:
 					if ( m_demoCnt >= 6f )
 					{
-						int angleP = m_buildPlate.NextAngle + 4;
-						if ( angleP >= 8 ) angleP -= 8;
+						int swipeAngle = m_buildPlate.NextAngle + 4;
+						if ( swipeAngle >= 8 ) swipeAngle -= 8;
 
-						m_fingerObject.swipeFinger( angleP );
+						m_fingerObject.swipeFinger( swipeAngle );
 						m_demoSwitch[i] = true;
 					}
 					break;
@@ -334,14 +334,14 @@ public class BuildDemo : GameMain
 					attackAnimation( true );
 
 					//攻撃セット
-					int checkPosi = m_buildPlate.attackPlate(m_demoSwipe);
-					if ( checkPosi != -1 )
+					int plateNo = m_buildPlate.attackPlate(m_demoSwipe);
+					if ( plateNo != -1 )
 					{
 						//ヒビ
 						m_buildObject.appCrack();
 
 						//パーティクル
-						appParticle( checkPosi );
+						appParticle( plateNo );
 
 						//カメラ引き
 						zoomOutCamera();
@@ -349,16 +349,16 @@ public class BuildDemo : GameMain
 						//打撃音
 						SoundPlayer.instance.playSE( "Build02" );
 
-						if ( checkPosi == 0 )
+						if ( plateNo == 0 )
 						{
-							bool waiting = m_buildObject.goDownBuilding( false );
+							bool endFlg = m_buildObject.goDownBuilding( false );
 							appComboCount( Vector3.zero );
 							SoundPlayer.instance.playSE("Quake");
 
 							if ( m_levelFlg ) m_lvCount++;
 
 							//建物が読み込み待機中でないとき
-							if ( !waiting )
+							if ( !endFlg )
 							{
 								//消滅マンションのプレート削除
 								m_buildPlate.appPlate( false );
@@ -465,8 +465,8 @@ public class BuildDemo : GameMain
 					m_fCnt = 0f;
 
 					//プレートを全て消滅させる
-					int num = m_buildPlate.destroyAll();
-					for ( int i = 0 ; i < num ; i++ )
+					int breakNum = m_buildPlate.destroyAll();
+					for ( int i = 0 ; i < breakNum ; i++ )
 						appParticle( i );
 
 					m_buildMode++;
@@ -492,15 +492,15 @@ public class BuildDemo : GameMain
 
 
 				//建物をすべて落とす
-				bool polling = false;
+				bool endFlg2 = false;
 				for ( int i = 0 ; i < m_finisherLevel ; i++ )
 				{
-					polling = m_buildObject.goDownBuilding( false );
-					if ( polling ) break;
+					endFlg2 = m_buildObject.goDownBuilding( false );
+					if ( endFlg2 ) break;
 				}
 
 				//落下中のビルがないとき
-				if ( !polling )
+				if ( !endFlg2 )
 				{
 					//消滅マンションのプレート削除
 					m_buildPlate.appPlate( false );
@@ -539,7 +539,7 @@ public class BuildDemo : GameMain
 
 
 			//ライフ増殖
-			gainLife( 5, MINUS_LIFE, new Vector3( -1.6f, 5.2f, -7f ) );
+			gainLife( FINISHER_CNT, MINUS_LIFE, new Vector3( -1.6f, 5.2f, -7f ) );
 		}
 
 

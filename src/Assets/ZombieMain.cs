@@ -273,7 +273,7 @@ public class ZombieMain : GameMain {
 
                         //ポイント加算
                         int point = 0;
-                        int fLv = m_lifeBar.FinisherLevel;
+                        int finisherLevel = m_lifeBar.FinisherLevel;
                         switch(m_chopPower){
                             case 5:
                                 Singleton<SoundPlayer>.instance.playSE("Critical_Cut");
@@ -281,7 +281,7 @@ public class ZombieMain : GameMain {
                                 if(!m_finisherFlg){
                                     point = (m_chopPower*10+m_comboCnt*3);
                                 }else{
-                                    point = (m_chopPower*10+m_comboCnt*3)*fLv;
+                                    point = (m_chopPower*10+m_comboCnt*3)*finisherLevel;
                                 }
                                 addScorePoint(point);
                                 break;
@@ -300,7 +300,7 @@ public class ZombieMain : GameMain {
                                 addTargetCount(new Vector3(-60.0f+48*i, 0.0f, 0.0f),0.1f*i,0);
                             }
                         }else{
-                            for(int i=0 ; i<m_chopPower*fLv ; i++){
+                            for(int i=0 ; i<m_chopPower*finisherLevel ; i++){
                                 addTargetCount(new Vector3(-60.0f+24*i, 0.0f, 0.0f),0.05f*i,0);
                             }
                         }
@@ -446,9 +446,9 @@ public class ZombieMain : GameMain {
         value.transform.parent = m_valueParent.transform;
         value.transform.localPosition = new Vector3(-400.0f,-60.0f,0.0f);
         value.transform.localScale = Vector3.one;
-        ChopValueObject csv = value.AddComponent<ChopValueObject>();
-        csv.m_sceneAtlas = m_gameAtlas;
-        csv.appValue();
+        ChopValueObject chopValue = value.AddComponent<ChopValueObject>();
+        chopValue.m_sceneAtlas = m_gameAtlas;
+        chopValue.appValue();
 
     }
 }

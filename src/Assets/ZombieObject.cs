@@ -53,17 +53,17 @@ public class ZombieObject : SpriteObject {
                                 m_topObjects[i].SetActive(true);
                                 m_splashObjects[i].SetActive(true);
 
-                                Rigidbody2D rU = m_topObjects[i].GetComponent<Rigidbody2D>();
-                                rU.AddForce(new Vector2(Random.Range(POWER_MIN,POWER_MAX),80.0f));
+                                Rigidbody2D topBody = m_topObjects[i].GetComponent<Rigidbody2D>();
+                                topBody.AddForce(new Vector2(Random.Range(POWER_MIN,POWER_MAX),80.0f));
 
                                 break;
 
                             case 2:
-                                Rigidbody2D rii = m_zombieObjects[i].GetComponent<Rigidbody2D>();
-                                rii.isKinematic = false;
-                                rii.AddForce(new Vector2(Random.Range(POWER_MIN,POWER_MAX),80.0f));
-                                TweenRotation ri = TweenRotation.Begin(m_zombieObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
-                                TweenAlpha m = TweenAlpha.Begin(m_zombieObjects[i],0.3f,0.0f);
+                                Rigidbody2D zombieBody = m_zombieObjects[i].GetComponent<Rigidbody2D>();
+                                zombieBody.isKinematic = false;
+                                zombieBody.AddForce(new Vector2(Random.Range(POWER_MIN,POWER_MAX),80.0f));
+                                TweenRotation rotation = TweenRotation.Begin(m_zombieObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
+                                TweenAlpha alpha = TweenAlpha.Begin(m_zombieObjects[i],0.3f,0.0f);
 
                                 break;
                         }

@@ -91,13 +91,13 @@ public class BuildMain : GameMain {
 		this.m_slashParent.transform.localPosition = new Vector3(-3.5f, 4f, 0f);
 
 		// ステージ建築オブジェクトの親生成
-		GameObject obj = new GameObject("BuildAllParent");
-		obj.transform.parent = this.gameObject.transform;
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
+		GameObject buildAllParent = new GameObject("BuildAllParent");
+		buildAllParent.transform.parent = this.gameObject.transform;
+		buildAllParent.transform.localPosition = Vector3.zero;
+		buildAllParent.transform.localScale = Vector3.one;
 
 		this.m_taraiParent = new GameObject("TaraiParent");
-		this.m_taraiParent.transform.parent = obj.transform;
+		this.m_taraiParent.transform.parent = buildAllParent.transform;
 		this.m_taraiParent.transform.localPosition = Vector3.zero;
 		this.m_taraiParent.transform.localScale = Vector3.one;
 
@@ -148,10 +148,10 @@ public class BuildMain : GameMain {
 		this.m_dustObject.m_sceneAtlas	= this.m_buildAtlas;
 		this.m_dustObject.appDustObject();
 
-		this.m_smokeObject = obj.AddComponent<SmokeObject>();
+		this.m_smokeObject = buildAllParent.AddComponent<SmokeObject>();
 		this.m_smokeObject.m_sceneAtlas = this.m_gameAtlas;
 
-		this.m_blackObject = obj.AddComponent<BlackObject>();
+		this.m_blackObject = buildAllParent.AddComponent<BlackObject>();
 		this.m_blackObject.m_sceneAtlas = this.m_gameAtlas;
 
 		// 背景を左右にずらして揺れ実現

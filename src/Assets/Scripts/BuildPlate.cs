@@ -107,14 +107,14 @@ public class BuildPlate : SpriteObject {
 	/// <returns>壊したプレートの数</returns>
 	public int destroyAll() {
 
-		int num = this.m_plateCnt;
+		int breakNum = this.m_plateCnt;
 
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < breakNum; i++) {
 			this.breakPlate(i);
 		}
 		this.m_plateCnt = 0;
 
-		return num;
+		return breakNum;
 	}
 
 	/// <summary>

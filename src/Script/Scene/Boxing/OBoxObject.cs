@@ -15,20 +15,20 @@ public class OBoxObject : SpriteObject
 	public void appBox()
 	{
 		// ゲームオブジェクトを作ります
-		GameObject ResultObject = new GameObject();
+		GameObject boxObject = new GameObject();
 
 		// 背景を生成する
-		UISprite resultSprite = createObjectSprite(ResultObject, "Box", "st06_box");
+		UISprite boxSprite = createObjectSprite(boxObject, "Box", "st06_box");
 		
 		// 親オブジェクトを登録する
-		ResultObject.transform.parent = gameObject.transform;
+		boxObject.transform.parent = gameObject.transform;
 
 		// 指定の位置にセットする
-		ResultObject.transform.localPosition = m_boxPos;
-		ResultObject.transform.localScale = m_boxSize;
-		resultSprite.alpha = 0.0f;
+		boxObject.transform.localPosition = m_boxPos;
+		boxObject.transform.localScale = m_boxSize;
+		boxSprite.alpha = 0.0f;
 
-		TweenAlpha.Begin(ResultObject, 0.50f, 1.0f);
+		TweenAlpha.Begin(boxObject, 0.50f, 1.0f);
 	}
 
 	public Vector3 BoxPosition { set { m_boxPos = value; } }
