@@ -430,8 +430,7 @@ public class RunMain : GameMain {
 						bool checkAttack = false;
 						
 						if (m_lifeBar.FinisherMode == 1) {
-							Vector3 checkVec = TouchInput.checkTouchPosition();
-							Ray ray = m_commonCamera.ScreenPointToRay(checkVec); 
+							Ray ray = m_commonCamera.ScreenPointToRay(TouchInput.checkTouchPosition()); 
 							RaycastHit hit = new RaycastHit();
 							if (Physics.Raycast(ray, out hit, 12.0f)) {
 								GameObject colliObject = hit.collider.gameObject;
@@ -452,8 +451,7 @@ public class RunMain : GameMain {
 						}
 						
 						if (!checkAttack) {
-							Vector2 checkVec = m_commonCamera.ScreenToWorldPoint(TouchInput.checkTouchPosition());
-							Collider2D collider = Physics2D.OverlapPoint(checkVec);
+							Collider2D collider = Physics2D.OverlapPoint(m_commonCamera.ScreenToWorldPoint(TouchInput.checkTouchPosition()));
 							
 							if (collider) {
 								GameObject rhythm = m_rhythmManager.checkRhythm();
@@ -577,8 +575,7 @@ public class RunMain : GameMain {
 					
 					if (m_levelFlg && m_distance >= m_goalDistance) {
 						if (m_winner) {
-							int score = m_level * 100;
-							addScorePoint(score);
+							addScorePoint(m_level * 100);
 							
 							m_goalFlg = true;
 							

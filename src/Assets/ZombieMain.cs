@@ -157,8 +157,7 @@ public class ZombieMain : GameMain {
 
                         //タッチ処理
                         if(TouchInput.checkTouch()){
-                            Vector3 touchPos = TouchInput.checkTouchPosition();
-                            Ray ray = m_commonCamera.ScreenPointToRay(touchPos);
+                            Ray ray = m_commonCamera.ScreenPointToRay(TouchInput.checkTouchPosition());
                             RaycastHit hit = new RaycastHit();
 
                             if(Physics.Raycast(ray, out hit, 12.0f)){

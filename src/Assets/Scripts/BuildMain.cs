@@ -223,8 +223,7 @@ public class BuildMain : GameMain {
 
 									this.appComboCount(Vector3.zero);
 									this.addTargetCount(new Vector3(0f, 0f, 0f), 0);
-									int addScore = 3 + (int)(this.m_comboCnt * 1.5f);
-									this.addScorePoint(addScore);
+									this.addScorePoint(3 + (int)(this.m_comboCnt * 1.5f));
 
 									Singleton<SoundPlayer>.instance.playSE("Quake");
 
@@ -253,8 +252,7 @@ public class BuildMain : GameMain {
 						
 						if (this.m_lifeBar.FinisherMode == 1) {
 							if (TouchInput.checkTouch()) {
-								Vector3 inputPoint = TouchInput.checkTouchPosition();
-								Ray ray = this.m_commonCamera.ScreenPointToRay(inputPoint);
+								Ray ray = this.m_commonCamera.ScreenPointToRay(TouchInput.checkTouchPosition());
 								RaycastHit hit = new RaycastHit();
 								if (Physics.Raycast(ray, out hit, 12f)) {
 									GameObject coliObj = hit.collider.gameObject;
@@ -340,8 +338,7 @@ public class BuildMain : GameMain {
 						for (int i = 0; i < this.m_finisherLevel; i++) {
 							this.addTargetCount(new Vector3(0f, 0f, 0f), i * 0.2f, 0);
 						}
-						int allAddScore = (FINISHER_CNT + this.m_comboCnt) * this.m_finisherLevel;
-						this.addScorePoint(allAddScore);
+						this.addScorePoint((FINISHER_CNT + this.m_comboCnt) * this.m_finisherLevel);
 
 						bool endFlg2 = false;
 						for (int i = 0; i < this.m_finisherLevel; i++) {
