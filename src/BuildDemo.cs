@@ -157,7 +157,7 @@ public class BuildDemo : GameMain
 
 		m_demoGyroPos = m_mainCamera.transform.localPosition;
 
-		UnityEngine.Object.Destroy( m_targetObject.gameObject );
+		Destroy( m_targetObject.gameObject );
 	}
 
 
@@ -578,9 +578,8 @@ public class BuildDemo : GameMain
 		ptcl.transform.parent		= m_ptclParent.transform;
 		ptcl.transform.localPosition	= HIT_POS - new Vector3( HIT_DIFF*no, 0f, 0f );
 
-		int rot = UnityEngine.Random.Range( 0, 359 );
-		ptcl.transform.localRotation	= Quaternion.Euler( 0f, rot, 0f );
-		UnityEngine.Object.Destroy( ptcl, ptcl.GetComponentInChildren<ParticleSystem>().duration );
+		ptcl.transform.localRotation	= Quaternion.Euler( 0f, UnityEngine.Random.Range( 0, 359 ), 0f );
+		Destroy( ptcl, ptcl.GetComponentInChildren<ParticleSystem>().duration );
 
 
 		GameObject slash = Instantiate( Resources.Load( "Effect/SlashParticle" ) ) as GameObject;
@@ -599,7 +598,7 @@ public class BuildDemo : GameMain
 		Quaternion lookRot	= Quaternion.LookRotation( toward );
 		slash.transform.rotation = Quaternion.Slerp( slash.transform.rotation, lookRot, 1f );
 
-		UnityEngine.Object.Destroy( slash, slash.GetComponentInChildren<ParticleSystem>().duration );
+		Destroy( slash, slash.GetComponentInChildren<ParticleSystem>().duration );
 	}
 
 
