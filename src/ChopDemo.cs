@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class ChopDemo : GameMain
 {
@@ -108,7 +107,7 @@ public class ChopDemo : GameMain
 
 		m_bgmName = "Chop_BGM";
 
-		UnityEngine.Object.Destroy( m_targetObject.gameObject );
+		Destroy( m_targetObject.gameObject );
 	}
 
 	public override void Update()
