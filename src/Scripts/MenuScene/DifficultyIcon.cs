@@ -27,7 +27,7 @@ public class DifficultyIcon : SpriteObject {
       obj.transform.localPosition = new Vector3(ICON_X + i * ICON_DIFF, ICON_Y, 0f);
       obj.transform.localScale = Vector3.one;
 
-      UIDragPanelContents dragContents = obj.AddComponent<UIDragPanelContents>();
+      obj.AddComponent<UIDragPanelContents>();
       BoxCollider boxCollider = obj.AddComponent<BoxCollider>();
       boxCollider.size = new Vector3(ICON_W, ICON_H, 1f);
       boxCollider.isTrigger = true;
@@ -45,21 +45,21 @@ public class DifficultyIcon : SpriteObject {
 
       // 背景
       GameObject hudaObj = new GameObject();
-      UISprite hudaSprite = createObjectSprite(hudaObj, "Huda", "br_huda", START_DEPTH);
+      createObjectSprite(hudaObj, "Huda", "br_huda", START_DEPTH);
       hudaObj.transform.parent = obj.transform;
       hudaObj.transform.localPosition = Vector3.zero;
       hudaObj.transform.localScale = new Vector3(ICON_W, ICON_H, 1f);
 
       // 難易度
       GameObject diffObj = new GameObject();
-      UISprite diffSprite = createObjectSprite(diffObj, "Difficulty", "br_diff_" + (i + 1).ToString().PadLeft(2, '0'), START_DEPTH + 1);
+      createObjectSprite(diffObj, "Difficulty", "br_diff_" + (i + 1).ToString().PadLeft(2, '0'), START_DEPTH + 1);
       diffObj.transform.parent = obj.transform;
       diffObj.transform.localPosition = Vector3.zero;
       diffObj.transform.localScale = new Vector3(NAME_W, NAME_H, 0f);
 
       // ハンコ
       GameObject clearObj = new GameObject();
-      UISprite clearSprite = createObjectSprite(clearObj, "Clear", "br_clear", START_DEPTH + 2);
+      createObjectSprite(clearObj, "Clear", "br_clear", START_DEPTH + 2);
       clearObj.transform.parent = obj.transform;
       clearObj.transform.localPosition = Vector3.zero;
       clearObj.transform.localScale = new Vector3(74f, 56f, 1f);
@@ -72,7 +72,7 @@ public class DifficultyIcon : SpriteObject {
         startParent.transform.localScale = Vector3.one;
         for(int j = 0; j < 3; j++) {
           GameObject starObj = new GameObject();
-          UISprite starSprite = createObjectSprite(starObj, "Star0" + (j + 1), "br_star01_s", START_DEPTH + 3);
+          createObjectSprite(starObj, "Star0" + (j + 1), "br_star01_s", START_DEPTH + 3);
           starObj.transform.parent = startParent.transform;
           starObj.transform.localPosition = new Vector3(-30 + 30 * j, -90f, 0f);
           starObj.transform.localScale = new Vector3(30f, 28f, 1f);

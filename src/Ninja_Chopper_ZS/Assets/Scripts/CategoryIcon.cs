@@ -28,12 +28,12 @@ public class CategoryIcon : SpriteObject {
 		{
 			string strNameNumber = (i+1).ToString().PadLeft(2,'0');
             GameObject objButton = new GameObject();
-			UISprite sprite = createObjectSprite(objButton, "Button" + strNameNumber, "sh_category_" + strNameNumber);
+			createObjectSprite(objButton, "Button" + strNameNumber, "sh_category_" + strNameNumber);
 			objButton.transform.parent = gameObject.transform;
 			objButton.transform.localPosition = pos + new Vector3(BUTTON_SPACE * i, 0.0f, 0.0f);
 			objButton.transform.localScale = new Vector3(BUTTON_SIZE, BUTTON_SIZE, 1.0f);
 			objButton.AddComponent<UIDragPanelContents>();
-			UIButton button = objButton.AddComponent<UIButton>();
+			objButton.AddComponent<UIButton>();
 			BoxCollider buttonCollider = objButton.AddComponent<BoxCollider>();
 			buttonCollider.isTrigger = true;
 			buttonCollider.center = new Vector3(0.0f, 0.0f, 0.0f);

@@ -144,8 +144,8 @@ public class ShopMain : MonoBehaviour {
 	private void standOutPointShopButton() {
 		Singleton<SoundPlayer>.instance.playSE("Select");
 		
-		TweenAlpha tween = TweenAlpha.Begin(m_pointShopAlpha, 0.2f, 0f);
-		TweenScale scaleTween = TweenScale.Begin(m_pointShopAlpha, 0.2f, new Vector3(342f, 342f, 1f));
+		TweenAlpha.Begin(m_pointShopAlpha, 0.2f, 0f);
+		TweenScale.Begin(m_pointShopAlpha, 0.2f, new Vector3(342f, 342f, 1f));
 		Destroy(m_pointShopAlpha, 0.3f);
 		m_commonMenu.enableButton();
 	}
