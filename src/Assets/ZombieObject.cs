@@ -62,8 +62,8 @@ public class ZombieObject : SpriteObject {
                                 Rigidbody2D zombieBody = m_zombieObjects[i].GetComponent<Rigidbody2D>();
                                 zombieBody.isKinematic = false;
                                 zombieBody.AddForce(new Vector2(Random.Range(POWER_MIN,POWER_MAX),80.0f));
-                                TweenRotation rotation = TweenRotation.Begin(m_zombieObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
-                                TweenAlpha alpha = TweenAlpha.Begin(m_zombieObjects[i],0.3f,0.0f);
+                                TweenRotation.Begin(m_zombieObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
+                                TweenAlpha.Begin(m_zombieObjects[i],0.3f,0.0f);
 
                                 break;
                         }
@@ -104,7 +104,7 @@ public class ZombieObject : SpriteObject {
             //Object作成
             m_zombieObjects[i] = new GameObject();
             //スプライト作成
-            UISprite zSprite = createObjectSprite(m_zombieObjects[i],"Zombie"+(i+1),"st06_zombie",6-i);
+            createObjectSprite(m_zombieObjects[i],"Zombie"+(i+1),"st06_zombie",6-i);
             //親子関係
             m_zombieObjects[i].transform.parent = m_zombiesParent.transform;
             //位置大きさ調整
@@ -125,7 +125,7 @@ public class ZombieObject : SpriteObject {
             //下半分スプライト
             m_bottomObjects[i] = new GameObject();
             //スプライト作成
-            UISprite bSprite = createObjectSprite(m_bottomObjects[i],"Zombie"+(i+1)+"_U","st06_zombie_b",6-i);
+            createObjectSprite(m_bottomObjects[i],"Zombie"+(i+1)+"_U","st06_zombie_b",6-i);
             //親子関係
             m_bottomObjects[i].transform.parent = m_zombiesParent.transform;
             //大きさ調整
@@ -139,7 +139,7 @@ public class ZombieObject : SpriteObject {
             //上半分スプライト
             m_topObjects[i] = new GameObject();
             //スプライト作成
-            UISprite tSprite = createObjectSprite(m_topObjects[i],"Zombie"+(i+1)+"_T","st06_zombie_t",6-i);
+            createObjectSprite(m_topObjects[i],"Zombie"+(i+1)+"_T","st06_zombie_t",6-i);
             //親子関係
             m_topObjects[i].transform.parent = m_zombiesParent.transform;
             //大きさ調整
@@ -155,8 +155,8 @@ public class ZombieObject : SpriteObject {
             rgdT.gravityScale = 1.0f;
             rgdT.fixedAngle = true;
 
-            TweenRotation tr = TweenRotation.Begin(m_topObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
-            TweenAlpha tA = TweenAlpha.Begin(m_topObjects[i],1.0f,0.0f);
+            TweenRotation.Begin(m_topObjects[i],0.5f,Quaternion.Euler(0.0f,0.0f,250.0f));
+            TweenAlpha.Begin(m_topObjects[i],1.0f,0.0f);
 
             m_topObjects[i].SetActive(false);
 
@@ -164,13 +164,13 @@ public class ZombieObject : SpriteObject {
             //スプラッシュスプライト
             m_splashObjects[i] = new GameObject();
             //スプライト作成
-            UISprite sSprite = createObjectSprite(m_splashObjects[i],"Splash"+(i+1),"splash_blood");
+            createObjectSprite(m_splashObjects[i],"Splash"+(i+1),"splash_blood");
             //親子関係
             m_splashObjects[i].transform.parent = m_zombiesParent.transform;
             //大きさ調整
             m_splashObjects[i].transform.localPosition = new Vector3(posX,posY,0.0f);
             m_splashObjects[i].transform.localScale = new Vector3(0.0f,0.0f,0.0f);
-            TweenScale sSc = TweenScale.Begin(m_splashObjects[i],0.3f,new Vector3(351.0f,351.0f,0.0f));
+            TweenScale.Begin(m_splashObjects[i],0.3f,new Vector3(351.0f,351.0f,0.0f));
             TweenAlpha sA = TweenAlpha.Begin(m_splashObjects[i],0.2f,0.0f);
             sA.delay = 0.1f;
 

@@ -42,7 +42,7 @@ public class BuildCursorObject : SpriteObject {
 
 		// タッチカーソル作成
 		this.m_touchCursor = new GameObject();
-		UISprite cur = this.createObjectSprite(this.m_touchCursor, "TouchCursor", "ch01_cursor");
+		this.createObjectSprite(this.m_touchCursor, "TouchCursor", "ch01_cursor");
 		this.m_touchCursor.transform.parent = parent.transform;
 		this.m_touchCursor.transform.localPosition	= new Vector3(CURSOR_SIZE.x, -CURSOR_SIZE.y, 0f);
 		this.m_touchCursor.transform.localScale		= this.CURSOR_SIZE;
@@ -62,7 +62,7 @@ public class BuildCursorObject : SpriteObject {
 		this.m_moveArrow	= new GameObject[BUTTON_NUM];
 		for (int i = 0; i < BUTTON_NUM; i++) {
 			this.m_moveButton[i] = new GameObject();
-			UISprite btn = this.createObjectSprite(this.m_moveButton[i], "MoveButton" + i, "ch01_dodge");
+			this.createObjectSprite(this.m_moveButton[i], "MoveButton" + i, "ch01_dodge");
 			this.m_moveButton[i].transform.parent = parent.transform;
 			this.m_moveButton[i].transform.localPosition	= new Vector3(-BUTTON_DIFF + BUTTON_DIFF * i * 2, -90f, 0f);
 			this.m_moveButton[i].transform.localScale		= this.BUTTON_SIZE;
@@ -85,7 +85,7 @@ public class BuildCursorObject : SpriteObject {
 		// 下向き方向表示
 		for (int i = 0; i < MOVE_NUM; i++) {
 			GameObject cursor = new GameObject();
-			UISprite cur2 = this.createObjectSprite(cursor, "DownCursor" + i, "ch01_down");
+			this.createObjectSprite(cursor, "DownCursor" + i, "ch01_down");
 			cursor.transform.parent = parent.transform;
 			cursor.transform.localPosition	= new Vector3((i - 1) * this.DOWN_DIFF, 180f, 0f);
 			cursor.transform.localScale		= this.DOWN_SIZE;

@@ -61,7 +61,7 @@ public class BuildObject : SpriteObject {
 		GameObject mainObj			= new GameObject();
 		
 		string bName = ((lastFlg && !this.m_trainingFlg)? "ch01_build_t": "ch01_build");
-		UISprite main				= this.createObjectSprite(mainObj, "Build_M", bName, 2);
+		this.createObjectSprite(mainObj, "Build_M", bName, 2);
 		mainObj.transform.parent	= build.transform;
 		mainObj.transform.localPosition	= Vector3.zero;
 		mainObj.transform.localScale	= BUILD_SIZE;
@@ -78,7 +78,7 @@ public class BuildObject : SpriteObject {
 			// 破壊跡表示
 			for (int brk = 0; brk < BREAK_NUM; brk++) {
 				GameObject crackObj					= new GameObject();
-				UISprite crack						= this.createObjectSprite(crackObj, "Break_M", "ch01_break", 3);
+				this.createObjectSprite(crackObj, "Break_M", "ch01_break", 3);
 				crackObj.transform.parent			= build.transform;
 				crackObj.transform.localPosition	= crackPos[brk];
 				crackObj.transform.localScale		= Vector3.zero;

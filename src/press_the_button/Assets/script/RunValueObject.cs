@@ -22,7 +22,7 @@ public class RunValueObject : SpriteObject {
 		m_valueObject.transform.localPosition = new Vector3(0f,-80f,0f);
 		m_valueObject.transform.localScale = VALUE_SCALE[valueNum];
 		
-		TweenAlpha valueAlpha = TweenAlpha.Begin(m_valueObject, 0.3f, 1);
+		TweenAlpha.Begin(m_valueObject, 0.3f, 1);
 		TweenPosition valuePos = TweenPosition.Begin(m_valueObject, 0.3f, Vector3.zero);
 		valuePos.eventReceiver = gameObject;
 		valuePos.callWhenFinished = "returnValue";

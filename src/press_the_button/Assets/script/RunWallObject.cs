@@ -63,8 +63,8 @@ public class RunWallObject : SpriteObject {
 					rigid.gravityScale = 1f;
 					rigid.fixedAngle = true;
 
-					TweenRotation rot = TweenRotation.Begin(wallObject, 0.5f, Quaternion.Euler(0,0,Random.Range(-80,80)));
-					TweenAlpha alpha = TweenAlpha.Begin(wallObject, 0.8f, 0f);
+					TweenRotation.Begin(wallObject, 0.5f, Quaternion.Euler(0,0,Random.Range(-80,80)));
+					TweenAlpha.Begin(wallObject, 0.8f, 0f);
 
 					rigid.AddForce(new Vector2(Random.Range(-80,80),80));
 
@@ -86,14 +86,14 @@ public class RunWallObject : SpriteObject {
 		
 		//台座の影生成
 		GameObject daizaSObj = new GameObject();
-		UISprite daizaSSp = createObjectSprite(daizaSObj,"Daiza_Shadow","st01_daiza_shadow");
+		createObjectSprite(daizaSObj,"Daiza_Shadow","st01_daiza_shadow");
 		daizaSObj.transform.parent = wallObj.transform;
 		daizaSObj.transform.localPosition = DAIZA_S_POS;
 		daizaSObj.transform.localScale = DAIZA_S_SIZE;
 		
 		//台座生成
 		GameObject daizaObj = new GameObject("Daiza");
-		UISprite daizaSp = createObjectSprite(daizaObj,"Daiza","st01_daiza_01");
+		createObjectSprite(daizaObj,"Daiza","st01_daiza_01");
 		daizaObj.transform.parent = wallObj.transform;
 		daizaObj.transform.localPosition = DAIZA_POS;
 		daizaObj.transform.localScale = DAIZA_SIZE;
@@ -102,7 +102,7 @@ public class RunWallObject : SpriteObject {
 		GameObject[] tireObj = new GameObject[2];
 		for(int i = 0;i < 2;i++){
 			tireObj[i] = new GameObject();
-			UISprite tireSp = createObjectSprite(tireObj[i],"Tire","st01_wall_tire");
+			createObjectSprite(tireObj[i],"Tire","st01_wall_tire");
 			tireObj[i].transform.parent = wallObj.transform;
 			tireObj[i].transform.localPosition = i == 0 ? TIRE_POS : new Vector3(-TIRE_POS.x, TIRE_POS.y, TIRE_POS.z);
 			tireObj[i].transform.localScale = TIRE_SIZE;
@@ -110,21 +110,21 @@ public class RunWallObject : SpriteObject {
 
 		//壁の影生成
 		GameObject wallSObj = new GameObject();
-		UISprite wallSSp = createObjectSprite(wallSObj,"Wall_Shadow","st01_wall_shadow");
+		createObjectSprite(wallSObj,"Wall_Shadow","st01_wall_shadow");
 		wallSObj.transform.parent = wallObj.transform;
 		wallSObj.transform.localPosition = WALL_S_POS;
 		wallSObj.transform.localScale = WALL_S_SIZE;
 		
 		//壁（下側）生成
 		GameObject wallBObj = new GameObject();
-		UISprite wallBSp = createObjectSprite(wallBObj,"Wall_B","st01_wall_0"+(type+1)+"b");
+		createObjectSprite(wallBObj,"Wall_B","st01_wall_0"+(type+1)+"b");
 		wallBObj.transform.parent = wallObj.transform;
 		wallBObj.transform.localPosition = WALL_B_POS;
 		wallBObj.transform.localScale = WALL_B_SIZE;
 		
 		//壁（上側）生成
 		GameObject wallTObj = new GameObject();
-		UISprite wallTSp = createObjectSprite(wallTObj,"Wall_T","st01_wall_0"+(type+1)+"t");
+		createObjectSprite(wallTObj,"Wall_T","st01_wall_0"+(type+1)+"t");
 		wallTObj.transform.parent = wallObj.transform;
 		wallTObj.transform.localPosition = WALL_T_POS;
 		wallTObj.transform.localScale = WALL_T_SIZE;
@@ -136,7 +136,7 @@ public class RunWallObject : SpriteObject {
 		plateParentObject.transform.localScale = Vector3.one;
 
 		GameObject plateObj = new GameObject();
-		UISprite plateSp = createObjectSprite(plateObj,"Plate","st01_plate");
+		createObjectSprite(plateObj,"Plate","st01_plate");
 		plateObj.transform.parent = plateParentObject.transform;
 		plateObj.transform.localPosition = Vector3.zero;
 		plateObj.transform.localScale = PLATE_SIZE;
@@ -145,7 +145,7 @@ public class RunWallObject : SpriteObject {
 		int arrowRand = 2;
 		while(arrowRand == 2 || arrowRand == 6) arrowRand = Random.Range(0,8);
 		GameObject arrowObj = new GameObject();
-		UISprite arrowSp = createObjectSprite(arrowObj,"Arrow","st01_arrow");
+		createObjectSprite(arrowObj,"Arrow","st01_arrow");
 		arrowObj.transform.parent = plateParentObject.transform;
 		arrowObj.transform.localPosition = Vector3.zero;
 		arrowObj.transform.localScale = PLATE_SIZE;

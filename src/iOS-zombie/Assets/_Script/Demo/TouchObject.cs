@@ -14,7 +14,7 @@ public class TouchObject : SpriteObject {
 	public void appTouchObject(Vector3 vecPos) {
 		GameObject obj = new GameObject();
 		m_touchObject = obj;
-		UISprite spr = createObjectSprite( obj, "TouchObject", "touchpoint" );
+		createObjectSprite( obj, "TouchObject", "touchpoint" );
 		obj.transform.parent = gameObject.transform;
 		obj.transform.localPosition = vecPos + new Vector3(-48.0f, 20.0f, 0.0f);
 		obj.transform.localScale = Vector3.zero;
@@ -26,7 +26,7 @@ public class TouchObject : SpriteObject {
 		tAlpha.callWhenFinished = "destroyTouchObject";
 		
 		// 拡大する
-		TweenScale tScale = TweenScale.Begin(obj, 0.2f, new Vector3(128.0f, 128.0f, 1.0f));
+		TweenScale.Begin(obj, 0.2f, new Vector3(128.0f, 128.0f, 1.0f));
 	}
 	
 	//----------------------
