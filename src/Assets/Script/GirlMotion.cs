@@ -518,7 +518,7 @@ public class GirlMotion : MonoBehaviour {
 					yield return null; // 次のフレームまで待機
 				}
 
-				wakeUp	= Random.Range( 0, 2 ) == 0 ? false: true;
+				wakeUp	= Random.Range( 0, 2 ) != 0;
 				tNow		= Time.time;
 			}
 			
